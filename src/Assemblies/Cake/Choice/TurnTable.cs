@@ -1,0 +1,24 @@
+using ZennoVik.Assemblies.Core;
+
+namespace Assemblies.Cake.Choice
+{
+	/// <summary>
+	/// Raw-image turntable drawn under the sponge items, with no behaviour of its own.
+	/// </summary>
+	public class TurnTable:global::ZennoVik.Assemblies.Core.Image, ZennoVik.Assemblies.Core.IAssemblyRawImage
+	{
+		public override void Prepare ()
+		{
+			base.Prepare ();
+			this.onPrepareDelegateList.Add(() =>
+				{
+					return true;
+				});
+		}
+
+		public override System.Collections.IEnumerator Perform ()
+		{
+			yield return base.StartCoroutine (base.Perform ());
+		}
+	}
+}

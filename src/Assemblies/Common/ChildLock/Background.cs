@@ -1,0 +1,35 @@
+using System.Collections;
+using System.Collections.Generic;
+using Cysharp.Threading.Tasks;
+using DG.Tweening;
+using ZennoVik.Assemblies.Base;
+using ZennoVik.Assemblies.Core;
+using TweenSequence = ZennoVik.Utilities.Sequence.Sequence;
+using UniRx;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Assemblies.Common.ChildLock
+{
+    /// <summary>
+    /// Plain backdrop for the child-lock screen; it adds no behaviour to the base image.
+    /// </summary>
+    public class Background : ZennoVik.Assemblies.Core.Image, ZennoVik.Assemblies.Core.IAssemblySprite
+    {
+        public override void Prepare()
+        {
+            base.Prepare();
+
+            this.onPrepareDelegateList.Add(() =>
+            {
+                return true;
+            });
+        }
+
+        public override IEnumerator Perform()
+        {
+            yield return this.StartCoroutine(base.Perform());
+        }
+    }
+}

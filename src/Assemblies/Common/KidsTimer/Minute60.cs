@@ -1,0 +1,25 @@
+using ZennoVik.Assemblies.Base;
+using ZennoVik.Assemblies.Core;
+using System.Collections;
+
+namespace Assemblies.Common.KidsTimer {
+	/// <summary>
+	/// The "60 minute" label; TimerWindow swaps its on and off images.
+	/// </summary>
+	public class Minute60 : Image,IAssemblySprite {
+		public Minute60() {}
+		public override void Prepare() {
+			base.Prepare();
+			onPrepareDelegateList.Add(()=>{
+				return true;
+			});
+		}
+
+		/// <summary>
+		/// Perform this instance.
+		/// </summary>
+		public override IEnumerator Perform() {
+			yield return StartCoroutine(base.Perform());
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using ZennoVik.Assemblies.Base;
+using ZennoVik.Assemblies.Core;
+using System.Collections;
+
+namespace Assemblies.Common.KidsTimer {
+	public class TimerOn : Image,IAssemblySprite {
+		public TimerOn() {}
+		public override void Prepare() {
+			base.Prepare();
+			onPrepareDelegateList.Add(()=>{
+				return true;
+			});
+		}
+
+		/// <summary>
+		/// Perform this instance.
+		/// </summary>
+		public override IEnumerator Perform() {
+			yield return StartCoroutine(base.Perform());
+		}
+	}
+}

@@ -1,0 +1,28 @@
+namespace Assemblies.Common.NewArrivalShelf
+{
+    using ZennoVik.Assemblies.Base;
+    using ZennoVik.Assemblies.Core;
+    using System.Collections;
+    public class Background3 : Image, IAssemblySprite
+    {
+        public Background3() : base()
+        {
+        }
+
+        public override void Prepare()
+        {
+            base.Prepare();
+            // Adds a prepare step that always returns true, so this sprite never holds back
+            // readiness.
+            this.onPrepareDelegateList.Add(delegate {
+                return true;
+            });
+        }
+
+        public override IEnumerator Perform()
+        {
+            // Waits for the base perform to finish before returning.
+            yield return this.StartCoroutine(base.Perform());
+        }
+    }
+}

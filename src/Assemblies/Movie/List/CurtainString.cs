@@ -1,0 +1,25 @@
+using UnityEngine;
+using UniRx;
+using System.Collections;
+using System.Collections.Generic;
+using ZennoVik.Utilities.Sequence;
+using ZennoVik.Tweens;
+
+namespace Assemblies.Movie.List {
+	/// <summary>
+	/// Sprite-only assembly drawn after Curtain, so it renders on top of it.
+	/// </summary>
+	public class CurtainString : ZennoVik.Assemblies.Core.Image, ZennoVik.Assemblies.Core.IAssemblySprite {
+		public override void Prepare() {
+			base.Prepare();
+
+			onPrepareDelegateList.Add(() => {
+				return true;
+			});
+		}
+
+		public override System.Collections.IEnumerator Perform() {
+			yield return StartCoroutine(base.Perform());
+		}
+	}
+}

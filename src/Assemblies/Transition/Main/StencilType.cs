@@ -1,0 +1,17 @@
+namespace Assemblies.Transition.Main
+{
+	/*
+	 * 幾何選択肢（フラット形状）
+	 */
+	public enum StencilType
+	{
+		/// <summary>
+		/// Values start at 1, so a default of 0 is not a valid stencil.
+		/// </summary>
+		Ribbon = 1,
+		Flower = 2,
+		Hat = 3,
+		Star = 4,
+		Heart = 5
+	}
+}

@@ -1,0 +1,9 @@
+namespace Models.Common
+{
+    /// <summary>
+    /// すべてのモデルの基底
+    /// </summary>
+    public abstract class Base
+    {
+    }
+}

@@ -1,0 +1,23 @@
+namespace Models.Movie
+{
+	/**
+	 * @brief キャラクター種別
+	 */
+	public enum CharacterType
+	{
+		/// <summary>
+		/// Values 1–11 match the tag IDs in CHARACTER_TYPE_TAG_ID_MAP.
+		/// </summary>
+		HelloKitty			= 1,
+		MyMelody			,
+		LittleTwinStars		,
+		Cinnamon			,
+		Kuromi				,
+		PomPomPurin			,
+		Charmmy				,
+		SugerBunnies		,
+		Keroppi				,
+		BadTZMaru			,
+		Others
+	}
+}

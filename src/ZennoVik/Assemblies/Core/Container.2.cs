@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace ZennoVik.Assemblies.Core
+{
+	/// <summary>
+	/// The CRTP base keeps one static instance per concrete subclass. When several instances exist,
+	/// the one that woke last wins.
+	/// </summary>
+	public class Container<T> : Container where T : Container<T>
+	{
+		private static T _instance;
+		public static T instance {
+			get {
+				return _instance;
+			}
+		}
+
+
+		// MonoBehaviour Function
+
+		public override void Awake ()
+		{
+			base.Awake ();
+
+			_instance = this as T;
+		}
+		public override void OnDestroy ()
+		{
+			base.OnDestroy ();
+
+			// Any destroy clears the slot, even if another instance has already replaced it.
+			_instance = null;
+		}
+	}
+}
