@@ -3,7 +3,6 @@ using ZennoVik;
 using ZennoVik.Utilities;
 using ZennoVik.Libraries;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
 using Models.Common;
 
 namespace Assemblies

@@ -5,7 +5,6 @@ using ZennoVik;
 using ZennoVik.Tweens;
 using ZennoVik.Behaviours;
 using ZennoVik.Libraries;
-using ZennoVik.Assemblies.Base;
 using UnityEngine.EventSystems;
 
 namespace Assemblies
@@ -156,7 +155,7 @@ namespace Assemblies
 				{
                     yield return StartCoroutine(base.Perform());
 
-                    SingletonMonoBehaviour<ResourceLoader>.instance.PlaySE("LunchPlate/Choice/SE_Selection", isForcePlay: true);
+                    SingletonMonoBehaviour<ResourceLoader>.instance.PlaySE("LunchPlate/Choice/SE_Selection", true);
 
                     sequence.Init("bounce")
                             .ScaleToWithWait(this, 1f, 0.8f, 0.1f, EaseType.linear, LoopType.none)
@@ -262,7 +261,7 @@ namespace Assemblies
                             return;
                         }
 
-                        SingletonMonoBehaviour<ResourceLoader>.instance.PlayVoice("LunchPlate/Choice/Voice_lunch_friend_confirm", isForcePlay: true);
+                        SingletonMonoBehaviour<ResourceLoader>.instance.PlayVoice("LunchPlate/Choice/Voice_lunch_friend_confirm", true);
                         // The model is updated before Charactor and Dish are created, because
                         // their Prepare reads this value to pick their sprites.
                         Models.LunchPlate.LunchPlate.instance.charactor = selectedIcon.charactor;
@@ -288,7 +287,7 @@ namespace Assemblies
                 /// </summary>
                 public void PhaseNext()
                 {
-                    Common.Transition.Container.currentRoot.ToggleContainer<Subject.Container, Container>();
+                    TransitionRoot<Common.Transition.Container>.currentRoot.ToggleContainer<Subject.Container, Container>();
                 }
 			}
 

@@ -5,7 +5,6 @@ using ZennoVik.Tweens;
 using ZennoVik.Utilities;
 using ZennoVik.Libraries;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
 
 namespace Assemblies
 {

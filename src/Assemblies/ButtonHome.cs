@@ -2,10 +2,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using ZennoVik.Tweens;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Libraries;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
 
 namespace Assemblies
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
 
 namespace Assemblies
 {

@@ -3,9 +3,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using ZennoVik.Utilities;
 using ZennoVik.Libraries;
+using Analytics = Models.Common.Analytics;
 using ZennoVik.UI.Dialog;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
 using Models.Common;
 using Models.Main;
 

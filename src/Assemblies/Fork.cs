@@ -6,8 +6,6 @@ using ZennoVik;
 using Models.LunchPlate;
 using ZennoVik.Behaviours;
 using ZennoVik.Libraries;
-using ZennoVik.Assemblies.Base;
-using Models.Core;
 using System.Collections.Generic;
 using ZennoVik.Utilities;
 using UnityEngine.EventSystems;
@@ -399,7 +397,7 @@ namespace Assemblies
                     // Force plays the correct-answer sound, then destroys the heart after 3
                     // seconds.
                     sequence.InitOrLoad("Init")
-                            .Add(delegate() { SingletonMonoBehaviour<ResourceLoader>.instance.PlaySE("LunchPlate/Arrange/SE_Correct", isForcePlay: true); })
+                            .Add(delegate() { SingletonMonoBehaviour<ResourceLoader>.instance.PlaySE("LunchPlate/Arrange/SE_Correct", true); })
                             .Wait(3)
                             .Add(delegate() { GameObject.Destroy(this.gameObject); })
                             .Run();

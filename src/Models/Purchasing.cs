@@ -146,7 +146,7 @@ namespace Models
       {
         // Subject wraps the HTTP call, so the request is sent as soon as this method runs, not
         // when someone subscribes. A subscriber added after the response arrives gets nothing.
-        var _publisher = new Subject<Result>();
+        var _publisher = new UniRx.Subject<Result>();
 
         SendRequestAsObservable(APIMethod.Verify).Subscribe(
           responseText =>
@@ -203,7 +203,7 @@ namespace Models
       /// <returns>The as observable.</returns>
       public static IObservable<Result> PurchaseAsObservable(InAppPurchaseSetting.Product product)
       {
-        var _publisher = new Subject<Result>();
+        var _publisher = new UniRx.Subject<Result>();
 
         // Only the first store purchase event is handled. It is then sent to the server for
         // receipt validation.
@@ -227,7 +227,7 @@ namespace Models
       /// <returns>The as observable.</returns>
       public static IObservable<Result> RestoreAsObservable()
       {
-        var _publisher = new Subject<Result>();
+        var _publisher = new UniRx.Subject<Result>();
 
         Manager.instance.RestoreAsObservable().First().Subscribe(
           (purchasedProducts) =>
@@ -371,7 +371,7 @@ namespace Models
 
         if (publisher == null)
         {
-          publisher = new Subject<Result>();
+          publisher = new UniRx.Subject<Result>();
         }
 
         // An empty product array fails with NoSubscription before any request is sent.
@@ -450,7 +450,7 @@ namespace Models
 
       public static IObservable<Unit> ConsumeTicketAsObservable()
       {
-        var _publisher = new Subject<Unit>();
+        var _publisher = new UniRx.Subject<Unit>();
 
         Purchasing.SendRequestAsObservable(APIMethod.TicketConsume).Subscribe(
           responseText => 
@@ -577,7 +577,7 @@ namespace Models
 
       public static IObservable<ResourceInformationList.UpdateInformation> UpdateResourceList(ContentType contentType)
       {
-        var publisher = new Subject<ResourceInformationList.UpdateInformation>();
+        var publisher = new UniRx.Subject<ResourceInformationList.UpdateInformation>();
 
         var parameters = new Dictionary<string, object> {{ "content_type", (int)contentType}};
         var value = DAO.Prefs.GameDataMain.GetResourceListRetrieveTimestamp(contentType);

@@ -40,5 +40,55 @@ namespace ZennoVik
 			public object Result { get; private set; }
 			public Exception Error { get; private set; }
 		}
+
+		/// <summary>
+		/// Runs DoWork on a pool thread. RunWorkerCompleted is raised on the main thread by
+		/// Update (ThreadObserver pumps it every frame); IsBusy stays true until then.
+		/// </summary>
+		public class BackgroundWorker
+		{
+			private static int _count;
+			private readonly string _name = "BackgroundWorker" + System.Threading.Interlocked.Increment( ref _count );
+			private volatile bool _finished;
+			private RunWorkerCompletedEventArgs _completed;
+
+			public event EventHandler<DoWorkEventArgs> DoWork;
+			public event EventHandler<RunWorkerCompletedEventArgs> RunWorkerCompleted;
+
+			public bool IsBusy { get; private set; }
+
+			public string GetName()
+			{
+				return _name;
+			}
+
+			public void RunWorkerAsync( object argument )
+			{
+				IsBusy = true;
+				_finished = false;
+				System.Threading.ThreadPool.QueueUserWorkItem( _ => {
+					var e = new DoWorkEventArgs( argument, null );
+					try {
+						if( DoWork != null ) {
+							DoWork( this, e );
+						}
+					} catch( Exception exception ) {
+						e.Error = exception;
+					}
+					_completed = new RunWorkerCompletedEventArgs( e.Result, e.Error, e.IsCanceled );
+					_finished = true;
+				} );
+			}
+
+			public void Update()
+			{
+				if( IsBusy && _finished ) {
+					IsBusy = false;
+					if( RunWorkerCompleted != null ) {
+						RunWorkerCompleted( this, _completed );
+					}
+				}
+			}
+		}
 	}
 }

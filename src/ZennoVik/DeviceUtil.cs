@@ -1,4 +1,5 @@
 using UnityEngine;
+using Screen = UnityEngine.Screen;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using ZennoVik.Libraries;

@@ -13,7 +13,7 @@ namespace ZennoVik
     /// </summary>
     /// <param name="self">Self.</param>
     /// <param name="target">Target.</param>
-    public static IDisposable SubscribeToPosition(this UniRx.IObservable<UnityEngine.EventSystems.PointerEventData> self, Assemblies.Core.Rect target)
+    public static IDisposable SubscribeToPosition(this System.IObservable<UnityEngine.EventSystems.PointerEventData> self, Assemblies.Core.Rect target)
     {
       // Each pointer event moves the target to the 2D camera's world point under the screen
       // position.

@@ -18,7 +18,7 @@ namespace ZennoVik {
       return Observable.FromCoroutine<Image>((observer) => WaitForCompleteLoadImage(self, observer)).AsObservable();
     }
 
-    static System.Collections.IEnumerator WaitForCompleteLoadImage(Image image, UniRx.IObserver<Image> observer) {
+    static System.Collections.IEnumerator WaitForCompleteLoadImage(Image image, System.IObserver<Image> observer) {
       // Polled once per frame; if the flag never becomes true the stream never emits or completes.
       while (!image.hasCompleteLoadImage) {
         yield return null;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using ZennoVik.Libraries;
-using ZennoVik.Utilities.IO;
+using static ZennoVik.Utilities.IO;
 using System;
 using System.Text.RegularExpressions;
 

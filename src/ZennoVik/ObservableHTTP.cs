@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using System.Collections.Generic; // for Dictionary;
 using System.Text; // for Encoding.UTF8.GetBytes

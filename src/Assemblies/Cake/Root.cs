@@ -1,12 +1,10 @@
 using UnityEngine;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
 using ZennoVik.Tweens;
 using ZennoVik.UI.Loading;
 using ZennoVik.UI.Dialog;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using ResourceLoader = ZennoVik.Libraries.ResourceLoader;
 using Container = ZennoVik.UI.Dialog.Container;
 

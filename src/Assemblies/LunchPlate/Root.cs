@@ -111,7 +111,7 @@ namespace Assemblies.LunchPlate
                 negativeButtonText,
                 positiveButtonDelegate,
                 negativeButtonDelegate,
-                messageColor: messageColor
+                backgroundColor: messageColor
             );
             return true;
         }

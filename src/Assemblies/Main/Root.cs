@@ -10,6 +10,7 @@ namespace Assemblies.Main
 	using ZennoVik.UI.Dialog;
 	using ZennoVik.UI.Loading;
 	using ZennoVik.Utilities;
+	using Application = UnityEngine.Application;
 	using Models.Main;
 	
 	/// <summary>

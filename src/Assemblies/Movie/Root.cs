@@ -8,20 +8,15 @@ using UniRx;
 using ZennoVik;
 using ZennoVik.Libraries;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Serialization.Json;
 using ZennoVik.Assemblies.Core;
 using Models.Common;
-using Models.Common.UserData;
-using Models.Common.Resource;
-using Models.Common.Advertisement;
-using Models.Common.Advertisement.Jimdo;
 
 namespace Assemblies.Movie {
 	/// <summary>
 	/// Root of the movie scene; it stops the background music and opens the movie list once the
 	/// base perform step has finished.
 	/// </summary>
-	public class Root : TransitionRoot<Common.Transition.Container>
+	public class Root : TransitionRoot<Assemblies.Common.Transition.Container>
 	{
 		private static Root _instance;
 		private ReactiveProperty<bool> _rpMoviePlaying = new ReactiveProperty<bool>(false);
@@ -78,7 +73,7 @@ namespace Assemblies.Movie {
 		/// <summary>
 		/// Emits only when playing turns on; the value is true at that moment.
 		/// </summary>
-		public UniRx.IObservable<bool> OnFullScreenMoviePlayStart()
+		public System.IObservable<bool> OnFullScreenMoviePlayStart()
 		{
 			return _rpMoviePlaying.Where(x => x);
 		}
@@ -87,7 +82,7 @@ namespace Assemblies.Movie {
 		/// Emits false when playing turns off, and also once on subscribe, because the property
 		/// starts false.
 		/// </summary>
-		public UniRx.IObservable<bool> OnFullScreenMoviePlayFinish()
+		public System.IObservable<bool> OnFullScreenMoviePlayFinish()
 		{
 			return _rpMoviePlaying.Where(x => !x);
 		}
@@ -130,7 +125,7 @@ namespace Assemblies.Movie {
 						Models.Main.Tower.instance.launchMode = Models.Main.Tower.LaunchMode.Tower;
 						Models.Main.Tower.instance.launchFloor = Models.Main.Tower.Floor.Movie;
 						
-						ZennoVik.Assemblies.Core.Root.currentRoot.ShowContainer<Common.Download.Container>();
+						ZennoVik.Assemblies.Core.Root.currentRoot.ShowContainer<Assemblies.Common.Download.Container>();
 					}
 					
 					return true;
@@ -155,9 +150,9 @@ namespace Assemblies.Movie {
 		/// <summary>
 		/// The movie scene always uses the ribbon stencil for its transitions.
 		/// </summary>
-		protected override void OnTransitionContainerInstantiated (Common.Transition.Container container)
+		protected override void OnTransitionContainerInstantiated (Assemblies.Common.Transition.Container container)
 		{
-			container.stencilType = Common.Transition.StencilType.Ribbon;
+			container.stencilType = Assemblies.Common.Transition.StencilType.Ribbon;
 		}
 	}	
 }

@@ -7,8 +7,6 @@ using System.Collections.Generic;
 using ZennoVik;
 using ZennoVik.Libraries;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Serialization.Json;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Assemblies.Core;
 
 namespace Assemblies.Transition {

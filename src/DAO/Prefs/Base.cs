@@ -6,11 +6,8 @@ using System.Collections.Generic;
 using ZennoVik;
 using ZennoVik.Libraries;
 
-using Models.Common.UserData;
-using Models.Common.Resource;
-using Models.Common.Advertisement;
-using Models.Common.Advertisement.Jimdo;
-using Models.Common.Purchasing;
+using static Models.Common.Resource;
+using static Models.Common.Purchasing;
 
 namespace DAO.Prefs {
 	/// <summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using PreviewLabs;
 
 using ZennoVik;
-using Models.Common.Resource;
+using static Models.Common.Resource;
 
 namespace DAO.Prefs {
 	/// <summary>

@@ -108,7 +108,7 @@ namespace DAO.Prefs
 
 			// ハッシュが正しいか調べる
 			return ZennoVik.StringExtension.SHA256(
-				value: PLAYER_PREFS.GetString(key),
+				str: PLAYER_PREFS.GetString(key),
 				seed: HASH_SEED).ToLower() == PLAYER_PREFS.GetString(ZennoVik.StringExtension.Sprintf("{0}_HASH", key)).ToLower();
 		}
 
@@ -119,7 +119,7 @@ namespace DAO.Prefs
 		{
 			PLAYER_PREFS.SetString(key, value);
 			PLAYER_PREFS.SetString(ZennoVik.StringExtension.Sprintf("{0}_HASH", key), ZennoVik.StringExtension.SHA256(
-				value: value,
+				str: value,
 				seed: HASH_SEED).ToLower());
 			PLAYER_PREFS.Flush();
 		}

@@ -5,7 +5,6 @@ using UnityEngine.SceneManagement;
 using UniRx;
 using MiniJSON;
 using ZennoVik;
-using ZennoVik.Libraries.Analytics;
 using ZennoVik.Settings;
 
 
@@ -277,7 +276,7 @@ namespace Models.Common
         /// <param name="apiMethod">API method.</param>
         /// <param name="parameters">Parameters.</param>
         /// <param name="headers">Headers.</param>
-        static UniRx.IObservable<string> SendRequestAsObservable(APIMethod apiMethod, Dictionary<string, object> parameters = null, Dictionary<string, string> headers = null)
+        static System.IObservable<string> SendRequestAsObservable(APIMethod apiMethod, Dictionary<string, object> parameters = null, Dictionary<string, string> headers = null)
         {
             // The final true argument is passed to ObservableHTTP.Post as it stands.
             return ObservableHTTP.Post

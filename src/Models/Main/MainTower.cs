@@ -17,6 +17,7 @@ namespace Models.Main {
         public enum LaunchMode {
             OpeningMovie,
             Tower,
+            Play = OpeningMovie,    // the cold start, as the Download container checks it
         }
         /// <summary>
         /// The order sets the array indices; Roof, Setting and Movie-adjacent floors are not all

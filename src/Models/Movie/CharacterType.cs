@@ -5,6 +5,7 @@ namespace Models.Movie
 	 */
 	public enum CharacterType
 	{
+		Nothing				= 0,	// no character chosen (the default)
 		/// <summary>
 		/// Values 1–11 match the tag IDs in CHARACTER_TYPE_TAG_ID_MAP.
 		/// </summary>

@@ -25,7 +25,10 @@ namespace Models.Movie
 		{
 			Paid 	= 1,
 			Free 	= 2,
-			Parent 	= 3
+			Parent 	= 3,
+			NoFilter = 0,
+			New 	= 4,
+			Sample 	= 5
 		}
 
 		private BehaviorSubject<bool>	_onCompleteLoadMovieListPublisher 	= new BehaviorSubject<bool>(false);

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UniRx;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 
 namespace ZennoVik.Behaviours {
@@ -53,7 +52,7 @@ namespace ZennoVik.Behaviours {
       yield break;
     }
 
-    public UniRx.IObservable<Unit> OnReadyAsObservable() {
+    public System.IObservable<Unit> OnReadyAsObservable() {
       return this._onReadySubject.AsObservable();
     }
 

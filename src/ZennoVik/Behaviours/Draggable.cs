@@ -9,7 +9,7 @@ namespace ZennoVik.Behaviours
     /// <summary>
     /// Behaviourを適用したAssemblyがドラッグ操作可能になる
     /// </summary>
-    public class Draggable : Core.Base<Draggable>
+    public class Draggable : Base<Draggable>
     {
         #region FIELDS
         /// <summary>

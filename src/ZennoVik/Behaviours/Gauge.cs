@@ -12,7 +12,7 @@ namespace ZennoVik.Behaviours
     /// <summary>
     /// Imageオブジェクトにゲージ機能を追加する
     /// </summary>
-    public class Gauge : Core.Base<Gauge>
+    public class Gauge : Base<Gauge>
     {
         /// <summary>
         /// The fill always advances in 60 equal steps of 1/60 each.

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace ZennoVik.Behaviours
 {
-    public class LaunchParameterWatcher : Core.Base<LaunchParameterWatcher>
+    public class LaunchParameterWatcher : Base<LaunchParameterWatcher>
     {
         public delegate object CallbackPredecate();
         public delegate void OnDetectLaunchParameter(object data);

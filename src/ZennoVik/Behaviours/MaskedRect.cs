@@ -10,7 +10,7 @@ namespace ZennoVik.Behaviours
     /// <summary>
     /// 指定したRectが透過されるようにする
     /// </summary>
-    public class MaskedRect : Core.Base<MaskedRect>
+    public class MaskedRect : Base<MaskedRect>
     {
         public enum MaskType
         {

@@ -7,7 +7,7 @@ namespace ZennoVik.Behaviours
     /// <summary>
     /// イベントを透過可能になる
     /// </summary>
-    public class Penetratable : Core.Base<Penetratable>, 
+    public class Penetratable : Base<Penetratable>, 
         IPointerEnterHandler, IPointerExitHandler, 
         IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, 
         IBeginDragHandler, IDragHandler, IEndDragHandler

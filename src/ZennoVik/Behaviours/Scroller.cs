@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 using ZennoVik;
 using ZennoVik.Assemblies;
 using ZennoVik.Tweens;
-using ZennoVik.Resources;
+using Core = ZennoVik.Assemblies.Core;
 using ZennoVik.Utilities;
 
 namespace ZennoVik.Behaviours {

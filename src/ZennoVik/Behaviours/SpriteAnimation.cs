@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Collections;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Assemblies.Components;
-using ZennoVik.UI.ChildLock.Container;
 using UIRect = ZennoVik.Assemblies.Core.Rect;
 using UIImage = ZennoVik.Assemblies.Core.Image;
-using Extensions = ZennoVik.Extensions;
 
 namespace ZennoVik.Behaviours
 {

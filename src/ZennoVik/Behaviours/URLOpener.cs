@@ -5,7 +5,6 @@ using ZennoVik;
 using ZennoVik.Assemblies.Core;
 using Utilities = ZennoVik.Utilities;
 using UIRect = ZennoVik.Assemblies.Core.Rect;
-using UIButton = ZennoVik.Assemblies.Core.Button;
 using ChildLock = ZennoVik.UI.ChildLock.Container;
 using UIText = ZennoVik.Assemblies.Core.Text;
 
@@ -63,7 +62,7 @@ namespace ZennoVik.Behaviours
             {
                 // The URL opens only if the gate unlocks; on any other outcome nothing happens.
                 Utilities.UI.ChildLock(
-                    unlockSuccessHandler: () => {OpenURL();}
+                    onUnlock: () => {OpenURL();}
                 );
             }
             else

@@ -356,7 +356,7 @@ namespace ZennoVik.Libraries
 
               onDownloadComplete((e is TimeoutException) ? DownloadStatus.Timeout : DownloadStatus.Failure, e.Message);
             },
-            new CancellationToken(_cancellation));
+            new UniRx.CancellationToken(_cancellation));
       }
     }
 
@@ -442,9 +442,9 @@ namespace ZennoVik.Libraries
 
       // Animation bundles may reference linked prefabs that are loaded as separate bundles
       // afterwards.
-      if (ri.name.Contains(Animation.EXTENSION))
+      if (ri.resourceType == ResourceInformation.ResourceType.Animation)
       {
-        yield return LoadSubAsset_Anime(goSSAnimeMap[Animation.EXTENSION]);
+        yield return LoadSubAsset_Anime(goSSAnimeMap[EXTENSION_MAP[ResourceInformation.ResourceType.Animation]]);
       }
 
       if (null != observer) observer.OnCompleted();

@@ -148,8 +148,7 @@ namespace ZennoVik.Libraries
 		}
 		
 		/// <summary>
-		/// Missing keys return the default instead of throwing; there is no bool getter, so bool
-		/// entries are reachable only through HasKey.
+		/// Missing keys return the default instead of throwing.
 		/// </summary>
 		public string GetString(string key, string defaultValue = null) {
 			if (! CheckKey<string>(key, null == defaultValue ? false : true)) {
@@ -173,6 +172,14 @@ namespace ZennoVik.Libraries
 				}
 
 				return _localizationMapFloat[key];
+		}
+		
+		public bool GetBool(string key, bool defaultValue = false) {
+				if (! CheckKey<bool>(key, defaultValue)) {
+					return defaultValue;
+				}
+
+				return _localizationMapBool[key];
 		}
 	}
 }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 
 using UnityEngine;
+using Application = UnityEngine.Application;
 
 using UniRx;
 
@@ -269,6 +270,15 @@ namespace ZennoVik.Libraries
 		public string CreateAssetName(string extension)
 		{
 			return ZennoVik.Utilities.IO.Path.CombineAll(new string[] { "Assets", "SupportingAssets", ASSET_PREFIX_MAP[resourceType], StringExtension.Sprintf("{0}{1}", name, extension) }).ToLower();
+		}
+
+		/// <summary>
+		/// Loads the asset straight from Resources at prefabPath (the debug path that skips the
+		/// downloaded bundle); null when there is none.
+		/// </summary>
+		public UnityEngine.Object LoadResource()
+		{
+			return UnityEngine.Resources.Load(prefabPath);
 		}
 
 		private void InitializeByAssetPath(string platformName, string path)

@@ -1,5 +1,4 @@
 using MiniJSON;
-using ZennoVik.Exceptions;
 using ZennoVik.Settings;
 using ZennoVik.Utilities;
 using System;

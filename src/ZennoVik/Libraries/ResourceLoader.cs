@@ -132,7 +132,7 @@ namespace ZennoVik.Libraries {
 		/// </summary>
 		/// <param name="resourceType">Resource type.</param>
 		/// <param name="resourceName">Resource name.</param>
-		public UniRx.IObservable<ResourceInformation> OnPrepareStartAsObservable(ResourceInformation.ResourceType resourceType, string resourceName) {
+		public System.IObservable<ResourceInformation> OnPrepareStartAsObservable(ResourceInformation.ResourceType resourceType, string resourceName) {
 			return OnPrepareStartAsObservable(ResourceInformationList.instance.Find(resourceType, resourceName));
 		}
 		
@@ -140,7 +140,7 @@ namespace ZennoVik.Libraries {
 		/// Raises the Prepare start as observable event.
 		/// </summary>
 		/// <param name="ri">Ri.</param>
-		public UniRx.IObservable<ResourceInformation> OnPrepareStartAsObservable(ResourceInformation ri) {
+		public System.IObservable<ResourceInformation> OnPrepareStartAsObservable(ResourceInformation ri) {
 			return GetOnPrepareStart(ri).AsObservable();
 		}
 		
@@ -149,7 +149,7 @@ namespace ZennoVik.Libraries {
 		/// </summary>
 		/// <param name="resourceType">Resource type.</param>
 		/// <param name="resourceName">Resource name.</param>
-		public UniRx.IObservable<ResourceInformation> OnPrepareFinishAsObservable(ResourceInformation.ResourceType resourceType, string resourceName) {
+		public System.IObservable<ResourceInformation> OnPrepareFinishAsObservable(ResourceInformation.ResourceType resourceType, string resourceName) {
 			return OnPrepareFinishAsObservable(ResourceInformationList.instance.Find(resourceType, resourceName));
 		}
 		
@@ -157,7 +157,7 @@ namespace ZennoVik.Libraries {
 		/// Raises the Prepare finish as observable event.
 		/// </summary>
 		/// <param name="ri">Ri.</param>
-		public UniRx.IObservable<ResourceInformation> OnPrepareFinishAsObservable(ResourceInformation ri) {
+		public System.IObservable<ResourceInformation> OnPrepareFinishAsObservable(ResourceInformation ri) {
 			return GetOnPrepareFinish(ri).AsObservable();
 		}
 		
@@ -166,7 +166,7 @@ namespace ZennoVik.Libraries {
 		/// </summary>
 		/// <param name="resourceType">Resource type.</param>
 		/// <param name="resourceName">Resource name.</param>
-		public UniRx.IObservable<ResourceInformation> OnPrepareSucceedAsObservable(ResourceInformation.ResourceType resourceType, string resourceName) {
+		public System.IObservable<ResourceInformation> OnPrepareSucceedAsObservable(ResourceInformation.ResourceType resourceType, string resourceName) {
 			return OnPrepareSucceedAsObservable(ResourceInformationList.instance.Find(resourceType, resourceName));
 		}
 		
@@ -174,7 +174,7 @@ namespace ZennoVik.Libraries {
 		/// Raises the Prepare succeed as observable event.
 		/// </summary>
 		/// <param name="ri">Ri.</param>
-		public UniRx.IObservable<ResourceInformation> OnPrepareSucceedAsObservable(ResourceInformation ri) {
+		public System.IObservable<ResourceInformation> OnPrepareSucceedAsObservable(ResourceInformation ri) {
 			return GetOnPrepareFinish(ri).AsObservable();
 		}
 		
@@ -183,7 +183,7 @@ namespace ZennoVik.Libraries {
 		/// </summary>
 		/// <param name="resourceType">Resource type.</param>
 		/// <param name="resourceName">Resource name.</param>
-		public UniRx.IObservable<ResourceInformation> OnPrepareFailureAsObservable(ResourceInformation.ResourceType resourceType, string resourceName) {
+		public System.IObservable<ResourceInformation> OnPrepareFailureAsObservable(ResourceInformation.ResourceType resourceType, string resourceName) {
 			return OnPrepareFailureAsObservable(ResourceInformationList.instance.Find(resourceType, resourceName));
 		}
 		
@@ -191,7 +191,7 @@ namespace ZennoVik.Libraries {
 		/// Raises the prepare failure as observable event.
 		/// </summary>
 		/// <param name="ri">Ri.</param>
-		public UniRx.IObservable<ResourceInformation> OnPrepareFailureAsObservable(ResourceInformation ri) {
+		public System.IObservable<ResourceInformation> OnPrepareFailureAsObservable(ResourceInformation ri) {
 			// Emits only when loading is slow or fails: Amb follows whichever stream emits first,
 			// either the start event delayed by PREPARE_FAILURE_THRESHOLD seconds or the finish
 			// event. The Where filter then drops the value if the resource is already marked

@@ -138,6 +138,7 @@ namespace ZennoVik.Libraries
             {
                 return this._onLoadComplete;
             }
+            set { this._onLoadComplete = value; }
         }
         private OnLoadCompleteDelegate _onLoadComplete = null;
 
@@ -147,6 +148,7 @@ namespace ZennoVik.Libraries
             {
                 return this._onLoadFailure;
             }
+            set { this._onLoadFailure = value; }
         }
         private OnLoadFailureDelegate _onLoadFailure = null;
 
@@ -156,6 +158,7 @@ namespace ZennoVik.Libraries
             {
                 return this._onReceiveCustomScheme;
             }
+            set { this._onReceiveCustomScheme = value; }
         }
         private OnReceiveCustomSchemeDelegate _onReceiveCustomScheme = null;
 

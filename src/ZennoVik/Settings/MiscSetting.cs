@@ -9,8 +9,8 @@ namespace ZennoVik.Settings {
 	/// </summary>
 	public class MiscSetting : SettingAbstract<MiscSetting> {
 		[SerializeField]
-		private DimensionMode _defaultDimensionMode = DimensionMode.Unity2D;
-		public DimensionMode defaultDimensionMode {
+		private Assemblies.DimensionMode _defaultDimensionMode = Assemblies.DimensionMode.Unity2D;
+		public Assemblies.DimensionMode defaultDimensionMode {
 			get { return _defaultDimensionMode; }
 			set { if (_defaultDimensionMode != value) { _defaultDimensionMode = value; Apply(); } }
 		}

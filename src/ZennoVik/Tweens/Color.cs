@@ -7,7 +7,7 @@ namespace ZennoVik.Tweens {
 	/// in Awake.
 	/// </summary>
 	[AddComponentMenu("ZennoVik/Tween/Color")]
-	public class Color : Base {
+	public class ColorTween : Base {
 		
 		#region public
 		new public UnityEngine.Color from {

@@ -13,6 +13,7 @@ namespace ZennoVik.Tweens {
 		private OnUpdateTweenValueDelegate _callback;
 		public OnUpdateTweenValueDelegate callback {
 			get { return _callback; }
+			set { _callback = value; }
 		}
 		
 		new public float from {

@@ -40,6 +40,8 @@ namespace ZennoVik.Utilities
 		/// </summary>
 		public enum ErrorCode
 		{
+			None = 0,
+
 			/// <summary>
 			/// HTTP error.
 			/// </summary>
@@ -142,7 +144,7 @@ namespace ZennoVik.Utilities
 		{
 			get
 			{
-				return Application.internetReachability != NetworkReachability.NotReachable;
+				return UnityEngine.Application.internetReachability != NetworkReachability.NotReachable;
 			}
 			private set
 			{
@@ -234,7 +236,7 @@ namespace ZennoVik.Utilities
 		/// <param name="onFailureDelegate">On failure delegate.</param>
 		public static void GET(string url, Dictionary<string, object> parameters = null, Dictionary<string, string> requestHeaders = null, bool noCache = DEFAULT_NO_CACHE, float timeout = DEFAULT_TIMEOUT, int retryCount = DEFAULT_RETRY_COUNT, OnSuccessDelegate onSuccessDelegate = null, OnProcessDelegate onProcessDelegate = null, OnFailureDelegate onFailureDelegate = null)
 		{
-			if (Application.isEditor && !Application.isPlaying) {
+			if (UnityEngine.Application.isEditor && !UnityEngine.Application.isPlaying) {
 				#if UNITY_EDITOR
 				// for test
 				EditorCoroutine.Start(Request(RequestMethod.GET, url, parameters, requestHeaders, noCache, timeout, retryCount, onSuccessDelegate, onProcessDelegate, onFailureDelegate));
@@ -256,7 +258,7 @@ namespace ZennoVik.Utilities
 		/// <param name="onFailureDelegate">On failure delegate.</param>
 		public static void POST(string url, Dictionary<string, object> parameters = null, Dictionary<string, string> requestHeaders = null, bool noCache = DEFAULT_NO_CACHE, float timeout = DEFAULT_TIMEOUT, int retryCount = DEFAULT_RETRY_COUNT, OnSuccessDelegate onSuccessDelegate = null, OnProcessDelegate onProcessDelegate = null, OnFailureDelegate onFailureDelegate = null)
 		{
-			if (Application.isEditor && !Application.isPlaying) {
+			if (UnityEngine.Application.isEditor && !UnityEngine.Application.isPlaying) {
 				#if UNITY_EDITOR
 				// for test
 				EditorCoroutine.Start(Request(RequestMethod.POST, url, parameters, requestHeaders, noCache, timeout, retryCount, onSuccessDelegate, onProcessDelegate, onFailureDelegate));
@@ -449,8 +451,8 @@ namespace ZennoVik.Utilities
 
 				headers[REQUEST_HEADER_KEY_DEVICE_NAME] = SystemInfo.deviceModel;
 				headers[REQUEST_HEADER_KEY_DEVICE_TYPE] = "1";
-				headers[REQUEST_HEADER_KEY_DEVICE_WIDTH] = Screen.width.ToString();
-				headers[REQUEST_HEADER_KEY_DEVICE_HEIGHT] = Screen.height.ToString();
+				headers[REQUEST_HEADER_KEY_DEVICE_WIDTH] = UnityEngine.Screen.width.ToString();
+				headers[REQUEST_HEADER_KEY_DEVICE_HEIGHT] = UnityEngine.Screen.height.ToString();
 
 				headers[REQUEST_HEADER_KEY_PLATFORM_TYPE] = "1";
 				headers[REQUEST_HEADER_KEY_OS_TYPE] = "1";

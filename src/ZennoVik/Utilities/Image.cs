@@ -1,7 +1,7 @@
 using UnityEngine;
 
 namespace ZennoVik.Utilities {
-	public static class Image {
+	public static class ImageUtility {
 		public static BackgroundWorker ClipRectangle(string sourcePath, string destinationPath, Vector2 pivot, Vector2 size, OnCompleteClipDelegate onComplete) {
 			return _Clip(sourcePath, destinationPath, pivot, size, ClipType.Rectangle, onComplete);
 		}

@@ -8,6 +8,14 @@ namespace ZennoVik.Utilities{
 	/// </summary>
 	public class NativeDevice{
 		/// <summary>
+		/// Result code the permission request reports back (Android's PackageManager values).
+		/// </summary>
+		public enum RequestPermissionResult {
+			GRANTED = 0,
+			DENIED = -1,
+		}
+
+		/// <summary>
 		/// Each read builds a new AndroidJavaClass for the Java manager, so nothing is cached
 		/// between calls.
 		/// </summary>

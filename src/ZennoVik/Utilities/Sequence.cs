@@ -8,10 +8,6 @@ using Rect = ZennoVik.Assemblies.Core.Rect;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using ZennoVik.Variables;
-using ZennoVik.Temporary.BaseData;
-using ZennoVik.Extensions;	// C#3.0
-using Debug = ZennoVik.Debug;
 
 namespace ZennoVik.Utilities {
 	/// <summary>
@@ -1492,7 +1488,7 @@ namespace ZennoVik.Utilities {
 			/// <param name="duration">変更にかかる時間</param>
 			/// <param name="easeType">アニメーションの種類</param>
 			/// <param name="loopType">ループを行うか。行う場合はパターン</param>
-			public SequenceContainer FadeInWithWait(Rect assembly, float duration, EaseType easeType = EaseType.linear, LoopType loopType = LoopType.none) {
+			public SequenceContainer FadeInWithWait(Rect assembly, float duration = 0.5f, EaseType easeType = EaseType.linear, LoopType loopType = LoopType.none) {
 				return AddTweenSequence(assembly, delegate() {
 					return assembly.FadeIn(duration, easeType, loopType);
 				}

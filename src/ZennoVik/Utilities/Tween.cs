@@ -224,7 +224,7 @@ namespace ZennoVik.Utilities
             if (null == assembly || null == assembly.gameObject || !assembly.gameObject.activeInHierarchy)
                 return null;
 
-            Tweens.Color tween = assembly.gameObject.AddComponent<Tweens.Color>();
+            Tweens.ColorTween tween = assembly.gameObject.AddComponent<Tweens.ColorTween>();
             tween.from = from;
             // The first half aims at the channel-wise sum from + to, which can exceed 1. For
             // example, from (1, 0, 0, 1) plus to (0, 0, 1, 1) gives (1, 0, 1, 2).
@@ -240,7 +240,7 @@ namespace ZennoVik.Utilities
             // The second half is a separate component on the same object. It starts from the
             // summed colour and ends on to, so both halves share one Color type and run side by
             // side.
-            Tweens.Color subTween = assembly.gameObject.AddComponent<ZennoVik.Tweens.Color>();
+            Tweens.ColorTween subTween = assembly.gameObject.AddComponent<ZennoVik.Tweens.ColorTween>();
             subTween.from = from + to;
             subTween.to = to;
             // The delay of half the duration holds the second tween back until the first half has
@@ -263,7 +263,7 @@ namespace ZennoVik.Utilities
             if (null == assembly || null == assembly.gameObject || !assembly.gameObject.activeInHierarchy)
                 return null;
 
-            ZennoVik.Tweens.Color tween = assembly.gameObject.AddComponent<ZennoVik.Tweens.Color>();
+            ZennoVik.Tweens.ColorTween tween = assembly.gameObject.AddComponent<ZennoVik.Tweens.ColorTween>();
             // Unlike ColorTo, this goes straight from from to to in a single step over the whole
             // duration.
             tween.from = from;

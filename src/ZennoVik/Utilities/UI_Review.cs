@@ -1,5 +1,4 @@
 using System;
-using Sequence;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
 using ZennoVik.Settings;

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Libraries;
 using ZennoVik.Utilities;
 using ZennoVik.Tweens;
-using ZennoVik.Models.System;
 
 namespace Assemblies.Cake.Decoration
 {

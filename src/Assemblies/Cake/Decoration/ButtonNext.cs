@@ -2,12 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Libraries;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Tweens;
-using ZennoVik.Models.System;
 
 namespace Assemblies.Cake.Decoration
 {

@@ -4,14 +4,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using ZennoVik;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Libraries;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Tweens;
 using Models;
 using Models.Cake;
 using Models.Cake.Enumerates;
+using DateTime = System.DateTime;
 
 namespace Assemblies.Cake.Decoration
 {

@@ -9,7 +9,7 @@ using ZennoVik.Assemblies.Core;
 using ZennoVik.Behaviours;
 using ZennoVik.Libraries;
 using ZennoVik.Tweens;
-using ZennoVik.Utilities.Sequence;
+using static ZennoVik.Utilities.Sequence;
 using Rect = ZennoVik.Assemblies.Core.Rect;
 
 namespace Assemblies.Cake.Decoration

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using ZennoVik;
 using ZennoVik.Libraries;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
 

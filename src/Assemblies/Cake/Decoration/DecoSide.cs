@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 using ZennoVik;
 using ZennoVik.Behaviours;
 using ZennoVik.Libraries;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 
 namespace Assemblies.Cake.Decoration

@@ -1,7 +1,7 @@
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
 using ZennoVik.Tweens;
-using ZennoVik.Utilities.Sequence;
+using static ZennoVik.Utilities.Sequence;
 
 namespace Assemblies.Cake.RubCream 
 {

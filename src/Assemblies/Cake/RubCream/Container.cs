@@ -1,12 +1,10 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.UI.Dialog;
 using ZennoVik.Libraries;
 using ZennoVik.Tweens;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using ResourceLoader = ZennoVik.Libraries.ResourceLoader;
 
 namespace Assemblies.Cake.RubCream 

@@ -3,7 +3,6 @@ using ZennoVik;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 
 namespace Assemblies.Cake.RubCream 
 {

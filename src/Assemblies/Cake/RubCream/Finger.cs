@@ -1,7 +1,6 @@
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Behaviours;
 using ZennoVik.Tweens;
-using ZennoVik.Utilities.Sequence;
 
 namespace Assemblies.Cake.RubCream 
 {

@@ -1,11 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using Cysharp.Threading.Tasks;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
 using Models.Cake.Enumerates;
-using TweenSequence = ZennoVik.Utilities.Sequence.Sequence;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,8 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Cysharp.Threading.Tasks;
-using DG.Tweening;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
 using Models.Cake;

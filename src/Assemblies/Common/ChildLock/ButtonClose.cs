@@ -1,11 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using Cysharp.Threading.Tasks;
-using DG.Tweening;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
-using TweenSequence = ZennoVik.Utilities.Sequence.Sequence;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Events;

@@ -2,11 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DG.Tweening;
 using ZennoVik;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
-using TweenSequence = ZennoVik.Utilities.Sequence.Sequence;
 using UnityEngine;
 using UniRx;
 

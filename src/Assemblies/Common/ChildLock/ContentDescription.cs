@@ -1,10 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Cysharp.Threading.Tasks;
-using DG.Tweening;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
-using TweenSequence = ZennoVik.Utilities.Sequence.Sequence;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Cysharp.Threading.Tasks;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using UniRx;
 using UnityEngine;

@@ -4,10 +4,12 @@ using System.Text.RegularExpressions;
 using ZennoVik;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
+using Analytics = Models.Common.Analytics;
 using ZennoVik.Settings;
 using ZennoVik.Tweens;
 using ZennoVik.UI.Dialog;
 using ZennoVik.Utilities;
+using Application = UnityEngine.Application;
 using Models.Common;
 using Models.Main;
 using UniRx;
@@ -223,7 +225,7 @@ namespace Assemblies.Common.Download {
 			
 			// The main floor in play mode only hides this screen, with no scene toggle and no
 			// ticket use.
-			if(Tower.instance.selectFloorName == "Main" && Tower.instance.launchMode == LaunchMode.Play) {
+			if(Tower.instance.selectFloorName == "Main" && Tower.instance.launchMode == Tower.LaunchMode.Play) {
 				Root.currentRoot.HideContainer<Container>();
 			}
 			else if(shouldConsumeFreeTrialTicketRemain) {

@@ -1,5 +1,4 @@
 using ZennoVik;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Behaviours;
 using UnityEngine;

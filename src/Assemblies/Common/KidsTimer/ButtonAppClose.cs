@@ -1,4 +1,3 @@
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using System.Collections;
 using UnityEngine;

@@ -2,14 +2,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections;
 using System.Collections.Generic;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.CollectionExtension;
-using ZennoVik.OperationExtension;
-using ZennoVik.RandomExtension;
 using ZennoVik.Tweens;
-using ZennoVik.WaitCoroutine;
-using ZennoVik.Libraries.KeyEventManager;
 
 namespace Assemblies.Common.MigrationDialog
 {

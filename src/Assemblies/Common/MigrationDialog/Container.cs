@@ -2,16 +2,10 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ZennoVik;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.CollectionExtension;
 using ZennoVik.Libraries;
-using ZennoVik.Libraries.KeyEventManager;
+using Analytics = Models.Common.Analytics;
 using ZennoVik.Tweens;
-using ZennoVik.Tweens.Action;
-using ZennoVik.OperationExtension;
-using ZennoVik.StringExtension;
-using ZennoVik.Utilities.Sequence;
 using Models.Common;
 using Models.Main;
 

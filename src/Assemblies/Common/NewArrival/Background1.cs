@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections;
 using System.Collections.Generic;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 
 namespace Assemblies.Common.NewArrival

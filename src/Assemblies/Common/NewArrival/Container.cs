@@ -606,7 +606,7 @@ namespace Assemblies.Common.NewArrival
                 return true;
             };
 
-            ZennoVik.Utilities.UI.ShowDialog(message, title, buttonPL, buttonNL, yes, no, messageColor: color);
+            ZennoVik.Utilities.UI.ShowDialog(message, title, buttonPL, buttonNL, yes, no, backgroundColor: color);
 
             return true;
         }

@@ -1,6 +1,5 @@
 namespace Assemblies.Common.NewArrivalShelf
 {
-    using ZennoVik.Assemblies.Base;
     using ZennoVik.Assemblies.Core;
     using System.Collections;
     public class Background3 : Image, IAssemblySprite

@@ -1,9 +1,8 @@
 namespace Assemblies.Common.NewArrivalShelf
 {
-    using ZennoVik.Assemblies.Base;
     using ZennoVik.Assemblies.Core;
     using ZennoVik.Tweens;
-    using ZennoVik.Utilities.Sequence;
+    using Base = ZennoVik.Assemblies.Core.Base;
     using System.Collections;
     using UnityEngine;
     using UnityEngine.EventSystems;

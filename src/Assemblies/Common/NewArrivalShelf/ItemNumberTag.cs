@@ -7,7 +7,6 @@ namespace Assemblies.Common.NewArrivalShelf
 	using ZennoVik.Assemblies.Core;
 	using ZennoVik.Libraries;
 	using ZennoVik.Tweens;
-	using ZennoVik.Utilities.Sequence;
 	using UnityEngine;
 
 	/// <summary>

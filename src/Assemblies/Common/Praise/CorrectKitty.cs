@@ -6,7 +6,6 @@ namespace Assemblies.Common.Praise
     using ZennoVik.Assemblies.Core;
     using ZennoVik.Behaviours;
     using ZennoVik.Tweens;
-    using ZennoVik.Utilities.Sequence;
     using UnityEngine;
 
     /// <summary>

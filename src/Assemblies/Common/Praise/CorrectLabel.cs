@@ -5,7 +5,6 @@ namespace Assemblies.Common.Praise
     using ZennoVik.Assemblies;
     using ZennoVik.Assemblies.Core;
     using ZennoVik.Tweens;
-    using ZennoVik.Utilities.Sequence;
     using UnityEngine;
 
     /// <summary>

@@ -6,7 +6,6 @@ namespace Assemblies.Common.Praise
 	using ZennoVik.Assemblies;
 	using ZennoVik.Assemblies.Core;
 	using ZennoVik.Libraries;
-	using ZennoVik.Utilities.Sequence;
 	using UnityEngine;
 
 	/// <summary>

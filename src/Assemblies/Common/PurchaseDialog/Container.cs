@@ -7,9 +7,10 @@ namespace Assemblies.Common.PurchaseDialog
 	using ZennoVik.Assemblies;
 	using ZennoVik.Assemblies.Core;
 	using ZennoVik.Libraries;
+	using Analytics = Models.Common.Analytics;
 	using ZennoVik.UI.Dialog;
 	using ZennoVik.Utilities;
-	using ZennoVik.Utilities.Sequence;
+	using ZennoVik.Tweens;
 	using Models.Common;
 	using UniRx;
 	using UnityEngine;
@@ -92,9 +93,9 @@ namespace Assemblies.Common.PurchaseDialog
 
 			// The Escape key closes the dialog.
 			Root.currentRoot.keyEventManager.RegisterKeyUpEventHandler(
-				parent: this,
-				key: KeyCode.Escape,
-				handler: OnBackKeyDown
+				this,
+				KeyCode.Escape,
+				OnBackKeyDown
 			);
 
 			this.background = this.Instantiate<Background>();
@@ -140,8 +141,8 @@ namespace Assemblies.Common.PurchaseDialog
 								var closeButton = I18N.GetString(Container.I18N_KEY_DIALOG_PURCHASE_THANKS_BUTTON_CLOSE);
 								ZennoVik.Utilities.UI.ShowDialog(
 									I18N.GetString(Container.I18N_KEY_DIALOG_PURCHASE_THANKS_MESSAGE, string.Empty, false, true),
-									neutralText: closeButton,
-									onSingleTapNeutralButton: () => {
+									textButtonPositive: closeButton,
+									onSingleTapButtonPositive: () => {
 										// onPurchased runs before the dialog starts to close.
 										if (this.onPurchased != null)
 										{
@@ -186,7 +187,7 @@ namespace Assemblies.Common.PurchaseDialog
 			// On a load failure the user sees the network error dialog and this dialog closes.
 			WebView.instance.onLoadFailure = (int code, string message) => {
 				global::Debug.Log("Any error occured!!: [ Code: {0}, Message: {1} ]", code, message);
-				ZennoVik.Utilities.UI.ShowNetworkErrorDialog(null, linkToTop: true, reason: "P9");
+				ZennoVik.Utilities.UI.ShowNetworkErrorDialog(null, true, "P9");
 				this.Hide();
 			};
 

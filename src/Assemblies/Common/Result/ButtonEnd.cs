@@ -5,7 +5,6 @@ namespace Assemblies.Common.Result
 	using ZennoVik.Assemblies.Core;
 	using ZennoVik.Libraries;
 	using ZennoVik.Tweens;
-	using ZennoVik.Utilities.Sequence;
 	using System.Collections;
 	using System.Collections.Generic;
 	using UnityEngine;

@@ -6,7 +6,6 @@ namespace Assemblies.Common.Result
 	using ZennoVik.Assemblies;
 	using ZennoVik.Assemblies.Core;
 	using ZennoVik.Tweens;
-	using ZennoVik.Utilities.Sequence;
 	using UnityEngine;
 	using UnityEngine.EventSystems;
 

@@ -2,7 +2,6 @@ using ZennoVik;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Behaviours;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using System.Collections;
 using UniRx;
 

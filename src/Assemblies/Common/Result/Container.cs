@@ -1,8 +1,6 @@
 using ZennoVik;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
-using ZennoVik.Utilities.Sequence;
-using ZennoVik.UI.CommonUI;
 using System.Collections;
 using System.Collections.Generic;
 using ZennoVik.UI.Dialog;
@@ -41,7 +39,7 @@ namespace Assemblies.Common.Result {
                 return this._resultGoodCharaIndexList;
             }
         }
-        private Subject<Unit> _subjectOpenedAllCurtain = new Subject<Unit>();
+        private UniRx.Subject<Unit> _subjectOpenedAllCurtain = new UniRx.Subject<Unit>();
 
         private ButtonEnd buttonEnd;
         private ButtonReplay buttonReplay;
@@ -151,7 +149,7 @@ namespace Assemblies.Common.Result {
             }
         }
 
-        public IObservable<Unit> OpenedAllCurtainAsObservable() {
+        public System.IObservable<Unit> OpenedAllCurtainAsObservable() {
             return this._subjectOpenedAllCurtain.AsObservable();
         }
 
@@ -318,9 +316,9 @@ namespace Assemblies.Common.Result {
                 title,
                 buttonPositiveText,
                 buttonNegativeText,
-                onTapButtonPositiveDelegate: onTapButtonPositive,
-                onTapButtonNegativeDelegate: onTapButtonNegative,
-                titleColor: titleColor
+                onSingleTapButtonPositive: onTapButtonPositive,
+                onSingleTapButtonNegative: onTapButtonNegative,
+                backgroundColor: titleColor
             );
 
             return true;

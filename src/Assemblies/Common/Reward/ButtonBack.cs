@@ -2,7 +2,6 @@ using ZennoVik.Assemblies.Core;
 using ZennoVik.Behaviours;
 using ZennoVik.Tweens;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using System.Collections;
 
 namespace Assemblies.Common.Reward {

@@ -1,6 +1,5 @@
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
-using ZennoVik.Utilities.Sequence;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -2,14 +2,13 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
 using ZennoVik.Utilities;
 
 namespace Assemblies.Common.Reward
 {
-	public class ButtonReplay : Image, IAssemblySprite
+	public class ButtonReplay : ZennoVik.Assemblies.Core.Image, IAssemblySprite
 	{
 		/* Override */
 		public override void Prepare()

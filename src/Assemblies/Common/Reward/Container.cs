@@ -36,6 +36,7 @@ namespace Assemblies.Common.Reward
 
 		private static Container _instance;
 		public static Container instance { get { return _instance; } }
+		private static TransitionRoot<Transition.Container> currentRoot { get { return TransitionRoot<Transition.Container>.currentRoot; } }
 
 		public override void Awake()
 		{

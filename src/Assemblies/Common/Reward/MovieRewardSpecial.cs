@@ -1,14 +1,14 @@
 using System.Collections;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
+using ZennoVik;
 using ZennoVik.Utilities;
 using UnityEngine;
 using UniRx;
 
 namespace Assemblies.Common.Reward
 {
-	public class MovieRewardSpecial : Movie
+	public class MovieRewardSpecial : ZennoVik.Assemblies.Core.Movie
 	{
 		private MovieRewardSpecialBackground _backgroundColor;
 		public MovieRewardSpecialBackground backgroundColor
@@ -34,7 +34,7 @@ namespace Assemblies.Common.Reward
 				// finish step use them.
 				if (backgroundColor == null || backgroundPattern == null) { return false; }
 				// Height is width times 9/16, a 16:9 frame; a 1920 wide screen gives 1920 by 1080.
-				imageSize = new Vector2(currentRoot.screenDimension.x, currentRoot.screenDimension.x * 9f / 16f);
+				imageSize = new Vector2(Root.currentRoot.screenDimension.x, Root.currentRoot.screenDimension.x * 9f / 16f);
 				size = imageSize;
 				// One movie per hundred stamps: 0 to 99 stamps gives reward_special_01, 150 gives
 				// reward_special_02.

@@ -1,5 +1,4 @@
 using System.Collections;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using UnityEngine;
 

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ZennoVik;
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
 using ZennoVik.Tweens;

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Tweens;
 using Rect = ZennoVik.Assemblies.Core.Rect;
 

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
 using DAO.Prefs;

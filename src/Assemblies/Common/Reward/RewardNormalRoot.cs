@@ -2,6 +2,7 @@ using ZennoVik;
 using ZennoVik.Assemblies.Core;
 using System.Collections;
 using UniRx;
+using Tweens = ZennoVik.Tweens;
 
 namespace Assemblies.Common.Reward
 {

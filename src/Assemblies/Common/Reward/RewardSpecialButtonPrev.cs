@@ -3,6 +3,7 @@ using ZennoVik.Assemblies.Core;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Tweens = ZennoVik.Tweens;
 
 namespace Assemblies.Common.Reward
 {

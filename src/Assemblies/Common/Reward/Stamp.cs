@@ -3,6 +3,7 @@ using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
 using System.Collections;
 using UnityEngine;
+using Tweens = ZennoVik.Tweens;
 
 namespace Assemblies.Common.Reward
 {

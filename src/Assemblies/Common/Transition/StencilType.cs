@@ -12,6 +12,7 @@ namespace Assemblies.Common.Transition
 		Flower = 2,
 		Hat = 3,
 		Star = 4,
-		Heart = 5
+		Heart = 5,
+		None = 0	// no stencil chosen yet
 	}
 }

@@ -4,8 +4,6 @@ using System.Collections;
 using ZennoVik;
 using ZennoVik.Assemblies;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Assemblies.Includes;
 using ZennoVik.Libraries;
 using ZennoVik.Tweens;
 using Models.Cookie;

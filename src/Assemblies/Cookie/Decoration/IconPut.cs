@@ -5,7 +5,6 @@ using UniRx;
 using ZennoVik;
 using Models.Cookie;
 using ZennoVik.Libraries;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Tweens;
 
 namespace Assemblies.Cookie.Decoration

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
 
 namespace Assemblies.Cookie.Decoration
 {

@@ -2,7 +2,6 @@ using ZennoVik;
 using ZennoVik.Assemblies.Core;
 using UnityEngine;
 using UniRx;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Tweens;
 
 namespace Assemblies.Cookie.Decoration

@@ -2,7 +2,6 @@ using ZennoVik;
 using ZennoVik.Assemblies.Core;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Tweens;
 using ZennoVik.Utilities;
 using UniRx;

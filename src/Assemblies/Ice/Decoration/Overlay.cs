@@ -6,9 +6,7 @@ using ZennoVik;
 using ZennoVik.Behaviours;
 using ZennoVik.Tweens;
 using ZennoVik.Utilities;
-using ZennoVik.Databases;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Components;
 
 namespace Assemblies.Ice.Decoration

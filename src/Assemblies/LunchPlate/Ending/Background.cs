@@ -2,7 +2,6 @@ namespace Assemblies.LunchPlate.Ending
 {
     using ZennoVik;
     using ZennoVik.Assemblies.Core;
-    using ZennoVik.Assemblies.Base;
     using System;
     using System.Collections;
     using UnityEngine;

@@ -1,10 +1,8 @@
 namespace Assemblies.LunchPlate.Ending
 {
     using ZennoVik.Tweens;
-    using ZennoVik.Utilities.Sequence;
+    using static ZennoVik.Utilities.Sequence;
     using ZennoVik.Assemblies.Core;
-    using ZennoVik.Assemblies.Core.Rect;
-    using ZennoVik.Assemblies.Base;
     using UnityEngine;
     using UnityEngine.EventSystems;
     using System.Collections;

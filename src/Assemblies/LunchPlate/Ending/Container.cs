@@ -5,9 +5,8 @@ namespace Assemblies.LunchPlate.Ending
     using Assemblies.Common.Transition;
     using Assemblies.Common.UI;
     using ZennoVik.Assemblies.Core;
-    using ZennoVik.Assemblies.Base;
     using ZennoVik.Utilities;
-    using ZennoVik.Utilities.Sequence;
+    using static ZennoVik.Utilities.Sequence;
     using ZennoVik.UI.Dialog;
     using UnityEngine;
 
@@ -206,7 +205,7 @@ namespace Assemblies.LunchPlate.Ending
                 negativeButtonText,
                 positiveButtonDelegate,
                 negativeButtonDelegate,
-                messageColor: messageColor
+                backgroundColor: messageColor
             );
             return true;
         }

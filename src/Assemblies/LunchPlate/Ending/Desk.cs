@@ -1,7 +1,6 @@
 namespace Assemblies.LunchPlate.Ending
 {
     using ZennoVik.Assemblies.Core;
-    using ZennoVik.Assemblies.Base;
     using System.Collections;
     using UnityEngine;
 

@@ -1,7 +1,6 @@
 namespace Assemblies.LunchPlate.Subject
 {
     using ZennoVik.Assemblies.Core;
-    using ZennoVik.Assemblies.Base;
     using System.Collections;
     using UnityEngine;
 

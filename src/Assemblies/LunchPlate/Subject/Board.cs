@@ -1,9 +1,7 @@
 namespace Assemblies.LunchPlate.Subject
 {
     using ZennoVik.Tweens;
-    using ZennoVik.Utilities.Sequence;
     using ZennoVik.Assemblies.Core;
-    using ZennoVik.Assemblies.Base;
     using UnityEngine;
     using UnityEngine.EventSystems;
     using System.Collections;

@@ -2,7 +2,6 @@ namespace Assemblies.LunchPlate.Subject
 {
     using ZennoVik;
     using ZennoVik.Assemblies.Core;
-    using ZennoVik.Assemblies.Base;
     using ZennoVik.Behaviours;
     using System;
     using System.Collections;

@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
 using ZennoVik.Libraries;
-using ZennoVik.Utilities.Sequence;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

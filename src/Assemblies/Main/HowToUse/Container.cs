@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Libraries.KeyEventManager;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Libraries;
 using ZennoVik.UI.Dialog;
 using ZennoVik.Utilities;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Behaviours;
 

@@ -1,12 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
 using ZennoVik.Libraries;
-using ZennoVik.Libraries.KeyEventManager;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

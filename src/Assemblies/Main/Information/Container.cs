@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Libraries.KeyEventManager;
 using ZennoVik.Tweens;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using UnityEngine;
 
 namespace Assemblies.Main.Information

@@ -2,11 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
-using ZennoVik.Libraries.KeyEventManager;
 using ZennoVik.Tweens;
 using ZennoVik.UI.Dialog;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 
 namespace Assemblies.Main.Information
 {

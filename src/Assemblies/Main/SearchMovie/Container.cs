@@ -113,7 +113,7 @@ namespace Assemblies.Main.SearchMovie
 			}
 			else
 			{
-				Root.instance.ToggleContainer<Assemblies.Main.Setting.Container, Container>(null, true, true);
+				Assemblies.Main.Root.instance.ToggleContainer<Assemblies.Main.Setting.Container, Container>(null, true, true);
 			}
 		}
 		public void ShowNewArrivalWindow()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using ZennoVik.Assemblies.Base;
 
 namespace Assemblies.Main.SearchMovie {
 	/// <summary>

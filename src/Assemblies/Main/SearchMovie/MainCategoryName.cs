@@ -2,11 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 using ZennoVik;
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Assemblies.Common;
 using ZennoVik.Behaviours;
 using ZennoVik.Utilities;
-using Models = ZennoVik.Assemblies.Common.Models;
 
 namespace Assemblies.Main.SearchMovie {
 	/// <summary>

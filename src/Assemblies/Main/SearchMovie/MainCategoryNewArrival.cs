@@ -5,11 +5,8 @@ using UnityEngine.EventSystems;
 using UniRx;
 
 using ZennoVik;
-using ZennoVik.Assemblies.Common;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Behaviours;
-using ZennoVik.Utilities.Sequence;
-using Models = ZennoVik.Assemblies.Common.Models;
 
 namespace Assemblies.Main.SearchMovie {
 	/// <summary>

@@ -4,11 +4,9 @@ using System.Collections;
 using UniRx;
 
 using ZennoVik;
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Assemblies.Common;
 using ZennoVik.Libraries;
 using ZennoVik.Utilities;
-using Models = ZennoVik.Assemblies.Common.Models;
+using Application = UnityEngine.Application;
 
 namespace Assemblies.Main.SearchMovie {
 	/// <summary>
@@ -92,14 +90,14 @@ namespace Assemblies.Main.SearchMovie {
 				System.Action showMovie = () => {
 					// Input stays frozen during playback and is melted again in the play-finish
 					// handler.
-					ZennoVik.Root.instance.rectRaycaster.FreezeEventReceivable();
+					Root.instance.rectRaycaster.FreezeEventReceivable();
 
 					PlayFullScreenMovie();
 				};
 
 				System.Action showPurchaseDialog = () => {
 					Assemblies.Common.Utilities.UI.ShowRemainTrialDialog(Assemblies.Main.RemainTrialDialog.Contents.Movie, () => {
-							ZennoVik.Root.instance.rectRaycaster.FreezeEventReceivable();
+							Root.instance.rectRaycaster.FreezeEventReceivable();
 
 							// A trial ticket is consumed before playback. If consumption fails,
 							// input is unfrozen again, because the finish handler that would
@@ -107,7 +105,7 @@ namespace Assemblies.Main.SearchMovie {
 							Models.Common.Purchasing.ConsumeTicketAsObservable().Subscribe((_) => {
 								PlayFullScreenMovie();
 							}, (e) => {
-								ZennoVik.Root.instance.rectRaycaster.MeltEventReceivable();
+								Root.instance.rectRaycaster.MeltEventReceivable();
 							});
 						}, null, Models.Common.Analytics.Referrer.SearchMovie);
 				};
@@ -150,7 +148,7 @@ namespace Assemblies.Main.SearchMovie {
 				// fraction dropped.
 				SingletonMonoBehaviour<Assemblies.Common.KidsTimer.Manager>.instance.ForwardTimer((int) (System.DateTime.Now - startTime).TotalSeconds);
 
-				ZennoVik.Root.instance.rectRaycaster.MeltEventReceivable();
+				Root.instance.rectRaycaster.MeltEventReceivable();
 
 				DAO.Prefs.GameDataMovie.SetLastPlayedTime();
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Assemblies.Common;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Behaviours;
 using ZennoVik.Libraries;

@@ -3,9 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
-using Models = ZennoVik.Assemblies.Common.Models;
 
 namespace Assemblies.Main.SearchMovie {
 	/// <summary>

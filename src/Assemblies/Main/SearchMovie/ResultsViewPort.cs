@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Behaviours;
 
 namespace Assemblies.Main.SearchMovie {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 
 namespace Assemblies.Main.SearchMovie {

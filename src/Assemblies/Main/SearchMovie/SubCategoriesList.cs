@@ -2,11 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Assemblies.Common;
-using ZennoVik.Assemblies.Common.Models;
 using ZennoVik.Assemblies.Core;
-using Models = ZennoVik.Assemblies.Common.Models;
 
 namespace Assemblies.Main.SearchMovie {
 	/// <summary>
@@ -56,7 +52,7 @@ namespace Assemblies.Main.SearchMovie {
 				categories[i].mainCategoryIndex = mainCategoryIndex;
 				// The category type is taken from the main category's parent type, at position i
 				// in that type's list.
-				categories[i].categoryType = Models.Movie.Base.CATEGORY_TYPE_LIST_MAP[(int) MainCategories.PARENT_CATEGORY_TYPE_LIST[mainCategoryIndex]][i];
+				categories[i].categoryType = Models.Movie.Base.CATEGORY_TYPE_LIST_MAP[MainCategories.PARENT_CATEGORY_TYPE_LIST[mainCategoryIndex]][i];
 				categories[i].index = i;
 			}
 

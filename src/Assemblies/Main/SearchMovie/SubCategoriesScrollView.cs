@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 
 using ZennoVik;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Behaviours;
 

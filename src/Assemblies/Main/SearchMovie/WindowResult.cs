@@ -3,7 +3,6 @@ using ZennoVik.Assemblies.Core;
 using ZennoVik.Models;
 using ZennoVik.Utilities;
 using Models.Movie;
-using ZennoVik.Utilities.Scenes;
 using ZennoVik.Tweens;
 
 namespace Assemblies.Main.SearchMovie

@@ -6,7 +6,6 @@ using ZennoVik.Assemblies;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.UI.Dialog;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.API;
 using ZennoVik.Libraries;
 using ZennoVik.Tweens;
 

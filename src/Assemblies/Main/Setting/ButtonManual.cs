@@ -44,7 +44,7 @@ namespace Assemblies.Main.Setting
                 })
                 .ScaleToWithWait(this, new Vector3(1.0f, 1.0f, 1.0f), 0.5f, EaseType.easeOutElastic, LoopType.none)
                 .Add(delegate() {
-                    Root.instance.ToggleContainer<HowToUse.Container, Container>(true, true);
+                    Root.instance.ToggleContainer<HowToUse.Container, Container>(null, true, true);
                 })
                 .Run();
         }

@@ -2,7 +2,6 @@ using System.Collections;
 using ZennoVik;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
-using ZennoVik.Utilities.Sequence;
 using UnityEngine.EventSystems;
 
 namespace Assemblies.Main.Setting

@@ -3,7 +3,6 @@ using ZennoVik;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
 using ZennoVik.Tweens;
-using ZennoVik.Utilities.Sequence;
 using UnityEngine.EventSystems;
 
 namespace Assemblies.Main.Setting

@@ -1,10 +1,8 @@
 using System.Collections;
 using ZennoVik;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Core.Extensions;
 using ZennoVik.Libraries;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using UniRx;
 using UnityEngine;
 

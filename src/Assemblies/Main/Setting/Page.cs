@@ -1,6 +1,4 @@
 using System.Collections;
-using ZennoVik.Assemblies.Core.Extensions;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using UnityEngine;
 

@@ -1,13 +1,11 @@
 using System.Collections;
 using ZennoVik;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Components;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
 using ZennoVik.Tweens;
 using ZennoVik.UI.Dialog;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using UniRx;
 using UnityEngine;
 using SingletonNativeDeviceManager = ZennoVik.Libraries.SingletonMonoBehaviour<ZennoVik.Assemblies.Components.NativeDeviceManager>;

@@ -2,9 +2,8 @@ using UnityEngine;
 using System.Collections;
 using ZennoVik;
 using ZennoVik.Libraries;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Utilities.Sequence;
+using Tweens = ZennoVik.Tweens;
 
 namespace Assemblies.Main.Title
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using ZennoVik;
 using ZennoVik.Libraries;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.UI.CommonLinks;
 

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using ZennoVik;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Libraries;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 
 namespace Assemblies.Main.Title

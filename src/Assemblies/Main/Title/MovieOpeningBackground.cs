@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using ZennoVik;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Utilities.Sequence;
 
 namespace Assemblies.Main.Title
 {

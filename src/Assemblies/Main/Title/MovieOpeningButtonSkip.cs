@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 using ZennoVik;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Libraries;
+using Tweens = ZennoVik.Tweens;
 
 namespace Assemblies.Main.Title
 {

@@ -3,12 +3,10 @@ using System.Collections;
 using UniRx;
 using ZennoVik;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Utilities.Sequence;
 
 namespace Assemblies.Main.Title
 {
-  public class MovieOpeningMovie : Movie
+  public class MovieOpeningMovie : ZennoVik.Assemblies.Core.Movie
   {
     private bool finished = false;
 

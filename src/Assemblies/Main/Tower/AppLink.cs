@@ -3,9 +3,8 @@ using System.Collections;
 using ZennoVik;
 using ZennoVik.UI.CommonLinks;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Libraries;
+using Tweens = ZennoVik.Tweens;
 
 namespace Assemblies.Main.Tower
 {

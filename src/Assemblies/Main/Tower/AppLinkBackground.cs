@@ -3,8 +3,6 @@ using System.Collections;
 using ZennoVik;
 using ZennoVik.UI.CommonLinks;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Libraries;
 
 namespace Assemblies.Main.Tower

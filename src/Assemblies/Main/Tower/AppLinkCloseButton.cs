@@ -3,8 +3,7 @@ using System.Collections;
 using ZennoVik;
 using ZennoVik.Libraries;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Utilities.Sequence;
+using Tweens = ZennoVik.Tweens;
 
 namespace Assemblies.Main.Tower
 {

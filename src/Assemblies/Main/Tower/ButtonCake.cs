@@ -1,10 +1,7 @@
 using DAO;
-using DesignPattern.Status;
-using ZennoVik.Assemblies.Base;
+using Prefs = DAO.Prefs;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.FontTextAnimation;
 using ZennoVik.Tweens;
-using ZennoVik.Utilities.Sequence;
 using Models.Common;
 using System.Collections;
 using UnityEngine;
@@ -27,7 +24,7 @@ namespace Assemblies.Main.Tower
 			yield return StartCoroutine(base.Perform());
 
 			// 新着フラグの取得
-			while (NewArrival.instance.GetInformationListFromCache(NewArrival.ContentType.Cake) == null)
+			while (Models.Common.NewArrival.instance.GetInformationListFromCache(Models.Common.NewArrival.ContentType.Cake) == null)
 			{
 				yield return new WaitForSeconds(0.5f);
 			}
@@ -36,10 +33,10 @@ namespace Assemblies.Main.Tower
 			{
 				// The saved flag is written on every NewArrival floor check, so it is cleared as
 				// well as set.
-				Prefs.GameDataPretendCakeShop.SetShouldShowNewArrivalScreen(NewArrival.instance.Exists(NewArrival.ContentType.Cake));
-				if (NewArrival.instance.Exists(NewArrival.ContentType.Cake))
+				Prefs.GameDataPretendCakeShop.SetShouldShowNewArrivalScreen(Models.Common.NewArrival.instance.Exists(Models.Common.NewArrival.ContentType.Cake));
+				if (Models.Common.NewArrival.instance.Exists(Models.Common.NewArrival.ContentType.Cake))
 				{
-					Instantiate<NewArrivalBackground>().contents = NewArrival.ContentType.Cake;
+					Instantiate<NewArrivalBackground>().contents = Models.Common.NewArrival.ContentType.Cake;
 				}
 			}
 

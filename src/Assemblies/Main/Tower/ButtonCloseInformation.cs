@@ -1,8 +1,6 @@
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
 using ZennoVik.UI.CommonLinks;
-using ZennoVik.Utilities.Sequence;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -13,7 +11,7 @@ namespace Assemblies.Main.Tower
 	/// </summary>
 	public class ButtonCloseInformation : Image, IAssemblySprite
 	{
-		public AppLink parent;
+		public ZennoVik.UI.CommonLinks.AppLink parent;
 		public override void Prepare()
 		{
 			base.Prepare();

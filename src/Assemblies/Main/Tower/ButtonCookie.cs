@@ -1,11 +1,8 @@
 using Assemblies.Common.Utilities;
 using DAO;
-using DesignPattern.Status;
-using ZennoVik.Assemblies.Base;
+using Prefs = DAO.Prefs;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.FontTextAnimation;
 using ZennoVik.Tweens;
-using ZennoVik.Utilities.Sequence;
 using Models.Common;
 using System.Collections;
 using UnityEngine;
@@ -28,7 +25,7 @@ namespace Assemblies.Main.Tower
 			yield return StartCoroutine(base.Perform());
 
 			// 新着フラグの取得
-			while (NewArrival.instance.GetInformationListFromCache(NewArrival.ContentType.Cookie) == null)
+			while (Models.Common.NewArrival.instance.GetInformationListFromCache(Models.Common.NewArrival.ContentType.Cookie) == null)
 			{
 				yield return new WaitForSeconds(0.5f);
 			}
@@ -36,10 +33,10 @@ namespace Assemblies.Main.Tower
 			if (Models.Main.Tower.instance.floorStatuses[5] == Models.Main.Tower.FloorStatus.NewArrival)
 			{
 				// Written on every check, so a stale saved flag gets cleared.
-				Prefs.GameDataPretendCookieHouse.SetShouldShowNewArrivalScreen(NewArrival.instance.Exists(NewArrival.ContentType.Cookie));
-				if (NewArrival.instance.Exists(NewArrival.ContentType.Cookie))
+				Prefs.GameDataPretendCookieHouse.SetShouldShowNewArrivalScreen(Models.Common.NewArrival.instance.Exists(Models.Common.NewArrival.ContentType.Cookie));
+				if (Models.Common.NewArrival.instance.Exists(Models.Common.NewArrival.ContentType.Cookie))
 				{
-					Instantiate<NewArrivalBackground>().contents = NewArrival.ContentType.Cookie;
+					Instantiate<NewArrivalBackground>().contents = Models.Common.NewArrival.ContentType.Cookie;
 				}
 			}
 

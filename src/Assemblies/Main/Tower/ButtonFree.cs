@@ -1,8 +1,5 @@
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.FontTextAnimation;
 using ZennoVik.Tweens;
-using ZennoVik.Utilities.Sequence;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,13 +1,10 @@
 using DAO;
-using DesignPattern.Status;
-using ZennoVik.Assemblies.Base;
+using Prefs = DAO.Prefs;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.FontTextAnimation;
 using ZennoVik.Tweens;
-using ZennoVik.Utilities.Sequence;
 using Models.Common;
 using System.Collections;
-using Models.Common.Analytics;
+using static Models.Common.Analytics;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -33,17 +30,17 @@ namespace Assemblies.Main.Tower
 			if (Prefs.Purchasing.IsPurchased())
 			{
 				// 新着フラグの取得
-				while (NewArrival.instance.GetInformationListFromCache(NewArrival.ContentType.LunchPlate) == null)
+				while (Models.Common.NewArrival.instance.GetInformationListFromCache(Models.Common.NewArrival.ContentType.LunchPlate) == null)
 				{
 					yield return new WaitForSeconds(0.5f);
 				}
 				// Index 7 is the lunch plate floor, matching StartContents(7).
 				if (Models.Main.Tower.instance.floorStatuses[7] == Models.Main.Tower.FloorStatus.NewArrival)
 				{
-					Prefs.GameDataPretendLunchPlate.SetShouldShowNewArrivalScreen(NewArrival.instance.Exists(NewArrival.ContentType.LunchPlate));
-					if (NewArrival.instance.Exists(NewArrival.ContentType.LunchPlate))
+					Prefs.GameDataPretendLunchPlate.SetShouldShowNewArrivalScreen(Models.Common.NewArrival.instance.Exists(Models.Common.NewArrival.ContentType.LunchPlate));
+					if (Models.Common.NewArrival.instance.Exists(Models.Common.NewArrival.ContentType.LunchPlate))
 					{
-						Instantiate<NewArrivalBackground>().contents = NewArrival.ContentType.LunchPlate;
+						Instantiate<NewArrivalBackground>().contents = Models.Common.NewArrival.ContentType.LunchPlate;
 					}
 				}
 			}

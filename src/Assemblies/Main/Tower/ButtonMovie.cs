@@ -1,9 +1,5 @@
-using DesignPattern.Status;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.FontTextAnimation;
 using ZennoVik.Tweens;
-using ZennoVik.Utilities.Sequence;
 using Models.Common;
 using System.Collections;
 using UnityEngine;
@@ -24,14 +20,14 @@ namespace Assemblies.Main.Tower
 			yield return StartCoroutine(base.Perform());
 
 			// 新着フラグの取得
-			while (!NewArrival.instance.isGetCheckedNewMovie)
+			while (!Models.Common.NewArrival.instance.isGetCheckedNewMovie)
 			{
 				yield return new WaitForSeconds(0.5f);
 			}
 			// Reads a saved flag instead of a tower floor status.
 			if (DAO.Prefs.GameDataMovie.GetNewArrival())
 			{
-				Instantiate<NewArrivalBackground>().contents = NewArrival.ContentType.Movie;
+				Instantiate<NewArrivalBackground>().contents = Models.Common.NewArrival.ContentType.Movie;
 			}
 
 			AddEventHandler(EventTriggerType.PointerDown, OnPointerDown);

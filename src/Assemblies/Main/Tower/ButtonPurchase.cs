@@ -1,9 +1,7 @@
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Tweens;
-using ZennoVik.Utilities.Sequence;
 using Models.Common;
-using Models.Common.Analytics;
+using static Models.Common.Analytics;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -4,16 +4,11 @@ using UniRx;
 using UnityEngine.Purchasing;
 using ZennoVik;
 using ZennoVik.Libraries;
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Assemblies.Audio;
-using ZennoVik.Assemblies.Font;
-using ZennoVik.Assemblies.Particle;
-using ZennoVik.Assemblies.Texture;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Tweens;
 using ZennoVik.UI.CommonLinks;
 using ZennoVik.Utilities;
+using Application = UnityEngine.Application;
 using Models.Common;
 
 namespace Assemblies.Main.Tower

@@ -5,8 +5,6 @@ using UniRx;
 using ZennoVik;
 using ZennoVik.Assemblies;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Atlas;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Tweens;
 using ZennoVik.Utilities;
 

@@ -8,12 +8,8 @@ using UniRx;
 using ZennoVik;
 using ZennoVik.Libraries;
 using ZennoVik.Assemblies;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Atlas;
-using ZennoVik.Assemblies.Touch;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Tweens;
 
 namespace Assemblies.Main.Tower

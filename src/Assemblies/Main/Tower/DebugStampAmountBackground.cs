@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 using UniRx;
 
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Tweens;
 
 namespace Assemblies.Main.Tower

@@ -5,7 +5,6 @@ using UniRx;
 
 using ZennoVik;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Tweens;
 
 namespace Assemblies.Main.Tower

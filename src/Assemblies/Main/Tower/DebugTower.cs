@@ -7,10 +7,7 @@ using System.Collections.Generic;
 using UniRx;
 using ZennoVik;
 using ZennoVik.Assemblies;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Atlas;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Tweens;
 
 namespace Assemblies.Main.Tower

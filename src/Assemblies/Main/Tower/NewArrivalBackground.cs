@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Tweens;
 
 namespace Assemblies.Main.Tower

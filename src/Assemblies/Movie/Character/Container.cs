@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Libraries.KeyEventManager;
 
 namespace Assemblies.Movie.Character
 {

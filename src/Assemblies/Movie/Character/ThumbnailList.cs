@@ -6,7 +6,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UniRx;
 
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 
 namespace Assemblies.Movie.Character

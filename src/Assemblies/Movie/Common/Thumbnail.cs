@@ -5,7 +5,6 @@ using UniRx;
 
 using ZennoVik;
 using ZennoVik.Libraries;
-using ZennoVik.Utilities.Sequence;
 using DAO.Prefs;
 using Models.Common;
 

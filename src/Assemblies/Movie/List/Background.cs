@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 using UniRx;
 using ZennoVik;
 using ZennoVik.Libraries;
-using ZennoVik.Utilities.Sequence;
 
 namespace Assemblies.Movie.List
 {

@@ -3,8 +3,6 @@ using UniRx;
 using System.Collections;
 using System.Collections.Generic;
 
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Tweens;
 
 namespace Assemblies.Movie.List {
@@ -72,11 +70,11 @@ namespace Assemblies.Movie.List {
 			Instantiate<CurtainString>();
 		}
 
-		public IObservable<UniRx.Unit> OnCharacterListEnabled() {
+		public System.IObservable<UniRx.Unit> OnCharacterListEnabled() {
 			return _rpViewportType.Where(x => x == ViewportType.CharacterList).Select(_ => UniRx.Unit.Default);
 		}
 
-		public IObservable<UniRx.Unit> OnThumbnailListEnabled() {
+		public System.IObservable<UniRx.Unit> OnThumbnailListEnabled() {
 			return _rpViewportType.Where(x => x == ViewportType.ThumbnailList).Select(_ => UniRx.Unit.Default);
 		}
 

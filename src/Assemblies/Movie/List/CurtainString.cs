@@ -2,7 +2,6 @@ using UnityEngine;
 using UniRx;
 using System.Collections;
 using System.Collections.Generic;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Tweens;
 
 namespace Assemblies.Movie.List {

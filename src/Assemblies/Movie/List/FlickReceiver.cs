@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using ZennoVik;
-using ZennoVik.Assemblies.Base;
 
 namespace Assemblies.Movie.List {
 	public class FlickReceiver : ZennoVik.Assemblies.Core.Rect {

@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using ZennoVik.Assemblies.Base;
 
 namespace Assemblies.Movie.List {
 	/// <summary>

@@ -3,7 +3,6 @@ using UniRx;
 using System.Collections;
 using System.Collections.Generic;
 
-using ZennoVik.Assemblies.Base;
 
 namespace Assemblies.Movie.List {
 	/// <summary>

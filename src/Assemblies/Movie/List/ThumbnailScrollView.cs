@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using UniRx;
 using ZennoVik;
-using ZennoVik.Assemblies.Base;
 
 namespace Assemblies.Movie.List {
 	public class ThumbnailScrollView : ZennoVik.Assemblies.Core.Rect {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using UniRx;
-using ZennoVik.Assemblies.Base;
 
 namespace Assemblies.Movie.List {
 	/// <summary>

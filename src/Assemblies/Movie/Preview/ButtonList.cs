@@ -3,9 +3,7 @@ using UnityEngine.EventSystems;
 using UniRx;
 using System.Collections;
 using System.Collections.Generic;
-using ZennoVik.Assemblies.Base;
 
-using ZennoVik.Utilities.Sequence;
 using Assemblies.Common.Transition;
 using ZennoVik.Tweens;
 

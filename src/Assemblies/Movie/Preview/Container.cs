@@ -3,7 +3,6 @@ using UniRx;
 using System.Collections;
 using System.Collections.Generic;
 
-using ZennoVik.Assemblies.Base;
 using Assemblies.Movie.Common;
 
 namespace Assemblies.Movie.Preview {
@@ -55,7 +54,7 @@ namespace Assemblies.Movie.Preview {
 			Instantiate<Background>();
 			Instantiate<ButtonList>();
 			Instantiate<ItemList>();
-			Instantiate<ButtonHome>();
+			Instantiate<Common.ButtonHome>();
 
 			(modelList).LoadMovieList(Models.Movie.List.Type.Normal, DAO.Prefs.Purchasing.IsPurchased() ? Models.Movie.List.OrderType.New : Models.Movie.List.OrderType.NoFilter);
 		}

@@ -97,7 +97,7 @@ namespace Assemblies.Movie.Preview {
 
       // Pairwise emits only from the second value on, so the initial slot never triggers a scale
       // transition; Share keeps both filters on one subscription.
-      UniRx.IObservable<UniRx.Pair<int>> onChangeRelativePosition = this._rpRelativePosition.Pairwise()
+      System.IObservable<UniRx.Pair<int>> onChangeRelativePosition = this._rpRelativePosition.Pairwise()
                                                                                             .Share()
                                                                                             .TakeUntilDestroy(this);
 
@@ -208,7 +208,7 @@ namespace Assemblies.Movie.Preview {
 
                                                                                                 if (DAO.Prefs.Purchasing.IsPurchased()) {
                                                                                                   ZennoVik.Utilities.UI.Review.Show(
-                                                                                                    color: UnityEngine.Color.white
+                                                                                                    backgroundColor: UnityEngine.Color.white
                                                                                                   );
                                                                                                 } else {
                                                                                                   Assemblies.Common.Utilities.UI.ShowPurchaseDialog(referrer: Models.Common.Analytics.Referrer.MoviePreview);
@@ -306,12 +306,12 @@ namespace Assemblies.Movie.Preview {
     /// Also fires when first subscribed while the card is centred, because the reactive property
     /// replays its current value.
     /// </summary>
-    public UniRx.IObservable<UniRx.Unit> OnOuterToCenter() {
+    public System.IObservable<UniRx.Unit> OnOuterToCenter() {
       return this._rpIsCentered.Where((x) => x)
                                .Select((_) => UniRx.Unit.Default);
     }
 
-    public UniRx.IObservable<UniRx.Unit> OnCenterToOuter() {
+    public System.IObservable<UniRx.Unit> OnCenterToOuter() {
       return this._rpIsCentered.Where((x) => !x)
                                .Select((_) => UniRx.Unit.Default);
     }

@@ -154,11 +154,11 @@ namespace Assemblies.Movie.Preview {
                       });
     }
 
-    public UniRx.IObservable<MoveAxis> OnMoveBeginAsObservable() {
+    public System.IObservable<MoveAxis> OnMoveBeginAsObservable() {
       return this._onMoveBeginObserver.AsObservable();
     }
 
-    public UniRx.IObservable<MoveAxis> OnMoveEndAsObservable() {
+    public System.IObservable<MoveAxis> OnMoveEndAsObservable() {
       return this._onMoveEndObserver.AsObservable();
     }
 

@@ -1,4 +1,4 @@
-namespace Assemblies.Movie.Preview
+namespace Assemblies
 {
 	/**
 	 * @brief スクロール方向

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using ZennoVik.Libraries;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Assemblies.Core;
 
 namespace Assemblies.Transition.Main{

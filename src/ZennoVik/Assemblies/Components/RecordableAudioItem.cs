@@ -3,6 +3,7 @@ using System.IO;
 using System.Collections;
 using MsgPack;
 using UnityEngine;
+using Application = UnityEngine.Application;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
 using ZennoVik.Utilities;
@@ -44,6 +45,12 @@ namespace ZennoVik.Assemblies.Components
 		{
 			public float[]					data;
 			public AudioInformation			info;
+		}
+		private struct BackgroundWorkerResult_Save
+		{
+		}
+		private struct BackgroundWorkerResult_Delete
+		{
 		}
 
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Libraries;
 
 namespace ZennoVik.Assemblies.Components

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using ZennoVik.Assemblies.Base;
-using ZennoVik.Assemblies.Effect;
 using ZennoVik.Libraries;
 
 namespace ZennoVik.Assemblies.Core

@@ -1,8 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UniRx;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Libraries;
 using ResourceListMap = System.Collections.Generic.Dictionary<ZennoVik.Libraries.ResourceInformation.ResourceType, System.Collections.Generic.List<string>>;
 

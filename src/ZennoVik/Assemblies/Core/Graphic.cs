@@ -1,4 +1,5 @@
 using UnityEngine;
+using Application = UnityEngine.Application;
 using ZennoVik.Tweens;
 using ZennoVik.Utilities;
 

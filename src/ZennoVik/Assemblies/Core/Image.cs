@@ -1,4 +1,5 @@
 using UnityEngine;
+using Application = UnityEngine.Application;
 using UnityEngine.UI;
 using ZennoVik.Assemblies.Components;
 using ZennoVik.Libraries;

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Screen = UnityEngine.Screen;
 
 using ZennoVik.Assemblies;
 using ZennoVik.Libraries;
@@ -37,7 +38,7 @@ namespace ZennoVik.Assemblies.Core {
 		}
 	}
 
-	public class Root : ZennoVik.Assemblies.Base {
+	public class Root : Base {
 		/// <summary>
 		/// Guards ToggleContainerCoroutine: a toggle requested while one is running is dropped, not
 		/// queued.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ZennoVik.Tweens;
 using ZennoVik.Utilities;
 using UnityEngine;
+using Application = UnityEngine.Application;
 using UnityEngine.EventSystems;
 using UniRx;
 
@@ -1107,18 +1108,18 @@ namespace ZennoVik.Assemblies.Core
 
     public ZennoVik.Tweens.Base AlphaTo(float alpha, float duration, EaseType easeType = EaseType.linear, LoopType loopType = LoopType.none)
     {
-      return Tween.AlphaTo(this, alpha, duration, easeType, loopType);
+      return ZennoVik.Utilities.Tween.AlphaTo(this, alpha, duration, easeType, loopType);
     }
 
-    public ZennoVik.Tweens.Base FadeIn(float duration, EaseType easeType = EaseType.linear, LoopType loopType = LoopType.none)
+    public ZennoVik.Tweens.Base FadeIn(float duration = 0.5f, EaseType easeType = EaseType.linear, LoopType loopType = LoopType.none)
     {
       // FadeIn always ends at alpha 1, and FadeOut always ends at 0.
-      return Tween.FadeIn(this, 1.0f, duration, easeType, loopType);
+      return ZennoVik.Utilities.Tween.FadeIn(this, 1.0f, duration, easeType, loopType);
     }
 
     public ZennoVik.Tweens.Base FadeOut(float duration, EaseType easeType = EaseType.linear, LoopType loopType = LoopType.none)
     {
-      return Tween.FadeOut(this, 0.0f, duration, easeType, loopType);
+      return ZennoVik.Utilities.Tween.FadeOut(this, 0.0f, duration, easeType, loopType);
     }
   }
 }

@@ -1,7 +1,5 @@
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Libraries;
 using ZennoVik.Tweens;
-using ZennoVik.Tweens.Value;
 using UnityEngine;
 
 namespace ZennoVik.Assemblies.Core

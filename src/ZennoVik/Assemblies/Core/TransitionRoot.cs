@@ -4,7 +4,6 @@ using ZennoVik.Assemblies.Core;
 using ZennoVik.UI;
 using ZennoVik.UI.Dialog;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Libraries;
 
 namespace ZennoVik.Assemblies.Core {

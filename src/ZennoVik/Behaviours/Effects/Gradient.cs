@@ -7,7 +7,7 @@ using Graphic = ZennoVik.Assemblies.Core.Graphic;
 
 namespace ZennoVik.Behaviours.Effects
 {
-    public class Gradient : Core.Base<Gradient>, IMeshModifier
+    public class Gradient : Base<Gradient>, IMeshModifier
     {
         public enum VertexPosition { TopLeft, TopRight, BottomLeft, BottomRight };
         public enum GradientAxis { TopToBottom, BottomToTop, LeftToRight, RightToLeft }

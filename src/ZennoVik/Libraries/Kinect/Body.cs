@@ -4,8 +4,6 @@ using UnityEngine;
 using UniRx;
 using UniRx.Triggers;
 using System.Linq;
-using ZennoVikExtensions;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 
 namespace ZennoVik.Libraries.Kinect {

@@ -451,7 +451,7 @@ namespace ZennoVik.Libraries.Kinect
         {
             // The viewer must carry a Base component that implements IBodyViewer. Otherwise an
             // exception is thrown and the viewer map is left unchanged.
-            if (false == viewer.HasComponent<ZennoVik.Assemblies.Core.Base>() || false == viewer.GetComponent<ZennoVik.Assemblies.Core.Base>() is IBodyViewer) { throw new global::ZennoVikException("Viewer instance does not implements `ZennoVik.Libraries.Kinect.IBodyViewer`."); }
+            if (false == viewer.HasComponent<ZennoVik.Assemblies.Core.Base>() || false == viewer.GetComponent<ZennoVik.Assemblies.Core.Base>() is IBodyViewer) { throw new global::ZennoVik.ZennoVikException("Viewer instance does not implements `ZennoVik.Libraries.Kinect.IBodyViewer`."); }
             // Setting a viewer for an index that already has one replaces it.
             this._viewerMap[index] = viewer;
             // Bodies already tracked at this index are moved under the new viewer. Bodies created

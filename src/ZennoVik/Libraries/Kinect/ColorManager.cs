@@ -1,12 +1,11 @@
-using Assets.Libraries.OpenCV;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.IO;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using Application = UnityEngine.Application;
 using Windows.Kinect;
 
 namespace ZennoVik.Libraries.Kinect
@@ -259,7 +258,7 @@ namespace ZennoVik.Libraries.Kinect
 			// the same millisecond get the same path.
 			backgroundWorker_Capture.RunWorkerAsync(new BackgroundWorkerParameter_Capture
 			{
-				temporaryFilePath = Path.Combine(Application.persistentDataPath, StringExtension.Sprintf("{0}.png", DateTime.Now.ToString("yyyyMMddHHmmssfff"))),
+				temporaryFilePath = Path.Combine(Application.persistentDataPath, StringExtension.Sprintf("{0}.png", System.DateTime.Now.ToString("yyyyMMddHHmmssfff"))),
 				size = size.Value,
 				colors = texture.GetPixels32(),
 				onComplete = callback
@@ -312,7 +311,7 @@ namespace ZennoVik.Libraries.Kinect
 				if (_viewer.GetComponent<ZennoVik.Assemblies.Core.Image>() is IAssemblyRawImage) {
 					// Rect x and y stay at 0, so a negative width or height mirrors the raw image
 					// inside its own bounds.
-					_viewer.GetComponent<ZennoVik.Assemblies.Core.Image>().uiRawImage.uvRect = new Rect
+					_viewer.GetComponent<ZennoVik.Assemblies.Core.Image>().uiRawImage.uvRect = new UnityEngine.Rect
 					{
 						width = textureFlipMap[flipHorizontal][flipVertical].x,
 						height = textureFlipMap[flipHorizontal][flipVertical].y,

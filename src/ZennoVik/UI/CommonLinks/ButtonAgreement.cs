@@ -3,7 +3,6 @@ using UnityEngine.EventSystems;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
 using ZennoVik.Utilities;
-using ZennoVik.Utilities.Sequence;
 
 namespace ZennoVik.UI.CommonLinks
 {

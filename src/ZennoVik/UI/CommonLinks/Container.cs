@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Utilities;
 
 namespace ZennoVik.UI.CommonLinks

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using ZennoVik.Assemblies.Core;
 using ZennoVik.Libraries;
-using ZennoVik.Utilities.Sequence;
 
 namespace ZennoVik.UI.CommonLinks
 {

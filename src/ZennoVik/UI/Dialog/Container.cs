@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.Utilities.Sequence;
 using ZennoVik.Libraries;
 using ZennoVik.Utilities;
 
@@ -345,8 +344,7 @@ namespace ZennoVik.UI.Dialog
         }
 
         /// <summary>
-        /// The three tap callbacks are read-only here, so they can only be assigned inside this
-        /// class.
+        /// The three tap callbacks; Utilities.UI assigns them when it opens a dialog.
         /// </summary>
         public OnSingleTapButtonDelegate onSingleTapButtonClose
         {
@@ -354,6 +352,7 @@ namespace ZennoVik.UI.Dialog
             {
                 return _onSingleTapButtonClose;
             }
+            set { _onSingleTapButtonClose = value; }
         }
         
         public OnSingleTapButtonDelegate onSingleTapButtonPositive
@@ -362,6 +361,7 @@ namespace ZennoVik.UI.Dialog
             {
                 return _onSingleTapButtonPositive;
             }
+            set { _onSingleTapButtonPositive = value; }
         }
 
         public OnSingleTapButtonDelegate onSingleTapButtonNegative
@@ -370,6 +370,7 @@ namespace ZennoVik.UI.Dialog
             {
                 return _onSingleTapButtonNegative;
             }
+            set { _onSingleTapButtonNegative = value; }
         }
 
         public bool showButtonClose

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ZennoVik.Tweens;
 using ZennoVik.Behaviours;
 using ZennoVik.Assemblies;
-using ZennoVik.Assemblies.Base;
 using ZennoVik.Assemblies.Core;
 using UnityEngine.EventSystems;
 

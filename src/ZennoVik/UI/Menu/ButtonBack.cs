@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using ZennoVik.Tweens;
 using ZennoVik.Assemblies.Core;
-using ZennoVik.UI.Library;
 using UnityEngine.EventSystems;
 using ZennoVik.Libraries;
 using ZennoVik.Behaviours;

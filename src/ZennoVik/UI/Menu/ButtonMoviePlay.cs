@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ZennoVik.UI.Library;
 using ZennoVik.Libraries;
 using ZennoVik.Assemblies;
 
@@ -56,7 +55,7 @@ namespace ZennoVik.UI.Menu
 		{
 			// 中央のアイテム以外では何もしません。
 
-			if (this.GetItem().relativePosition != MenuItem.RelativePositionType.Center)
+			if (this.GetItem().relativePosition != Item.RelativePosition.Center)
 			{
 				return;
 			}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZennoVik.UI.Library;
 using ZennoVik.Tweens;
 using ZennoVik.Libraries;
 using ZennoVik.Behaviours;

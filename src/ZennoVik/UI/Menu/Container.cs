@@ -41,9 +41,9 @@ namespace ZennoVik.UI.Menu
 		public Character character = null;
 		public ItemMovieBackground itemMovieBackground = null;
 		private OnCloseMenu _onHideMenu = null;
-		public OnCloseMenu onCloseMenu { get { return _onHideMenu; } }
+		public OnCloseMenu onCloseMenu { get { return _onHideMenu; } set { _onHideMenu = value; } }
 		private OnStartPavilion _onStartPavilion = null;
-		public OnStartPavilion onStartPavilion { get { return _onStartPavilion; } }
+		public OnStartPavilion onStartPavilion { get { return _onStartPavilion; } set { _onStartPavilion = value; } }
 		/// <summary>
 		/// Full item data, indexed by position in the menu JSON. itemList holds only the seven Item
 		/// views currently placed, ordered left to right.

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ZennoVik.Utilities;
 using ZennoVik.Libraries;
 using ZennoVik.Tweens;
-using ZennoVik.Assemblies.Base;
 
 namespace ZennoVik.UI.Splash {
   /// <summary>
