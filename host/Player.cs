@@ -98,7 +98,8 @@ namespace Host
 
 		/// <summary>
 		/// The active object a person would mean by NAME: its GameObject name, the last part of that
-		/// name, or the class of one of its components; the most recently made one wins.
+		/// name, the text its label shows, or the class of one of its components; the most recently made
+		/// one wins.
 		/// </summary>
 		public static GameObject Find(string name)
 		{
@@ -107,7 +108,14 @@ namespace Host
 
 		private static bool Matches(GameObject o, string name)
 		{
-			return o.name == name || o.name.EndsWith("/" + name) || o.GetComponents<Component>().Any(c => c != null && c.GetType().Name == name);
+			return o.name == name || o.name.EndsWith("/" + name) || Enumerable.Range(0, o.transform.childCount).Any(i => Shows(o.transform.GetChild(i).gameObject, name))
+				|| o.GetComponents<Component>().Any(c => c != null && c.GetType().Name == name);
+		}
+
+		private static bool Shows(GameObject o, string text)
+		{
+			var label = o.GetComponent<UnityEngine.UI.Text>();
+			return label != null && label.text == text;
 		}
 
 		private static IEnumerable<GameObject> ActiveObjects()

@@ -30,7 +30,8 @@ namespace UnityEngine {
 		public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
 		internal GameObject(GameObject src, bool raw) { name = src.name; selfActive = src.selfActive; layer = src.layer; tag = src.tag; }
 		// a template that is not in any scene (a prefab loaded from Resources / an asset bundle)
-		internal static GameObject CreateAsset(string name) {
+		/// <summary>Stand-in only: a GameObject that is an asset (a prefab), not in any scene.</summary>
+		public static GameObject CreateAsset(string name) {
 			var go = new GameObject(name);
 			all.Remove(go);
 			go.isAsset = true;

@@ -78,8 +78,15 @@ namespace UnityEngine {
 			return Placeholder(path, type, FindFile(path, imageExtensions) is string img ? File.ReadAllBytes(img) : null);
 		}
 
+		/// <summary>
+		/// Stand-in only: the game's own blank art (prefabs holding its components), asked first
+		/// for a path with no file; null falls back to the plain placeholders below.
+		/// </summary>
+		public static Func<string, Type, Object> placeholder;
+
 		// a blank stand-in for art: the named type, holding the path as its name
 		internal static Object Placeholder(string name, Type type, byte[] imageBytes = null) {
+			if (placeholder?.Invoke(name, type) is Object made) return made;
 			if (type == typeof(GameObject)) return GameObject.CreateAsset(name);
 			if (type == typeof(Texture2D) || type == typeof(Texture)) {
 				var t = new Texture2D(100, 100) { name = name };

@@ -14,10 +14,14 @@ namespace UnityEngine.EventSystems {
 		// a step of the gesture lasts a frame (when called between frames, as the host and tests do)
 		static void Frame() { if (PlayerLoop.phase == 0) PlayerLoop.RunFrame(); }
 
-		// enter, down, (a frame), up, click, exit at the target's centre; true if the raycast hit the target (or a child)
+		// enter, down, (a frame), up, click, exit at the target's centre; true if the raycast hit the target (or a child).
+		// The art and its layout are blank placeholders, so parts overlap that wouldn't on a device: when the raycast
+		// passes through the target, the target is what the finger meant, whatever blank part lies over it.
 		public static bool Tap(GameObject target) {
 			if (!Usable(target)) return false;
+			aimedAt = target;
 			var hit = Press(ScreenPointOf(target));
+			aimedAt = null;
 			Frame();
 			Release();
 			return IsWithin(hit, target);
@@ -59,6 +63,7 @@ namespace UnityEngine.EventSystems {
 
 		public static PointerEventData current => Data(false);
 
+		static GameObject aimedAt;
 		static bool Usable(GameObject go) => go != null && go.activeInHierarchy;
 		static bool IsWithin(GameObject hit, GameObject target) => hit != null && hit.transform.IsChildOf(target.transform);
 
@@ -83,7 +88,8 @@ namespace UnityEngine.EventSystems {
 			Input.SetPointer(position);
 			var results = new List<RaycastResult>();
 			Raycasting.RaycastAll(data, results);
-			var first = results.FirstOrDefault(r => r.gameObject != null);
+			var first = results.FirstOrDefault(r => aimedAt != null && IsWithin(r.gameObject, aimedAt));
+			if (first.gameObject == null) first = results.FirstOrDefault(r => r.gameObject != null);
 			data.pointerCurrentRaycast = first;
 			return first.gameObject;
 		}
