@@ -30,6 +30,11 @@ namespace Stubs.Art
 
 		private static Dictionary<string, Type> _parts;
 
+		/// <summary>The pictures a prefab names that the code relies on: the transition's tinted backdrop is the blank raw image it protects.</summary>
+		private static readonly Dictionary<Type, string> PrefabPictures = new Dictionary<Type, string> {
+			{ typeof(Assemblies.Common.Transition.Background), "Common/blank" },
+		};
+
 		private static UnityEngine.Object Placeholder(string path, Type type)
 		{
 			if (type != typeof(GameObject)) return null;
@@ -45,8 +50,28 @@ namespace Stubs.Art
 			var go = GameObject.CreateAsset(path);
 			var component = go.AddComponent(part);
 			var image = component as ZennoVik.Assemblies.Core.Image;
-			if (null != image) image.skipWaitForLoadImage = true;
+			string picture;
+			if (PrefabPictures.TryGetValue(part, out picture)) {
+				typeof(ZennoVik.Assemblies.Core.Image).GetField("_imageName", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, picture);
+			} else if (null != image) {
+				image.skipWaitForLoadImage = true;
+			}
+			// serialized prefab data: the field is set as loading sets it, and Prepare registers the part
+			if (component is ZennoVik.Assemblies.Core.Rect && HandlesPointer(part)) {
+				typeof(ZennoVik.Assemblies.Core.Rect).GetField("_eventReceivable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, true);
+			}
 			return go;
+		}
+
+		/// <summary>
+		/// A prefab left the parts that take the finger receivable: those with a pointer event handler
+		/// (an EventSystems handler interface, or a method, its own or a lambda's, taking PointerEventData).
+		/// </summary>
+		private static bool HandlesPointer(Type part)
+		{
+			const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+			if (typeof(UnityEngine.EventSystems.IEventSystemHandler).IsAssignableFrom(part)) return true;
+			return new[] { part }.Concat(part.GetNestedTypes(all)).Any(t => t.GetMethods(all).Any(m => m.GetParameters().Any(p => p.ParameterType == typeof(UnityEngine.EventSystems.PointerEventData))));
 		}
 
 		private static GameObject Holding<T>(string path, Action<T> fill) where T : Component

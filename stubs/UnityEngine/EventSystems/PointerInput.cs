@@ -20,11 +20,11 @@ namespace UnityEngine.EventSystems {
 		public static bool Tap(GameObject target) {
 			if (!Usable(target)) return false;
 			aimedAt = target;
-			var hit = Press(ScreenPointOf(target));
+			var hit = IsWithin(Press(ScreenPointOf(target)), target);
 			aimedAt = null;
 			Frame();
 			Release();
-			return IsWithin(hit, target);
+			return hit;
 		}
 
 		// down at the target's centre, then the finger moves by delta in steps (a frame each), then lifts
@@ -89,6 +89,12 @@ namespace UnityEngine.EventSystems {
 			var results = new List<RaycastResult>();
 			Raycasting.RaycastAll(data, results);
 			var first = results.FirstOrDefault(r => aimedAt != null && IsWithin(r.gameObject, aimedAt));
+			if (first.gameObject == null && aimedAt != null) {
+				// a raycaster that reports only its front-most hit hides the target: look through
+				var through = new List<RaycastResult>();
+				Raycasting.GraphicRaycast(position, through);
+				first = through.LastOrDefault(r => IsWithin(r.gameObject, aimedAt));
+			}
 			if (first.gameObject == null) first = results.FirstOrDefault(r => r.gameObject != null);
 			data.pointerCurrentRaycast = first;
 			return first.gameObject;
@@ -229,7 +235,7 @@ namespace UnityEngine.EventSystems {
 
 		// Hits active objects with a RectTransform holding a raycast-target Graphic or an event handler, whose
 		// rect contains the point and whose ICanvasRaycastFilters accept it; later in drawing order = in front.
-		static void GraphicRaycast(Vector2 position, List<RaycastResult> results) {
+		internal static void GraphicRaycast(Vector2 position, List<RaycastResult> results) {
 			int order = 0;
 			foreach (var root in GameObject.all.ToArray())
 				if (!root.destroyed && root.transform.parent == null && root.activeInHierarchy) Visit(root, position, results, ref order, 0);

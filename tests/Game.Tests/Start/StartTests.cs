@@ -58,9 +58,27 @@ namespace Game.Tests.Start
 			}
 			Assert.Contains(_server.requestLog, x => x.Contains("/images/applink_"));
 
-			// Escape asks to quit.
-			Play("key escape", "wait 2");
-			Assert.NotNull(Player.Find("おわる"));
+			// Escape asks to quit, and yes quits.
+			Play("key escape", "wait 2", "tap おわる");
+			Assert.True(PlayerLoop.quitRequested);
+		}
+
+		[Fact]
+		public void SecondStartSkipsTheBundlesItHas()
+		{
+			Player.Boot();
+			Play("wait 6", "tap ButtonPlay", "wait 20");
+			var fetched = _server.requestLog.Count(x => x.Contains(".unity3d"));
+			Assert.True(fetched > 0);
+
+			// The program starts again on the same device.
+			PlayerLoop.Reset();
+			PreviewLabs.PlayerPrefs.Reload();
+			ZennoVik.Libraries.ResourceInformationList.instance = null;
+			Player.Boot();
+			Play("wait 6", "tap ButtonPlay", "wait 20");
+			Assert.NotNull(Player.Find("ButtonCake"));
+			Assert.Equal(fetched, _server.requestLog.Count(x => x.Contains(".unity3d")));
 		}
 	}
 }
