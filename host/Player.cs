@@ -103,6 +103,9 @@ namespace Host
 		/// </summary>
 		public static GameObject Find(string name)
 		{
+			// NAME#N: the N-th (from 0) of the matching objects in the order `show` lists them
+			var hash = name.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out var n)) return ActiveObjects().Where(o => Matches(o, name.Substring(0, hash))).ElementAtOrDefault(n);
 			return ActiveObjects().LastOrDefault(o => Matches(o, name));
 		}
 
@@ -150,7 +153,9 @@ namespace Host
 				for (var p = o.transform.parent; p != null; p = p.parent) depth++;
 				text.Append(new string(' ', depth * 2)).Append(o.name);
 				var image = o.GetComponent<UnityEngine.UI.Image>();
-				if (image != null && image.sprite != null) text.Append("  [image ").Append(image.sprite.name).Append(']');
+				var part = o.GetComponent<ZennoVik.Assemblies.Core.Image>();
+				if (part != null && !string.IsNullOrEmpty(part.imageName)) text.Append("  [image ").Append(part.imageName).Append(']');
+				else if (image != null && image.sprite != null) text.Append("  [image ").Append(image.sprite.name).Append(']');
 				var raw = o.GetComponent<UnityEngine.UI.RawImage>();
 				if (raw != null && raw.texture != null) text.Append("  [image ").Append(raw.texture.name).Append(']');
 				var label = o.GetComponent<UnityEngine.UI.Text>();

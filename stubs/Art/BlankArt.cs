@@ -1,7 +1,8 @@
 // Stand-in for the game's art and prefabs, which the repository does not hold: blank placeholders
 // that the framework can load. A sprite sheet is blank and answers every sprite name with a blank
 // sprite; a raw image, an audio item and a part's prefab hold their component with no art, and a
-// part whose picture its prefab named does not wait for one. Compiled into the game assembly
+// part whose picture its prefab named does not wait for one; a particle part names the blank particle
+// (a bare ParticleSystem) that the seed resource list holds. Compiled into the game assembly
 // (src/Game.csproj), since the components are the game's own.
 using System;
 using System.Collections.Generic;
@@ -30,9 +31,29 @@ namespace Stubs.Art
 
 		private static Dictionary<string, Type> _parts;
 
-		/// <summary>The pictures a prefab names that the code relies on: the transition's tinted backdrop is the blank raw image it protects.</summary>
+		/// <summary>The pictures a prefab names that the code relies on: the transitions' tinted backdrops are the blank raw image they protect; an empty cake hole is told from a filled one by its picture's name.</summary>
 		private static readonly Dictionary<Type, string> PrefabPictures = new Dictionary<Type, string> {
 			{ typeof(Assemblies.Common.Transition.Background), "Common/blank" },
+			{ typeof(Assemblies.Transition.Main.Background), "Common/blank" },
+			{ typeof(Assemblies.Cake.Decoration.TargetHole), "target_hole" },
+		};
+
+		/// <summary>Prefab settings the code relies on and never sets: a cookie grid cell takes the finger only once Show(true) asks; so do the result's End and Replay buttons.</summary>
+		private static readonly HashSet<Type> PrefabNotReceivable = new HashSet<Type> { typeof(Assemblies.Cookie.Decoration.Grid), typeof(Assemblies.Common.Result.ButtonEnd), typeof(Assemblies.Common.Result.ButtonReplay) };
+		/// <summary>Depths prefabs gave (raycasts take the deepest first): the cookie panel and placed parts stand before the grid cells (depth 0 to 63), the basket before a dragged part.</summary>
+		private static readonly Dictionary<Type, float> PrefabDepths = new Dictionary<Type, float> {
+			{ typeof(Assemblies.Cookie.Decoration.IconPanel), 100 }, { typeof(Assemblies.Cookie.Decoration.IconPut), 100 }, { typeof(Assemblies.Cookie.Decoration.Basket), 200 },
+		};
+
+		/// <summary>The events a dragged part passes on to the part behind the finger (a cookie part to the grid cell or the house).</summary>
+		private static readonly Dictionary<Type, ZennoVik.Assemblies.Core.Rect.PenetrateEventType> PrefabPenetrates = new Dictionary<Type, ZennoVik.Assemblies.Core.Rect.PenetrateEventType> {
+			{ typeof(Assemblies.Cookie.Decoration.Icon), ZennoVik.Assemblies.Core.Rect.PenetrateEventType.PointerUp | ZennoVik.Assemblies.Core.Rect.PenetrateEventType.Drag },
+			{ typeof(Assemblies.Cookie.Decoration.IconPut), ZennoVik.Assemblies.Core.Rect.PenetrateEventType.PointerUp | ZennoVik.Assemblies.Core.Rect.PenetrateEventType.Drag },
+		};
+
+		/// <summary>Anchors a prefab set that the code counts from: the ice area stands on the decoration screen's bottom edge (Ice.Decoration.Container.CalcTouchPos).</summary>
+		private static readonly Dictionary<Type, ZennoVik.Assemblies.Core.Rect.Anchor> PrefabAnchors = new Dictionary<Type, ZennoVik.Assemblies.Core.Rect.Anchor> {
+			{ typeof(Assemblies.Ice.Decoration.IceArea), ZennoVik.Assemblies.Core.Rect.Anchor.BottomCenter },
 		};
 
 		private static UnityEngine.Object Placeholder(string path, Type type)
@@ -43,6 +64,7 @@ namespace Stubs.Art
 				if (kind == "SpriteSheets") return SpriteSheet(path);
 				if (kind == "RawImages") return Holding<RawImage>(path, x => x.textureNormal = new Texture2D(100, 100) { name = path });
 				if (kind == "AudioItems") return Holding<AudioItem>(path, x => x.audioClip = (AudioClip)Resources.Load(path, typeof(AudioClip)));
+				if (kind == "Particles") return Holding<ParticleSystem>(path, x => x.gameObject.AddComponent<ParticleSystemRenderer>());
 				return null;
 			}
 			Type part;
@@ -53,13 +75,27 @@ namespace Stubs.Art
 			string picture;
 			if (PrefabPictures.TryGetValue(part, out picture)) {
 				typeof(ZennoVik.Assemblies.Core.Image).GetField("_imageName", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, picture);
+				// a sprite part's picture is named without its (blank) sheet: nothing to wait for
+				if (image is ZennoVik.Assemblies.Core.IAssemblySprite) image.skipWaitForLoadImage = true;
 			} else if (null != image) {
 				image.skipWaitForLoadImage = true;
 			}
+			// a particle part's prefab names its particle: the blank one the seed resource list holds
+			if (component is ZennoVik.Assemblies.Core.Particle) {
+				typeof(ZennoVik.Assemblies.Core.Particle).GetField("_particleName", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, "Common/blank");
+			}
 			// serialized prefab data: the field is set as loading sets it, and Prepare registers the part
-			if (component is ZennoVik.Assemblies.Core.Rect && HandlesPointer(part)) {
+			if (component is ZennoVik.Assemblies.Core.Rect && HandlesPointer(part) && !PrefabNotReceivable.Contains(part)) {
 				typeof(ZennoVik.Assemblies.Core.Rect).GetField("_eventReceivable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, true);
 			}
+			ZennoVik.Assemblies.Core.Rect.PenetrateEventType penetrates;
+			if (PrefabPenetrates.TryGetValue(part, out penetrates)) ((ZennoVik.Assemblies.Core.Rect)component).penetrateEventType = penetrates;
+			float depth;
+			if (PrefabDepths.TryGetValue(part, out depth)) typeof(ZennoVik.Assemblies.Core.Base).GetField("_depth", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, depth);
+			// a preview card's movie is named by its model after the prefab's wait for a movie: its prefab skips that wait
+			if (component is Assemblies.Movie.Preview.ItemMovie) ((ZennoVik.Assemblies.Core.Movie)component).skipWaitForLoadMovie = true;
+			ZennoVik.Assemblies.Core.Rect.Anchor anchor;
+			if (PrefabAnchors.TryGetValue(part, out anchor)) typeof(ZennoVik.Assemblies.Core.Rect).GetField("_anchor", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, anchor);
 			return go;
 		}
 

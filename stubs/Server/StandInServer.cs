@@ -31,6 +31,7 @@ namespace Server {
 		readonly HashSet<string> tokens = new HashSet<string>();
 		readonly Dictionary<long, long> plays = new Dictionary<long, long>();
 		readonly List<string> log = new List<string>();
+		readonly List<string> receipts = new List<string>();
 		HttpListener listener;
 		long nextDeviceId;
 		JsonNode resources, newArrivals, appLinks, announcements;
@@ -47,6 +48,8 @@ namespace Server {
 		/// <summary>Registered devices: installation hash -> user_device id.</summary>
 		public IReadOnlyDictionary<string, long> registeredDevices { get { lock (gate) return new Dictionary<string, long>(devices); } }
 		public IReadOnlyCollection<string> registeredTokens { get { lock (gate) return tokens.ToList(); } }
+		/// <summary>Every receipt posted to set/purchase and set/restore (each one refused), as "method product_code receipt".</summary>
+		public IReadOnlyList<string> receivedReceipts { get { lock (gate) return receipts.ToList(); } }
 		/// <summary>The data folder shipped beside the built server.</summary>
 		public static string defaultDataDir { get { return Path.Combine(AppContext.BaseDirectory, "ServerData"); } }
 
@@ -154,8 +157,10 @@ namespace Server {
 		Reply Route(string host, string path, Dictionary<string, string> p) {
 			Match m;
 			// Market server (api[.stage].market-service.example/ja_JP/{APP}/...): always refuses.
-			if ((m = Regex.Match(path, @"^/[^/]+/[^/]+/(?:get/(verify)|set/(purchase)|set/(restore))$")).Success)
+			if ((m = Regex.Match(path, @"^/[^/]+/[^/]+/(?:get/(verify)|set/(purchase)|set/(restore))$")).Success) {
+				if (p.ContainsKey("receipt")) lock (gate) receipts.Add(m.Groups[2].Value + m.Groups[3].Value + " " + p.GetValueOrDefault("product_code") + " " + p["receipt"]);
 				return Refuse(m.Groups[1].Value + m.Groups[2].Value + m.Groups[3].Value);
+			}
 			if (Regex.IsMatch(path, @"^/[^/]+/[^/]+/set/ticket/consume$"))
 				return Json(new JsonObject { ["result"] = false, ["error_list"] = new JsonArray("No free trial ticket remains."), ["output_timestamp"] = Now() });
 			if (Regex.IsMatch(path, @"^/[^/]+/[^/]+/get/resource/list$")) return ResourceList(p);

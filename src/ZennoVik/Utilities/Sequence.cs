@@ -1768,13 +1768,17 @@ namespace ZennoVik.Utilities {
 					return this;
 				}
 				SequenceDelegate callback = delegate() {
-					// This only sets a flag in waitingForFinishPlayMap and returns 0. The step
-					// itself applies no wait.
+					// The step holds until the source has finished playing; the next step drops
+					// the wait, as WaitForFinishTween does.
 					waitingForFinishPlayMap [audioSourceName] = true;
+					_waitForResultDelegate = () => !ResourceLoader.instance.IsPlaying(audioSourceName);
 					return 0;
 				};
 				sequenceDelegate += callback;
 				cachedSequenceDelegate.Add(callback);
+				SequenceDelegate callback2 = () => { _waitForResultDelegate = null; return 0; };
+				sequenceDelegate += callback2;
+				cachedSequenceDelegate.Add(callback2);
 				return this;
 			}
 
@@ -2017,8 +2021,10 @@ namespace ZennoVik.Utilities {
 			}
 			// Tweens are stopped and destroyed, and all steps are unregistered, whenever the loop
 			// ends, whether it finished or was stopped. A kept container has to be rebuilt before
-			// it can run again.
+			// it can run again. An unkept container's name is freed, as on a stop, so Init and
+			// InitOrLoad build it anew.
 			sequenceContainer.Clear();
+			if (!sequenceContainer.keep && sequenceMap.TryGetValue(sequenceContainer.name, out var current) && current == sequenceContainer) sequenceMap.Remove(sequenceContainer.name);
 
 			// 終了判定
 			if (sequenceContainer.skipForRun) {

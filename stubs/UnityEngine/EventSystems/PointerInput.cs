@@ -16,34 +16,40 @@ namespace UnityEngine.EventSystems {
 
 		// enter, down, (a frame), up, click, exit at the target's centre; true if the raycast hit the target (or a child).
 		// The art and its layout are blank placeholders, so parts overlap that wouldn't on a device: when the raycast
-		// passes through the target, the target is what the finger meant, whatever blank part lies over it.
+		// passes through the target, the target is what the finger meant (on the press and the lift), whatever blank
+		// part lies over it.
 		public static bool Tap(GameObject target) {
 			if (!Usable(target)) return false;
 			aimedAt = target;
 			var hit = IsWithin(Press(ScreenPointOf(target)), target);
-			aimedAt = null;
 			Frame();
 			Release();
+			aimedAt = null;
 			return hit;
 		}
 
-		// down at the target's centre, then the finger moves by delta in steps (a frame each), then lifts
+		// down at the target's centre, then the finger moves by delta in steps (a frame each), then lifts; while
+		// the finger is over the target, the target is preferred, as Tap does
 		public static bool Drag(GameObject target, Vector2 delta, int steps = 5) {
 			if (!Usable(target)) return false;
 			var start = ScreenPointOf(target);
+			aimedAt = target;
 			var hit = Press(start);
 			Slide(start, delta, steps);
 			Release();
+			aimedAt = null;
 			return IsWithin(hit, target);
 		}
 
 		// drags 'dragged' from its centre to the centre of 'onto' and lifts the finger there (drop, end-drag);
-		// true if the finger started on 'dragged' (what the drop lands on is the raycast's business, as on a device)
+		// true if the finger started on 'dragged', preferred as Tap does (what the drop lands on is the raycast's business)
 		public static bool Drop(GameObject dragged, GameObject onto) {
 			if (!Usable(dragged) || !Usable(onto)) return false;
 			var start = ScreenPointOf(dragged);
 			var end = ScreenPointOf(onto);
+			aimedAt = dragged;
 			var hit = Press(start);
+			aimedAt = null;
 			Slide(start, end - start, 5);
 			Release();
 			return IsWithin(hit, dragged);

@@ -80,6 +80,8 @@ namespace UnityEngine {
 	// is followed by FollowLink (the host's "link URL").
 	public static class AndroidWebView {
 		static int loadId;
+		// a new start has a fresh plugin: no page, hidden
+		static AndroidWebView() { PlayerLoop.resetting += () => { loadId++; url = null; html = ""; visible = false; customScheme = null; }; }
 		public static string url { get; private set; }
 		public static string html { get; private set; } = "";
 		public static bool visible { get; internal set; }
@@ -107,7 +109,8 @@ namespace UnityEngine {
 			NextFrame.Post(() => {
 				if (id != loadId) return;
 				var error = www?.error;
-				html = www == null ? "" : www.text;
+				// the servers' stand-in writes the game's own custom scheme in its pages as {scheme}
+				html = www == null ? "" : www.text.Replace("{scheme}", customScheme ?? "");
 				if (error == null) { AndroidDevice.Deliver("WebView", "OnLoadComplete", ""); return; }
 				var code = Regex.Match(error, "^\\d+").Value;
 				AndroidDevice.Deliver("WebView", "OnLoadFailure", $"{(code.Length > 0 ? code : "-6")}\t{error}\t{target}");

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Handheld and UnityEngine.Assertions (engine not available). The full-screen movie
 // player shows no picture: it records the path in the stand-in-only list Handheld.playedMovies, prints it and
-// returns at once, as the device does when the movie has ended.
+// returns when the movie has ended, as the device does: after the stand-in-only playSeconds of real time (default 0).
 using System;
 using System.Collections.Generic;
 
@@ -10,12 +10,14 @@ namespace UnityEngine {
 
 	public static class Handheld {
 		public static readonly List<string> playedMovies = new List<string>();
+		public static float playSeconds = 0f;
 		public static bool PlayFullScreenMovie(string path) => PlayFullScreenMovie(path, Color.black, FullScreenMovieControlMode.Full, FullScreenMovieScalingMode.AspectFit);
 		public static bool PlayFullScreenMovie(string path, Color bgColor) => PlayFullScreenMovie(path, bgColor, FullScreenMovieControlMode.Full, FullScreenMovieScalingMode.AspectFit);
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) => PlayFullScreenMovie(path, bgColor, controlMode, FullScreenMovieScalingMode.AspectFit);
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) {
 			playedMovies.Add(path);
 			Console.WriteLine("PlayFullScreenMovie: " + path);
+			if (playSeconds > 0f) System.Threading.Thread.Sleep((int)(playSeconds * 1000));
 			return true;
 		}
 		public static void Vibrate() { }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 
@@ -38,6 +40,9 @@ namespace Game.Tests.Jobs
 			PlayerLoop.Reset();
 			PreviewLabs.PlayerPrefs.Reload();
 			ZennoVik.Libraries.ResourceInformationList.instance = null;
+			// the game's plain C# singletons (Models.*: the Tower's launch mode, the games' rounds) lived in the process
+			foreach (var type in typeof(Models.Main.Tower).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && (t.Namespace ?? "").StartsWith("Models")))
+				type.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
 		}
 
 		/// <summary>Plays command lines as the host reads them (tap, drag, drop, key, wait, link).</summary>
@@ -46,11 +51,19 @@ namespace Game.Tests.Jobs
 			foreach (var line in lines) Player.Execute(line, output);
 		}
 
+		/// <summary>The host line that follows a link of the game's own custom scheme in the page the web view shows.</summary>
+		protected static string GameLink(string path)
+		{
+			return "link " + AndroidWebView.customScheme + ":///" + path;
+		}
+
 		/// <summary>From the program's start to the Tower, as job 1 goes.</summary>
 		protected void StartToTower()
 		{
 			Player.Boot();
 			Play("wait 6", "tap ButtonPlay", "wait 20");
+			// the servers' stand-in answers in real time while frames run on simulated time: a slow answer delays the Tower
+			if (Player.Find("ButtonSetting") == null && PlayerLoop.RunUntil(() => Player.Find("ButtonSetting") != null, 60)) Play("wait 3");
 		}
 	}
 }

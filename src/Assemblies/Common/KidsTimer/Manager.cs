@@ -72,7 +72,7 @@ namespace Assemblies.Common.KidsTimer {
 		private IEnumerator ShowKidsTimer() {
 
 			Root.currentRoot.ShowContainer<Container>();
-			yield return new WaitUntil(() => null == Root.currentRoot.GetContainer<Container>());
+			yield return new WaitUntil(() => null != Root.currentRoot.GetContainer<Container>());
 
 			// バックボタン登録
 			Root.currentRoot.keyEventManager.RegisterKeyUpEventHandler(

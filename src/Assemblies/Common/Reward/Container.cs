@@ -87,6 +87,7 @@ namespace Assemblies.Common.Reward
 			{
 				sequence
 					.InitOrLoad("ShowStampAnimation")
+					.WaitForResult(() => null != stamp && stamp.performed) // the boxes make the stamp after this container has performed
 					.Add(delegate
 						{
 							stamp.Show();

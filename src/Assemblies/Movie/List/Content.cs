@@ -68,6 +68,7 @@ namespace Assemblies.Movie.List {
 
 			Instantiate<Curtain>();
 			Instantiate<CurtainString>();
+			Instantiate<ButtonPreview>();
 		}
 
 		public System.IObservable<UniRx.Unit> OnCharacterListEnabled() {

@@ -91,6 +91,12 @@ namespace ZennoVik.UI.ChildLock
         public override IEnumerator Perform()
         {
             yield return StartCoroutine(base.Perform());
+
+            if (null != onShow) {
+                onShow();
+            }
+            Instantiate<Background>();
+            Instantiate<Content>();
         }
 
         public void DidUnlock()
