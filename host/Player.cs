@@ -162,6 +162,7 @@ namespace Host
 				if (label != null && !string.IsNullOrEmpty(label.text)) text.Append("  \"").Append(label.text).Append('"');
 				output.WriteLine(text.ToString());
 			}
+			if (AndroidWebView.visible) output.WriteLine("WebView " + AndroidWebView.url + "  links: " + string.Join(" ", AndroidWebView.links));
 		}
 
 		private static float ParseFloat(string s)
