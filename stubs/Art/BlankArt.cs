@@ -30,6 +30,8 @@ namespace Stubs.Art
 		}
 
 		private static Dictionary<string, Type> _parts;
+		/// <summary>Whether a part type takes the finger, found once per type (a part's prefab loads at every Instantiate).</summary>
+		private static readonly Dictionary<Type, bool> _handlesPointer = new Dictionary<Type, bool>();
 
 		/// <summary>The pictures a prefab names that the code relies on: the transitions' tinted backdrops are the blank raw image they protect; an empty cake hole is told from a filled one by its picture's name.</summary>
 		private static readonly Dictionary<Type, string> PrefabPictures = new Dictionary<Type, string> {
@@ -74,7 +76,7 @@ namespace Stubs.Art
 			var image = component as ZennoVik.Assemblies.Core.Image;
 			string picture;
 			if (PrefabPictures.TryGetValue(part, out picture)) {
-				typeof(ZennoVik.Assemblies.Core.Image).GetField("_imageName", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, picture);
+				Serialize(component, typeof(ZennoVik.Assemblies.Core.Image), "_imageName", picture);
 				// a sprite part's picture is named without its (blank) sheet: nothing to wait for
 				if (image is ZennoVik.Assemblies.Core.IAssemblySprite) image.skipWaitForLoadImage = true;
 			} else if (null != image) {
@@ -82,21 +84,27 @@ namespace Stubs.Art
 			}
 			// a particle part's prefab names its particle: the blank one the seed resource list holds
 			if (component is ZennoVik.Assemblies.Core.Particle) {
-				typeof(ZennoVik.Assemblies.Core.Particle).GetField("_particleName", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, "Common/blank");
+				Serialize(component, typeof(ZennoVik.Assemblies.Core.Particle), "_particleName", "Common/blank");
 			}
-			// serialized prefab data: the field is set as loading sets it, and Prepare registers the part
+			// Prepare registers a receivable part
 			if (component is ZennoVik.Assemblies.Core.Rect && HandlesPointer(part) && !PrefabNotReceivable.Contains(part)) {
-				typeof(ZennoVik.Assemblies.Core.Rect).GetField("_eventReceivable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, true);
+				Serialize(component, typeof(ZennoVik.Assemblies.Core.Rect), "_eventReceivable", true);
 			}
 			ZennoVik.Assemblies.Core.Rect.PenetrateEventType penetrates;
 			if (PrefabPenetrates.TryGetValue(part, out penetrates)) ((ZennoVik.Assemblies.Core.Rect)component).penetrateEventType = penetrates;
 			float depth;
-			if (PrefabDepths.TryGetValue(part, out depth)) typeof(ZennoVik.Assemblies.Core.Base).GetField("_depth", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, depth);
+			if (PrefabDepths.TryGetValue(part, out depth)) Serialize(component, typeof(ZennoVik.Assemblies.Core.Base), "_depth", depth);
 			// a preview card's movie is named by its model after the prefab's wait for a movie: its prefab skips that wait
 			if (component is Assemblies.Movie.Preview.ItemMovie) ((ZennoVik.Assemblies.Core.Movie)component).skipWaitForLoadMovie = true;
 			ZennoVik.Assemblies.Core.Rect.Anchor anchor;
-			if (PrefabAnchors.TryGetValue(part, out anchor)) typeof(ZennoVik.Assemblies.Core.Rect).GetField("_anchor", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, anchor);
+			if (PrefabAnchors.TryGetValue(part, out anchor)) Serialize(component, typeof(ZennoVik.Assemblies.Core.Rect), "_anchor", anchor);
 			return go;
+		}
+
+		/// <summary>Serialized prefab data: the private field is set as loading a prefab sets it, with no setter run.</summary>
+		private static void Serialize(Component component, Type owner, string field, object value)
+		{
+			owner.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, value);
 		}
 
 		/// <summary>
@@ -106,8 +114,13 @@ namespace Stubs.Art
 		private static bool HandlesPointer(Type part)
 		{
 			const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
-			if (typeof(UnityEngine.EventSystems.IEventSystemHandler).IsAssignableFrom(part)) return true;
-			return new[] { part }.Concat(part.GetNestedTypes(all)).Any(t => t.GetMethods(all).Any(m => m.GetParameters().Any(p => p.ParameterType == typeof(UnityEngine.EventSystems.PointerEventData))));
+			bool handles;
+			if (!_handlesPointer.TryGetValue(part, out handles)) {
+				handles = typeof(UnityEngine.EventSystems.IEventSystemHandler).IsAssignableFrom(part)
+					|| new[] { part }.Concat(part.GetNestedTypes(all)).Any(t => t.GetMethods(all).Any(m => m.GetParameters().Any(p => p.ParameterType == typeof(UnityEngine.EventSystems.PointerEventData))));
+				_handlesPointer[part] = handles;
+			}
+			return handles;
 		}
 
 		private static GameObject Holding<T>(string path, Action<T> fill) where T : Component
