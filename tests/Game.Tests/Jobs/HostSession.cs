@@ -51,6 +51,21 @@ namespace Game.Tests.Jobs
 			foreach (var line in lines) Player.Execute(line, output);
 		}
 
+		/// <summary>
+		/// Runs simulated time in steps (a frame by default) until done, for at most that much real time (the
+		/// servers' stand-in answers in real time); whether done.
+		/// </summary>
+		protected static bool Until(Func<bool> done, double realSeconds = 10, float step = 0)
+		{
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			while (!done() && clock.Elapsed.TotalSeconds < realSeconds)
+			{
+				PlayerLoop.Run(step);
+				System.Threading.Thread.Sleep(1);
+			}
+			return done();
+		}
+
 		/// <summary>The host line that follows a link of the game's own custom scheme in the page the web view shows.</summary>
 		protected static string GameLink(string path)
 		{

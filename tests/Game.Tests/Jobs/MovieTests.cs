@@ -38,35 +38,30 @@ namespace Game.Tests.Jobs
 			for (int i = 0; i < t.childCount; i++) Collect(t.GetChild(i), into);
 		}
 
-		/// <summary>Frames run until done (the servers' stand-in answers in real time).</summary>
-		static void Until(System.Func<bool> done)
+		/// <summary>Simulated time runs in 0.2 s steps until done (the servers' stand-in answers in real time), for at most 30 s.</summary>
+		static void AwaitDone(System.Func<bool> done)
 		{
-			var clock = System.Diagnostics.Stopwatch.StartNew();
-			while (!done()) {
-				Assert.True(clock.Elapsed.TotalSeconds < 30, "timed out");
-				PlayerLoop.Run(0.2f);
-				System.Threading.Thread.Sleep(5);
-			}
+			Assert.True(Until(done, 30, 0.2f), "timed out");
 		}
 
 		/// <summary>As StartToTower, waiting on the Title and the Tower (up to its free movie list) rather than for fixed times.</summary>
 		void ToTower()
 		{
 			Player.Boot();
-			Until(() => {
+			AwaitDone(() => {
 				var play = All<Assemblies.Main.Title.ButtonPlay>().FirstOrDefault(x => x.eventReceivable);
 				if (play != null) PointerInput.Tap(play.gameObject);
 				return Assemblies.Main.Tower.Container.instance != null;
 			});
 			Play("wait 10");
 			var freeList = typeof(Assemblies.Main.Tower.Container).GetField("modelList", BindingFlags.NonPublic | BindingFlags.Instance);
-			Until(() => ((Models.Movie.List)freeList.GetValue(Assemblies.Main.Tower.Container.instance))?.isLoadCompleted == true);
+			AwaitDone(() => ((Models.Movie.List)freeList.GetValue(Assemblies.Main.Tower.Container.instance))?.isLoadCompleted == true);
 		}
 
 		/// <summary>Taps a Tower button once the Tower takes the finger.</summary>
 		void TapOnTower(string name)
 		{
-			Until(() => PointerInput.Tap(Player.Find(name)));
+			AwaitDone(() => PointerInput.Tap(Player.Find(name)));
 			Play("wait 0.5");
 		}
 
@@ -84,7 +79,7 @@ namespace Game.Tests.Jobs
 		{
 			ToTower();
 			TapOnTower("ButtonMovie");
-			Until(() => Assemblies.Movie.List.Container.instance != null && Assemblies.Movie.List.Container.instance.modelList.isLoadCompleted);
+			AwaitDone(() => Assemblies.Movie.List.Container.instance != null && Assemblies.Movie.List.Container.instance.modelList.isLoadCompleted);
 			Play("wait 5");
 		}
 
@@ -107,7 +102,7 @@ namespace Game.Tests.Jobs
 			var character = All<Assemblies.Movie.List.Character>().First(x => x.characterType == (Models.Movie.CharacterType)2);
 			Play("tap CharacterBlocker", "wait 1");
 			Tap(character);
-			Until(() => All<Assemblies.Movie.Character.Container>().Any(x => x.modelList.isLoadCompleted));
+			AwaitDone(() => All<Assemblies.Movie.Character.Container>().Any(x => x.modelList.isLoadCompleted));
 			Play("wait 5");
 			Assert.Single(All<Assemblies.Movie.Character.Container>());
 			Assert.Equal(new[] { 12, 11, 2, 14, 25 }, ThumbnailIds);
@@ -121,7 +116,7 @@ namespace Game.Tests.Jobs
 		{
 			ToMovieList();
 			Tap(All<Thumbnail>()[0]);
-			Until(() => PurchaseDialogShown);
+			AwaitDone(() => PurchaseDialogShown);
 			Assert.Empty(Handheld.playedMovies);
 		}
 
@@ -144,7 +139,7 @@ namespace Game.Tests.Jobs
 			}
 			Assert.EndsWith("/movies/0000000025.mp4", Handheld.playedMovies.Single());
 			Assert.True((int)count.GetValue(timer) - before >= 2);
-			Until(() => server.PlayCount(25) == 1);
+			AwaitDone(() => server.PlayCount(25) == 1);
 			Assert.Contains(25, DAO.Prefs.GameDataMovie.GetWatchedMovieIdList());
 			Assert.True(PurchaseDialogShown);
 		}
@@ -155,7 +150,7 @@ namespace Game.Tests.Jobs
 			ToMovieList();
 			MediaPlayerCtrl.duration = 60;
 			Play("tap ButtonPreview");
-			Until(() => All<Assemblies.Movie.Preview.ItemMovie>().Any(x => x.movieURL.Length > 0) && All<Assemblies.Movie.Preview.ItemPoster>().All(x => x.GetComponent<UnityEngine.UI.RawImage>().texture != null));
+			AwaitDone(() => All<Assemblies.Movie.Preview.ItemMovie>().Any(x => x.movieURL.Length > 0) && All<Assemblies.Movie.Preview.ItemPoster>().All(x => x.GetComponent<UnityEngine.UI.RawImage>().texture != null));
 			var centred = All<Assemblies.Movie.Preview.Item>().Single(x => x.isCentered);
 			Assert.Equal(11, centred.model.ID);
 			Assert.Equal("Live Show", centred.GetComponentInChildren<Assemblies.Movie.Preview.ItemInformationName>().text);
@@ -174,7 +169,7 @@ namespace Game.Tests.Jobs
 			Assert.Equal(11, centred.model.ID);
 
 			Tap(centred);
-			Until(() => PurchaseDialogShown);
+			AwaitDone(() => PurchaseDialogShown);
 			Assert.Empty(Handheld.playedMovies);
 		}
 
@@ -183,16 +178,16 @@ namespace Game.Tests.Jobs
 		{
 			ToTower();
 			TapOnTower("ButtonFree");
-			Until(() => Handheld.playedMovies.Count == 1 && PurchaseDialogShown);
+			AwaitDone(() => Handheld.playedMovies.Count == 1 && PurchaseDialogShown);
 			Assert.EndsWith("/movies/0000000001.mp4", Handheld.playedMovies.Single());
 			Assert.Equal(1, DAO.Prefs.GameDataMain.GetLastPlayedFreeMovieId());
 			Assert.True(PurchaseDialogShown);
-			Until(() => server.PlayCount(1) == 1);
+			AwaitDone(() => server.PlayCount(1) == 1);
 
 			Restart();
 			ToTower();
 			TapOnTower("ButtonFree");
-			Until(() => Handheld.playedMovies.Count == 2);
+			AwaitDone(() => Handheld.playedMovies.Count == 2);
 			Assert.EndsWith("/movies/0000000002.mp4", Handheld.playedMovies.Last());
 			Assert.Equal(2, DAO.Prefs.GameDataMain.GetLastPlayedFreeMovieId());
 		}
@@ -203,7 +198,7 @@ namespace Game.Tests.Jobs
 			ToTower();
 			TapOnTower("ButtonSetting");
 			Play("wait 10", "tap ButtonSearchMovie");
-			Until(() => All<Assemblies.Main.SearchMovie.MainCategoryBadgeAmount>().Count == 5 && Assemblies.Main.SearchMovie.Container.instance.modelList.isLoadCompleted);
+			AwaitDone(() => All<Assemblies.Main.SearchMovie.MainCategoryBadgeAmount>().Count == 5 && Assemblies.Main.SearchMovie.Container.instance.modelList.isLoadCompleted);
 			Play("wait 2");
 			// Training, Study, Story, Other, Duration: movies with any of the category's tags.
 			Assert.Equal(new[] { "11", "5", "8", "2", "25" }, All<Assemblies.Main.SearchMovie.MainCategoryBadgeAmount>().Select(x => x.text).ToArray());
@@ -216,7 +211,7 @@ namespace Game.Tests.Jobs
 
 			// The other rows lie under the category lists in the blank layout (parts overlap).
 			Tap(All<Assemblies.Main.SearchMovie.Result>().Last());
-			Until(() => PurchaseDialogShown);
+			AwaitDone(() => PurchaseDialogShown);
 			Assert.Empty(Handheld.playedMovies);
 
 			Play("tap ButtonBack", "wait 2");

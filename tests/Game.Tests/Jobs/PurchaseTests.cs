@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using UniRx;
 using UnityEngine;
@@ -43,18 +42,6 @@ namespace Game.Tests.Jobs
 		int Requests(string text) => server.requestLog.Count(x => x.Contains(text));
 
 		static bool Shown<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().Length > 0;
-
-		/// <summary>Frames until done: the servers' answers come in real time (at most 10 s of it).</summary>
-		static bool Until(Func<bool> done)
-		{
-			var clock = Stopwatch.StartNew();
-			while (!done() && clock.Elapsed.TotalSeconds < 10)
-			{
-				PlayerLoop.RunFrame();
-				System.Threading.Thread.Sleep(1);
-			}
-			return done();
-		}
 
 		static void AssertUnpaid()
 		{
