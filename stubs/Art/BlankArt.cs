@@ -42,15 +42,23 @@ namespace Stubs.Art
 
 		/// <summary>Prefab settings the code relies on and never sets: a cookie grid cell takes the finger only once Show(true) asks; so do the result's End and Replay buttons.</summary>
 		private static readonly HashSet<Type> PrefabNotReceivable = new HashSet<Type> { typeof(Assemblies.Cookie.Decoration.Grid), typeof(Assemblies.Common.Result.ButtonEnd), typeof(Assemblies.Common.Result.ButtonReplay) };
-		/// <summary>Depths prefabs gave (raycasts take the deepest first): the cookie panel and placed parts stand before the grid cells (depth 0 to 63), the basket before a dragged part.</summary>
+		/// <summary>Prefab settings the code relies on: the carousel's list flicks itself and takes the finger as its container does (it follows the container's freeze and melt, which start from the container's prefab setting).</summary>
+		private static readonly HashSet<Type> PrefabReceivable = new HashSet<Type> { typeof(Assemblies.Movie.Preview.Container), typeof(Assemblies.Movie.Preview.ItemList) };
+		/// <summary>Sizes a prefab gave that the code keeps: the thumbnails' scroll view is as tall as its list (812; the code sets its width), so a drag between the thumbnails scrolls it; the carousel's list spans a card's slot (1705 wide, Item.MOVE_AMOUNT) and the screen's height, so a flick lands on it.</summary>
+		private static readonly Dictionary<Type, Vector2> PrefabSizes = new Dictionary<Type, Vector2> {
+			{ typeof(Assemblies.Movie.List.ThumbnailScrollView), new Vector2(0, 812) }, { typeof(Assemblies.Movie.Preview.ItemList), new Vector2(1705, 1280) },
+		};
+		/// <summary>Depths prefabs gave (raycasts take the deepest first; a part's depth adds to its parents'): the cookie panel and placed parts stand before the grid cells (depth 0 to 63), the basket before a dragged part; the carousel's cards before its list, its buttons before both, all before their container.</summary>
 		private static readonly Dictionary<Type, float> PrefabDepths = new Dictionary<Type, float> {
 			{ typeof(Assemblies.Cookie.Decoration.IconPanel), 100 }, { typeof(Assemblies.Cookie.Decoration.IconPut), 100 }, { typeof(Assemblies.Cookie.Decoration.Basket), 200 },
+			{ typeof(Assemblies.Movie.Preview.ItemList), 1 }, { typeof(Assemblies.Movie.Preview.Item), 1 }, { typeof(Assemblies.Movie.Preview.ButtonList), 2 }, { typeof(Assemblies.Movie.Common.ButtonHome), 2 },
 		};
 
-		/// <summary>The events a dragged part passes on to the part behind the finger (a cookie part to the grid cell or the house).</summary>
+		/// <summary>The events a part passes on to the part behind the finger (a dragged cookie part to the grid cell or the house; a carousel card a flick's down and up to its list).</summary>
 		private static readonly Dictionary<Type, ZennoVik.Assemblies.Core.Rect.PenetrateEventType> PrefabPenetrates = new Dictionary<Type, ZennoVik.Assemblies.Core.Rect.PenetrateEventType> {
 			{ typeof(Assemblies.Cookie.Decoration.Icon), ZennoVik.Assemblies.Core.Rect.PenetrateEventType.PointerUp | ZennoVik.Assemblies.Core.Rect.PenetrateEventType.Drag },
 			{ typeof(Assemblies.Cookie.Decoration.IconPut), ZennoVik.Assemblies.Core.Rect.PenetrateEventType.PointerUp | ZennoVik.Assemblies.Core.Rect.PenetrateEventType.Drag },
+			{ typeof(Assemblies.Movie.Preview.Item), ZennoVik.Assemblies.Core.Rect.PenetrateEventType.PointerDown | ZennoVik.Assemblies.Core.Rect.PenetrateEventType.PointerUp },
 		};
 
 		/// <summary>Anchors a prefab set that the code counts from: the ice area stands on the decoration screen's bottom edge (Ice.Decoration.Container.CalcTouchPos).</summary>
@@ -87,11 +95,13 @@ namespace Stubs.Art
 				Serialize(component, typeof(ZennoVik.Assemblies.Core.Particle), "_particleName", "Common/blank");
 			}
 			// Prepare registers a receivable part
-			if (component is ZennoVik.Assemblies.Core.Rect && HandlesPointer(part) && !PrefabNotReceivable.Contains(part)) {
+			if (component is ZennoVik.Assemblies.Core.Rect && (HandlesPointer(part) || PrefabReceivable.Contains(part)) && !PrefabNotReceivable.Contains(part)) {
 				Serialize(component, typeof(ZennoVik.Assemblies.Core.Rect), "_eventReceivable", true);
 			}
 			ZennoVik.Assemblies.Core.Rect.PenetrateEventType penetrates;
 			if (PrefabPenetrates.TryGetValue(part, out penetrates)) ((ZennoVik.Assemblies.Core.Rect)component).penetrateEventType = penetrates;
+			Vector2 size;
+			if (PrefabSizes.TryGetValue(part, out size)) Serialize(component, typeof(ZennoVik.Assemblies.Core.Rect), "_size", size);
 			float depth;
 			if (PrefabDepths.TryGetValue(part, out depth)) Serialize(component, typeof(ZennoVik.Assemblies.Core.Base), "_depth", depth);
 			// a preview card's movie is named by its model after the prefab's wait for a movie: its prefab skips that wait

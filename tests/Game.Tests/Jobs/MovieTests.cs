@@ -91,11 +91,8 @@ namespace Game.Tests.Jobs
 			Assert.Equal(new[] { 11, 12, 25, 24, 23, 22, 21, 20, 19, 18, 17, 16, 15, 14, 13, 10, 9, 8, 7, 6 }, ThumbnailIds);
 			Assert.Equal(4, All<Assemblies.Movie.Common.ThumbnailFrameLock>().Count);
 
-			// The scroll reaches the end (in the blank layout the thumbnails cover the scroll area, and their tap
-			// handlers' EventTrigger takes a finger's drag before the scroll view does).
-			Play("tap ThumbnailBlocker", "wait 1");
-			Player.Find("ThumbnailScrollView").GetComponent<UnityEngine.UI.ScrollRect>().horizontalNormalizedPosition = 1;
-			Play("wait 3");
+			// A finger drags the strip (between the rows: a thumbnail's tap handler takes a drag that starts on it) to the end.
+			Play("tap ThumbnailBlocker", "wait 1", "drag ThumbnailScrollView -8000 0", "wait 3");
 			Assert.Equal(25, ThumbnailIds.Length);
 
 			// the second character, to whom the stand-in's data gives five movies
@@ -157,14 +154,10 @@ namespace Game.Tests.Jobs
 			Assert.NotNull(centred.GetComponentInChildren<Assemblies.Movie.Preview.ItemPoster>().GetComponent<UnityEngine.UI.RawImage>().texture);
 			Assert.EndsWith("/previews/0000000011.mp4", centred.GetComponentInChildren<Assemblies.Movie.Preview.ItemMovie>().movieURL);
 
-			// What the carousel's flicks call: a finger's flick needs the carousel's prefab data (a receivable screen,
-			// cards passing the finger to the list, a list as wide as the screen), which the blank art does not hold.
-			var list = All<Assemblies.Movie.Preview.ItemList>().Single();
-			list.Move(Assemblies.MoveAxis.Left);
-			Play("wait 2");
+			// A flick to the left brings the next card to the centre, one to the right the previous.
+			Play("drag ItemList -400 0", "wait 2");
 			Assert.Equal(12, All<Assemblies.Movie.Preview.Item>().Single(x => x.isCentered).model.ID);
-			list.Move(Assemblies.MoveAxis.Right);
-			Play("wait 2");
+			Play("drag ItemList 400 0", "wait 2");
 			centred = All<Assemblies.Movie.Preview.Item>().Single(x => x.isCentered);
 			Assert.Equal(11, centred.model.ID);
 
