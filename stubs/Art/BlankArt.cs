@@ -40,10 +40,16 @@ namespace Stubs.Art
 			{ typeof(Assemblies.Cake.Decoration.TargetHole), "target_hole" },
 		};
 
-		/// <summary>Prefab settings the code relies on and never sets: a cookie grid cell takes the finger only once Show(true) asks; so do the result's End and Replay buttons.</summary>
-		private static readonly HashSet<Type> PrefabNotReceivable = new HashSet<Type> { typeof(Assemblies.Cookie.Decoration.Grid), typeof(Assemblies.Common.Result.ButtonEnd), typeof(Assemblies.Common.Result.ButtonReplay) };
-		/// <summary>Prefab settings the code relies on: the carousel's list flicks itself and takes the finger as its container does (it follows the container's freeze and melt, which start from the container's prefab setting).</summary>
-		private static readonly HashSet<Type> PrefabReceivable = new HashSet<Type> { typeof(Assemblies.Movie.Preview.Container), typeof(Assemblies.Movie.Preview.ItemList) };
+		/// <summary>
+		/// Whether a prefab left a part taking the finger, where the code relies on it and the part's pointer handlers
+		/// don't tell: a cookie grid cell takes it only once Show(true) asks, and so do the result's End and Replay
+		/// buttons; the carousel's list flicks itself and takes it as its container does (it follows the container's
+		/// freeze and melt, which start from the container's prefab setting).
+		/// </summary>
+		private static readonly Dictionary<Type, bool> PrefabReceivable = new Dictionary<Type, bool> {
+			{ typeof(Assemblies.Cookie.Decoration.Grid), false }, { typeof(Assemblies.Common.Result.ButtonEnd), false }, { typeof(Assemblies.Common.Result.ButtonReplay), false },
+			{ typeof(Assemblies.Movie.Preview.Container), true }, { typeof(Assemblies.Movie.Preview.ItemList), true },
+		};
 		/// <summary>Sizes a prefab gave that the code keeps: the thumbnails' scroll view is as tall as its list (812; the code sets its width), so a drag between the thumbnails scrolls it; the carousel's list spans a card's slot (1705 wide, Item.MOVE_AMOUNT) and the screen's height, so a flick lands on it.</summary>
 		private static readonly Dictionary<Type, Vector2> PrefabSizes = new Dictionary<Type, Vector2> {
 			{ typeof(Assemblies.Movie.List.ThumbnailScrollView), new Vector2(0, 812) }, { typeof(Assemblies.Movie.Preview.ItemList), new Vector2(1705, 1280) },
@@ -95,7 +101,9 @@ namespace Stubs.Art
 				Serialize(component, typeof(ZennoVik.Assemblies.Core.Particle), "_particleName", "Common/blank");
 			}
 			// Prepare registers a receivable part
-			if (component is ZennoVik.Assemblies.Core.Rect && (HandlesPointer(part) || PrefabReceivable.Contains(part)) && !PrefabNotReceivable.Contains(part)) {
+			bool receivable;
+			if (!PrefabReceivable.TryGetValue(part, out receivable)) receivable = HandlesPointer(part);
+			if (component is ZennoVik.Assemblies.Core.Rect && receivable) {
 				Serialize(component, typeof(ZennoVik.Assemblies.Core.Rect), "_eventReceivable", true);
 			}
 			ZennoVik.Assemblies.Core.Rect.PenetrateEventType penetrates;
