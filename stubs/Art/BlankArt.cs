@@ -43,20 +43,26 @@ namespace Stubs.Art
 		/// <summary>
 		/// Whether a prefab left a part taking the finger, where the code relies on it and the part's pointer handlers
 		/// don't tell: a cookie grid cell takes it only once Show(true) asks, and so do the result's End and Replay
-		/// buttons; the carousel's list flicks itself and takes it as its container does (it follows the container's
-		/// freeze and melt, which start from the container's prefab setting).
+		/// buttons, the cream screen's Next (once a cream is chosen) and the friend screen's (once a friend is); the
+		/// carousel's list flicks itself and takes it as its container does (it follows the container's freeze and
+		/// melt, which start from the container's prefab setting).
 		/// </summary>
 		private static readonly Dictionary<Type, bool> PrefabReceivable = new Dictionary<Type, bool> {
 			{ typeof(Assemblies.Cookie.Decoration.Grid), false }, { typeof(Assemblies.Common.Result.ButtonEnd), false }, { typeof(Assemblies.Common.Result.ButtonReplay), false },
+			{ typeof(Assemblies.Cake.RubCream.ButtonNext), false }, { typeof(Assemblies.LunchPlate.Choice.ButtonNext), false },
 			{ typeof(Assemblies.Movie.Preview.Container), true }, { typeof(Assemblies.Movie.Preview.ItemList), true },
+		};
+		/// <summary>Parts a prefab left hidden until the code shows them: the cream screen's Next and the friend screen's.</summary>
+		private static readonly Dictionary<Type, float> PrefabAlphas = new Dictionary<Type, float> {
+			{ typeof(Assemblies.Cake.RubCream.ButtonNext), 0 }, { typeof(Assemblies.LunchPlate.Choice.ButtonNext), 0 },
 		};
 		/// <summary>Sizes a prefab gave that the code keeps: the thumbnails' scroll view is as tall as its list (812; the code sets its width), so a drag between the thumbnails scrolls it; the carousel's list spans a card's slot (1705 wide, Item.MOVE_AMOUNT) and the screen's height, so a flick lands on it.</summary>
 		private static readonly Dictionary<Type, Vector2> PrefabSizes = new Dictionary<Type, Vector2> {
 			{ typeof(Assemblies.Movie.List.ThumbnailScrollView), new Vector2(0, 812) }, { typeof(Assemblies.Movie.Preview.ItemList), new Vector2(1705, 1280) },
 		};
-		/// <summary>Depths prefabs gave (raycasts take the deepest first; a part's depth adds to its parents'): the cookie panel and placed parts stand before the grid cells (depth 0 to 63), the basket before a dragged part; the carousel's cards before its list, its buttons before both, all before their container.</summary>
+		/// <summary>Depths prefabs gave (raycasts take the deepest first; a part's depth adds to its parents'): the cookie panel and placed parts stand before the grid cells (depth 0 to 63), the basket before a dragged part; the cake's sponge before a dragged cream icon; the carousel's cards before its list, its buttons before both, all before their container.</summary>
 		private static readonly Dictionary<Type, float> PrefabDepths = new Dictionary<Type, float> {
-			{ typeof(Assemblies.Cookie.Decoration.IconPanel), 100 }, { typeof(Assemblies.Cookie.Decoration.IconPut), 100 }, { typeof(Assemblies.Cookie.Decoration.Basket), 200 },
+			{ typeof(Assemblies.Cookie.Decoration.IconPanel), 100 }, { typeof(Assemblies.Cookie.Decoration.IconPut), 100 }, { typeof(Assemblies.Cookie.Decoration.Basket), 200 }, { typeof(Assemblies.Cake.RubCream.Sponge), 1 },
 			{ typeof(Assemblies.Movie.Preview.ItemList), 1 }, { typeof(Assemblies.Movie.Preview.Item), 1 }, { typeof(Assemblies.Movie.Preview.ButtonList), 2 }, { typeof(Assemblies.Movie.Common.ButtonHome), 2 },
 		};
 
@@ -108,6 +114,8 @@ namespace Stubs.Art
 			}
 			ZennoVik.Assemblies.Core.Rect.PenetrateEventType penetrates;
 			if (PrefabPenetrates.TryGetValue(part, out penetrates)) ((ZennoVik.Assemblies.Core.Rect)component).penetrateEventType = penetrates;
+			float alpha;
+			if (PrefabAlphas.TryGetValue(part, out alpha)) Serialize(component, typeof(ZennoVik.Assemblies.Core.Rect), "_alpha", alpha);
 			Vector2 size;
 			if (PrefabSizes.TryGetValue(part, out size)) Serialize(component, typeof(ZennoVik.Assemblies.Core.Rect), "_size", size);
 			float depth;

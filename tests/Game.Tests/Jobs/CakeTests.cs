@@ -4,6 +4,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 using Cake = DAO.Prefs.GameDataPretendCakeShop;
+using CreamColor = Models.Cake.Enumerates.CreamColor;
 using Deco = Assemblies.Cake.Decoration;
 
 namespace Game.Tests.Jobs
@@ -33,21 +34,25 @@ namespace Game.Tests.Jobs
 		/// <summary>The decoration icon showing that item (the left area lists icon_item_special_01 ... 16 in order).</summary>
 		static string Icon(string item) => "DecoIcon#" + (int.Parse(item.Substring(item.Length - 2)) - 1);
 
-		/// <summary>Subject -> Choice (swiped once to the left: Heart) -> RubCream, rubbed to the Decoration screen.</summary>
-		void ToDecoration()
+		/// <summary>Subject -> Choice (swiped once to the left: Heart) -> RubCream, the cream chosen and rubbed to the Decoration screen.</summary>
+		void ToDecoration(CreamColor cream)
 		{
 			Play("wait 10", "tap ButtonNext", "wait 6", "drag SpongeArea -300 0", "wait 6", "tap ButtonNext", "wait 10");
 			Assert.Equal(Models.Cake.Enumerates.CakeShape.Heart, Models.Cake.Cake.instance.shape);
-			Play("drop CreamIcon Sponge", "wait 3", "tap ButtonNext", "wait 3");
-			Rub();
+			CreamAndRub(cream);
 		}
 
-		/// <summary>The knife's strokes on the sponge (a stroke inside the blank 100-pixel sponge) until the cream is spread and Decoration shows.</summary>
-		void Rub()
+		/// <summary>
+		/// The cream's icon (the tray lists them from Orange in order) dropped on the sponge, Next, then the knife's strokes on
+		/// the sponge (a stroke inside the blank 100-pixel sponge) until the cream is spread and Decoration shows a cake of that colour.
+		/// </summary>
+		void CreamAndRub(CreamColor cream)
 		{
+			Play("drop CreamIcon#" + ((int)cream - 1) + " Sponge", "wait 3", "tap ButtonNext", "wait 3");
 			for (int i = 0; i < 200 && One<Deco.Container>() == null; i++) Play("drag Sponge 48 0");
 			Assert.NotNull(One<Deco.Container>());
 			Play("wait 8");
+			Assert.Equal(ZennoVik.Utilities.ColorParser.RGB(Models.Cake.Cake.instance.CreamColorHexCode(cream)), One<Deco.CakeBase>().color);
 		}
 
 		/// <summary>The result roulette's smiling characters.</summary>
@@ -89,7 +94,7 @@ namespace Game.Tests.Jobs
 		public void ACakeMadeWithEveryRequestedItemEarnsAStampAndEndGoesHome()
 		{
 			Player.Boot("Cake");
-			ToDecoration();
+			ToDecoration(CreamColor.Purple);
 			Decorate(true);
 			Assert.Equal(Models.Common.Result.CorrectState.Three, Models.Common.Result.instance.correctState);
 			Assert.NotNull(One<Assemblies.Common.Result.Container>());
@@ -112,15 +117,9 @@ namespace Game.Tests.Jobs
 		{
 			Player.Boot("Cake");
 			Play("wait 10", "tap ButtonNext", "wait 6", "tap ButtonNext", "wait 10");
-			// Next before a cream is chosen: the sponge stays unrubbed
+			// Next before a cream is chosen does nothing: the cream chosen after it still colours the cake
 			Play("tap ButtonNext", "wait 3");
-			Assert.False(One<Assemblies.Cake.RubCream.ButtonNext>().eventReceivable);
-			Assert.NotNull(One<Assemblies.Cake.RubCream.CreamIcon>());
-			Play("drag Sponge 48 0");
-			Assert.Null(One<Deco.Container>());
-
-			Play("drop CreamIcon Sponge", "wait 3", "tap ButtonNext", "wait 3");
-			Rub();
+			CreamAndRub(CreamColor.Pink);
 			// far below the cake, among the icons: no hole takes it, and Next stays hidden
 			Play("drop DecoIcon#0 DecoIcon#15", "wait 4");
 			Assert.Equal(0, Decorated());
@@ -177,7 +176,7 @@ namespace Game.Tests.Jobs
 		{
 			DAO.Prefs.GameDataReward.PutStampNum(4);
 			Player.Boot("Cake");
-			ToDecoration();
+			ToDecoration(CreamColor.Orange);
 			Decorate(false);
 			Assert.Equal(Models.Common.Result.CorrectState.Nothing, Models.Common.Result.instance.correctState);
 			Assert.Equal(2, Smiling());
@@ -195,7 +194,7 @@ namespace Game.Tests.Jobs
 		{
 			DAO.Prefs.GameDataReward.PutStampNum(500);
 			Player.Boot("Cake");
-			ToDecoration();
+			ToDecoration(CreamColor.Purple);
 			Decorate(true);
 			Play("wait 30");
 			Assert.NotNull(One<Assemblies.Common.PurchaseDialog.Container>());

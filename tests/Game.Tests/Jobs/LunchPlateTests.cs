@@ -16,12 +16,14 @@ namespace Game.Tests.Jobs
 
 		static bool Shown<T>() where T : Component => All<T>().Any(x => x.gameObject.activeInHierarchy);
 
-		/// <summary>Behind the purchase check: the floor the Tower would have chosen, the scene loaded, a friend dragged onto the desk, the order, the plate.</summary>
+		/// <summary>Behind the purchase check: the floor the Tower would have chosen, the scene loaded, Next before a friend (nothing happens), a friend dragged onto the desk, Next, the order, the plate.</summary>
 		void ToPlate()
 		{
 			Models.Main.Tower.instance.selectFloorName = "LunchPlate";
 			Player.Boot("LunchPlate");
-			Play("wait 8", "drop CharaIcon Desk", "wait 1", "tap ButtonNext", "wait 10");
+			Play("wait 8", "tap ButtonNext", "wait 3");
+			Assert.True(Shown<Assemblies.LunchPlate.Choice.Container>());
+			Play("drop CharaIcon Desk", "wait 1", "tap ButtonNext", "wait 10");
 			Assert.True(Shown<Assemblies.LunchPlate.Subject.Container>());
 			Play("tap ButtonNext", "wait 10");
 		}
@@ -70,7 +72,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void TheFriendGetsTheOrderedPlateAndAStampIsSaved()
+		public void TheFriendGetsTheOrderedPlateAStampIsSavedAndHomeReachesTheTower()
 		{
 			ToPlate();
 			// The last friend in the row (Ribbon) was dragged onto the desk; her order has three dishes.
@@ -89,6 +91,11 @@ namespace Game.Tests.Jobs
 			Assert.True(PlayerLoop.RunUntil(() => DAO.Prefs.GameDataReward.GetStampNum() == 1, 30f));
 			Assert.True(Shown<Assemblies.Common.Reward.Container>());
 			Assert.True(DAO.Prefs.GameDataPretendLunchPlate.GetLastPlayedTime() > 0);
+			// unpaid: the purchase dialog, closed, leaves the home button, and its dialog goes back to the Tower
+			Play("wait 30");
+			Play(GameLink("close"), "wait 2", "tap ButtonHome", "wait 2", "tap もどる", "wait 30");
+			Assert.Equal("Main", SceneManager.GetActiveScene().name);
+			Assert.NotNull(Player.Find("ButtonLunchPlate"));
 		}
 
 		[Fact]

@@ -192,8 +192,7 @@ namespace Assemblies.Common.Reward
 					Tower.instance.selectFloorName = "Main";
 					Tower.instance.launchMode = Tower.LaunchMode.Tower;
 					var scene = SceneManager.GetActiveScene();
-					// The floor to return to depends on the active scene; an unknown scene name
-					// sets the tower fields but changes no container.
+					// The floor to return to depends on the active scene.
 					switch (scene.name)
 					{
 						case "Main":
@@ -210,6 +209,10 @@ namespace Assemblies.Common.Reward
 							break;
 						case "Cookie":
 							Tower.instance.launchFloor = Tower.Floor.CookieHouse;
+							currentRoot.ShowContainer<Assemblies.Common.Download.Container>();
+							break;
+						case "LunchPlate":
+							Tower.instance.launchFloor = Tower.Floor.LunchPlate;
 							currentRoot.ShowContainer<Assemblies.Common.Download.Container>();
 							break;
 						default:
