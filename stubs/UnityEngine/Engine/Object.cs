@@ -124,7 +124,8 @@ namespace UnityEngine {
 
 		// Copies fields as Unity serialization would: engine stand-in types copy every field not marked
 		// [NonSerialized]; game types copy public or [SerializeField] fields. Object references inside the
-		// cloned hierarchy are remapped; lists/arrays and [Serializable] classes are copied.
+		// cloned hierarchy are remapped; lists/arrays and [Serializable] classes are copied; a field of a type
+		// Unity does not serialize keeps the clone's own value (its initializer), never the original's object.
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 		static readonly Assembly engine = typeof(Object).Assembly;
 		static FieldInfo[] Fields(Type t) {
@@ -140,8 +141,12 @@ namespace UnityEngine {
 				return fieldCache[t] = list.ToArray();
 			}
 		}
+		static readonly object Unserialized = new object();
 		static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth) {
-			foreach (var f in Fields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map, depth));
+			foreach (var f in Fields(src.GetType())) {
+				var v = CopyValue(f.GetValue(src), map, depth);
+				if (v != Unserialized) f.SetValue(dst, v);
+			}
 		}
 		static object CopyValue(object v, Dictionary<Object, Object> map, int depth) {
 			switch (v) {
@@ -153,12 +158,20 @@ namespace UnityEngine {
 			if (t.IsValueType || depth > 8) return v;
 			if (v is Array arr) {
 				var na = Array.CreateInstance(t.GetElementType(), arr.Length);
-				for (int i = 0; i < arr.Length; i++) na.SetValue(CopyValue(arr.GetValue(i), map, depth + 1), i);
+				for (int i = 0; i < arr.Length; i++) {
+					var e = CopyValue(arr.GetValue(i), map, depth + 1);
+					if (e == Unserialized) return e;
+					na.SetValue(e, i);
+				}
 				return na;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) {
 				var nl = (IList)Activator.CreateInstance(t);
-				foreach (var e in (IList)v) nl.Add(CopyValue(e, map, depth + 1));
+				foreach (var e in (IList)v) {
+					var ne = CopyValue(e, map, depth + 1);
+					if (ne == Unserialized) return ne;
+					nl.Add(ne);
+				}
 				return nl;
 			}
 			if ((t.IsDefined(typeof(SerializableAttribute), false) || t.Assembly == engine) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null && !(v is IDictionary)) {
@@ -166,7 +179,7 @@ namespace UnityEngine {
 				CopyFields(v, n, map, depth + 1);
 				return n;
 			}
-			return v;
+			return Unserialized;
 		}
 	}
 

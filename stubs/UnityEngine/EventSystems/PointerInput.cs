@@ -96,9 +96,10 @@ namespace UnityEngine.EventSystems {
 			Raycasting.RaycastAll(data, results);
 			var first = results.FirstOrDefault(r => aimedAt != null && IsWithin(r.gameObject, aimedAt));
 			if (first.gameObject == null && aimedAt != null) {
-				// a raycaster that reports only its front-most hit hides the target: look through
+				// a raycaster that reports only its front-most hit hides the target: look through, taking a part
+				// as such a raycaster does, by the part's own raycast filter
 				var through = new List<RaycastResult>();
-				Raycasting.GraphicRaycast(position, through);
+				Raycasting.GraphicRaycast(position, through, true);
 				first = through.LastOrDefault(r => IsWithin(r.gameObject, aimedAt));
 			}
 			if (first.gameObject == null) first = results.FirstOrDefault(r => r.gameObject != null);
@@ -241,32 +242,36 @@ namespace UnityEngine.EventSystems {
 
 		// Hits active objects with a RectTransform holding a raycast-target Graphic or an event handler, whose
 		// rect contains the point and whose ICanvasRaycastFilters accept it; later in drawing order = in front.
-		internal static void GraphicRaycast(Vector2 position, List<RaycastResult> results) {
+		// byOwnFilter: a part with a raycast filter of its own is taken by that filter alone, as a raycaster
+		// that asks the parts themselves takes it (no CanvasGroup enters).
+		internal static void GraphicRaycast(Vector2 position, List<RaycastResult> results, bool byOwnFilter = false) {
 			int order = 0;
 			foreach (var root in GameObject.all.ToArray())
-				if (!root.destroyed && root.transform.parent == null && root.activeInHierarchy) Visit(root, position, results, ref order, 0);
+				if (!root.destroyed && root.transform.parent == null && root.activeInHierarchy) Visit(root, position, results, ref order, 0, byOwnFilter);
 		}
 
-		static void Visit(GameObject go, Vector2 position, List<RaycastResult> results, ref int order, int sortingOrder) {
+		static void Visit(GameObject go, Vector2 position, List<RaycastResult> results, ref int order, int sortingOrder, bool byOwnFilter) {
 			var canvas = go.GetComponent<Canvas>();
 			if (canvas != null && (canvas.overrideSorting || go.transform.parent == null || go.transform.parent.GetComponentInParent<Canvas>() == null)) sortingOrder = canvas.sortingOrder;
 			order++;
-			if (go.transform is RectTransform rt && IsTarget(go) && Accepts(go, rt, position))
+			if (go.transform is RectTransform rt && IsTarget(go) && Accepts(go, rt, position, byOwnFilter))
 				results.Add(new RaycastResult { gameObject = go, depth = order, sortingOrder = sortingOrder, screenPosition = position, worldPosition = rt.position });
 			for (int i = 0; i < go.transform.childCount; i++) {
 				var child = go.transform.GetChild(i).gameObject;
-				if (child.activeInHierarchy) Visit(child, position, results, ref order, sortingOrder);
+				if (child.activeInHierarchy) Visit(child, position, results, ref order, sortingOrder, byOwnFilter);
 			}
 		}
 
 		static bool IsTarget(GameObject go) => go.GetComponents<Component>().Any(c =>
 			c is UI.Graphic g ? g.raycastTarget && g.isActiveAndEnabled : c is IEventSystemHandler && (!(c is Behaviour b) || b.isActiveAndEnabled));
 
-		static bool Accepts(GameObject go, RectTransform rt, Vector2 position) {
+		static bool Accepts(GameObject go, RectTransform rt, Vector2 position, bool byOwnFilter) {
 			var cam = CameraFor(go);
+			var filters = go.GetComponents<ICanvasRaycastFilter>().Where(f => !(f is Behaviour b && !b.isActiveAndEnabled)).ToArray();
+			if (byOwnFilter && filters.Length > 0) return filters.All(f => f.IsRaycastLocationValid(position, cam));
 			if (!RectTransformUtility.RectangleContainsScreenPoint(rt, position, cam)) return false;
-			foreach (var f in go.GetComponents<ICanvasRaycastFilter>())
-				if (!(f is Behaviour b && !b.isActiveAndEnabled) && !f.IsRaycastLocationValid(position, cam)) return false;
+			foreach (var f in filters)
+				if (!f.IsRaycastLocationValid(position, cam)) return false;
 			for (var t = go.transform; t != null; t = t.parent) {
 				var group = t.GetComponent<CanvasGroup>();
 				if (group == null) continue;

@@ -34,12 +34,12 @@ namespace Game.Tests.Game
 			var older = Enumerable.Range(1, 14).Select(i => i + "#Cake/Decoration/Histories#icon_item_special_" + i.ToString("D2")).ToList();
 			Main.SetNewArrivalHistoryList(ResourceType.Cake, older);
 			server.answers["/get/newArrival/list"] = "{\"is_updated\":true,\"output_timestamp\":1700000000,\"new_arrival_list\":["
-				+ "{\"content_type\":2,\"resource_version\":20,\"resource_name\":\"Cake/NewArrival/Items01\",\"name\":\"icon_item_special_17\"},"
-				+ "{\"content_type\":2,\"resource_version\":20,\"resource_name\":\"Cake/NewArrival/Items01\",\"name\":\"icon_plate_05\"}]}";
+				+ "{\"content_type\":2,\"resource_version\":20,\"resource_name\":\"Cake/NewArrival/Items01\",\"name\":\"icon_item_special_16\"},"
+				+ "{\"content_type\":2,\"resource_version\":20,\"resource_name\":\"Cake/NewArrival/Items01\",\"name\":\"icon_plate_04\"}]}";
 
 			Fetch();
 
-			var expected = new[] { "20#Cake/NewArrival/Items01#icon_item_special_17", "20#Cake/NewArrival/Items01#icon_plate_05" }.Concat(older.Take(12)).ToList();
+			var expected = new[] { "20#Cake/NewArrival/Items01#icon_item_special_16", "20#Cake/NewArrival/Items01#icon_plate_04" }.Concat(older.Take(12)).ToList();
 			Assert.Equal(expected, Main.GetNewArrivalHistoryList(ResourceType.Cake));
 			Assert.True(NewArrival.instance.Exists(NewArrival.ContentType.Cake));
 			Assert.True(DAO.Prefs.GameDataPretendCakeShop.GetNewArrival());

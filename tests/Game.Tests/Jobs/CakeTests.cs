@@ -109,6 +109,9 @@ namespace Game.Tests.Jobs
 			Assert.NotNull(Player.Find("ButtonCake"));
 			PreviewLabs.PlayerPrefs.Reload();
 			Assert.Equal(1, DAO.Prefs.GameDataReward.GetStampNum());
+			// the collection opens after the round, with its home button
+			Play("tap ButtonReward", "wait 5");
+			Assert.NotNull(One<Assemblies.Common.UI.ButtonHome>());
 			Assert.Empty(exceptions);
 		}
 
@@ -146,15 +149,19 @@ namespace Game.Tests.Jobs
 			Assert.NotNull(One<Assemblies.Common.NewArrivalShelf.Container>());
 			Play("tap ButtonNext", "wait 10");
 			Assert.NotNull(One<Assemblies.Common.Subject.Container>());
-			var news = new[] { "icon_item_special_17", "icon_item_special_18", "icon_item_special_19", "icon_item_special_20", "icon_plate_05", "icon_plate_06" };
+			var news = new[] { "icon_item_special_13", "icon_item_special_14", "icon_item_special_15", "icon_item_special_16", "icon_plate_03", "icon_plate_04" };
 			Assert.All(Enumerable.Range(0, 3), i => Assert.Contains(Subject(i), news));
 			Assert.Equal(Models.Cake.Cake.instance.subjectSelectedList, Enumerable.Range(0, 3).Select(Subject));
 			Assert.False(Cake.GetNewArrival());
 			Assert.False(Cake.GetShouldShowNewArrivalScreen());
+			// the tray offers the new items: a cake made with them scores three
+			ToDecoration(CreamColor.Yellow);
+			Decorate(true);
+			Assert.Equal(Models.Common.Result.CorrectState.Three, Models.Common.Result.instance.correctState);
 		}
 
 		[Fact]
-		public void TheTowersRewardButtonShowsTheNormalShelfThenTheSpecialOne()
+		public void TheTowersRewardButtonShowsBothShelvesAndAgainAfterHome()
 		{
 			StartToTower();
 			DAO.Prefs.GameDataReward.PutStampNum(12);
@@ -169,6 +176,17 @@ namespace Game.Tests.Jobs
 			Assert.True(reward.rpRewardSpecialEnabled.Value);
 			Assert.False(reward.rpRewardNormalEnabled.Value);
 			Assert.Equal(12, DAO.Prefs.GameDataReward.GetStampNum());
+			Play("tap RewardSpecialButtonPrev", "wait 5");
+			Assert.True(reward.rpRewardNormalEnabled.Value);
+			Assert.False(reward.rpRewardSpecialEnabled.Value);
+			// home from the special shelf, and the collection a second time
+			Play("tap RewardNormalButtonNext", "wait 5", "tap ButtonHome", "wait 5");
+			Assert.NotNull(Player.Find("ButtonReward"));
+			Play("tap ButtonReward", "wait 5");
+			Assert.NotSame(reward, Assemblies.Common.Reward.Container.instance);
+			Assert.True(Assemblies.Common.Reward.Container.instance.rpRewardNormalEnabled.Value);
+			Assert.NotNull(One<Assemblies.Common.UI.ButtonHome>());
+			Assert.Empty(exceptions);
 		}
 
 		[Fact]
