@@ -43,13 +43,13 @@ namespace Stubs.Art
 		/// <summary>
 		/// Whether a prefab left a part taking the finger, where the code relies on it and the part's pointer handlers
 		/// don't tell: a cookie grid cell takes it only once Show(true) asks, and so do the result's End and Replay
-		/// buttons, the cream screen's Next (once a cream is chosen) and the friend screen's (once a friend is); the
-		/// carousel's list flicks itself and takes it as its container does (it follows the container's freeze and
+		/// buttons, the cream screen's Next (once a cream is chosen), the friend screen's (once a friend is) and the
+		/// title's Play (once it is shown and pumps); the carousel's list flicks itself and takes it as its container does (it follows the container's freeze and
 		/// melt, which start from the container's prefab setting).
 		/// </summary>
 		private static readonly Dictionary<Type, bool> PrefabReceivable = new Dictionary<Type, bool> {
 			{ typeof(Assemblies.Cookie.Decoration.Grid), false }, { typeof(Assemblies.Common.Result.ButtonEnd), false }, { typeof(Assemblies.Common.Result.ButtonReplay), false },
-			{ typeof(Assemblies.Cake.RubCream.ButtonNext), false }, { typeof(Assemblies.LunchPlate.Choice.ButtonNext), false },
+			{ typeof(Assemblies.Cake.RubCream.ButtonNext), false }, { typeof(Assemblies.LunchPlate.Choice.ButtonNext), false }, { typeof(Assemblies.Main.Title.ButtonPlay), false },
 			{ typeof(Assemblies.Movie.Preview.Container), true }, { typeof(Assemblies.Movie.Preview.ItemList), true },
 		};
 		/// <summary>Parts a prefab left hidden until the code shows them: the cream screen's Next and the friend screen's.</summary>
@@ -60,10 +60,16 @@ namespace Stubs.Art
 		private static readonly Dictionary<Type, Vector2> PrefabSizes = new Dictionary<Type, Vector2> {
 			{ typeof(Assemblies.Movie.List.ThumbnailScrollView), new Vector2(0, 812) }, { typeof(Assemblies.Movie.Preview.ItemList), new Vector2(1705, 1280) },
 		};
-		/// <summary>Depths prefabs gave (raycasts take the deepest first; a part's depth adds to its parents'): the cookie panel and placed parts stand before the grid cells (depth 0 to 63), the basket before a dragged part; the cake's sponge before a dragged cream icon; the carousel's cards before its list, its buttons before both, all before their container.</summary>
+		/// <summary>Depths prefabs gave (raycasts take the deepest first; a part's depth adds to its parents'): the cookie panel and placed parts stand before the grid cells (depth 0 to 63), the basket before a dragged part; the cake's sponge before a dragged cream icon; the carousel's cards before its list, its buttons before both, all before their container; the search's result window before the category window.</summary>
 		private static readonly Dictionary<Type, float> PrefabDepths = new Dictionary<Type, float> {
 			{ typeof(Assemblies.Cookie.Decoration.IconPanel), 100 }, { typeof(Assemblies.Cookie.Decoration.IconPut), 100 }, { typeof(Assemblies.Cookie.Decoration.Basket), 200 }, { typeof(Assemblies.Cake.RubCream.Sponge), 1 },
 			{ typeof(Assemblies.Movie.Preview.ItemList), 1 }, { typeof(Assemblies.Movie.Preview.Item), 1 }, { typeof(Assemblies.Movie.Preview.ButtonList), 2 }, { typeof(Assemblies.Movie.Common.ButtonHome), 2 },
+			{ typeof(Assemblies.Main.SearchMovie.WindowResult), 1 },
+		};
+
+		/// <summary>Components a part's prefab holds beside the part: the search lists' scrollbars hold the UI Scrollbar that their handles join to the lists' ScrollRects.</summary>
+		private static readonly Dictionary<Type, Type> PrefabComponents = new Dictionary<Type, Type> {
+			{ typeof(Assemblies.Main.SearchMovie.SubCategoriesScrollbar), typeof(UnityEngine.UI.Scrollbar) }, { typeof(Assemblies.Main.SearchMovie.ResultsScrollbar), typeof(UnityEngine.UI.Scrollbar) },
 		};
 
 		/// <summary>The events a part passes on to the part behind the finger (a dragged cookie part to the grid cell or the house; a carousel card a flick's down and up to its list).</summary>
@@ -93,6 +99,8 @@ namespace Stubs.Art
 			if (!Parts().TryGetValue(path, out part)) return null;
 			var go = GameObject.CreateAsset(path);
 			var component = go.AddComponent(part);
+			Type beside;
+			if (PrefabComponents.TryGetValue(part, out beside)) go.AddComponent(beside);
 			var image = component as ZennoVik.Assemblies.Core.Image;
 			string picture;
 			if (PrefabPictures.TryGetValue(part, out picture)) {

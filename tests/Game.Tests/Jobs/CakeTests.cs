@@ -14,21 +14,6 @@ namespace Game.Tests.Jobs
 	{
 		static T One<T>() where T : Component => Player.Find(typeof(T).Name)?.GetComponent<T>();
 
-		readonly System.Collections.Generic.List<string> exceptions = new System.Collections.Generic.List<string>();
-		readonly Application.LogCallback onLog;
-
-		public CakeTests()
-		{
-			onLog = (message, trace, type) => { if (type == LogType.Exception) lock (exceptions) exceptions.Add(message + trace); };
-			Application.logMessageReceived += onLog;
-		}
-
-		public override void Dispose()
-		{
-			Application.logMessageReceived -= onLog;
-			base.Dispose();
-		}
-
 		static string Subject(int i) => Cake.GetSubjectExclude(i)[0];
 
 		/// <summary>The decoration icon showing that item (the left area lists icon_item_special_01 ... 16 in order).</summary>

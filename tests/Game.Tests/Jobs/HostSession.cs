@@ -16,9 +16,14 @@ namespace Game.Tests.Jobs
 		protected readonly Server.StandInServer server;
 		protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-job-" + Guid.NewGuid().ToString("N"));
 		protected readonly StringWriter output = new StringWriter();
+		/// <summary>The exceptions the game logged.</summary>
+		protected readonly System.Collections.Generic.List<string> exceptions = new System.Collections.Generic.List<string>();
+		readonly Application.LogCallback onLog;
 
 		protected HostSession()
 		{
+			onLog = (message, trace, type) => { if (type == LogType.Exception) lock (exceptions) exceptions.Add(message + trace); };
+			Application.logMessageReceived += onLog;
 			PlayerLoop.Reset();
 			server = Server.StandInServer.StartOnFreePort();
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.prefix.TrimEnd('/'));
@@ -28,6 +33,7 @@ namespace Game.Tests.Jobs
 
 		public virtual void Dispose()
 		{
+			Application.logMessageReceived -= onLog;
 			PlayerLoop.Reset();
 			server.Stop();
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);

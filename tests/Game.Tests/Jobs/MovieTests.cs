@@ -202,9 +202,15 @@ namespace Game.Tests.Jobs
 			Play("wait 2");
 			Assert.Equal(new[] { "The Hiragana Song", "Dance Along", "Song Time", "Fun Park" }, All<Assemblies.Main.SearchMovie.ResultName>().Select(x => x.text).ToArray());
 
-			// The other rows lie under the category lists in the blank layout (parts overlap).
-			Tap(All<Assemblies.Main.SearchMovie.Result>().Last());
-			AwaitDone(() => PurchaseDialogShown);
+			// each row by finger: that row takes the tap (it stops taking the finger while it handles it) and, unpaid, the purchase dialog shows
+			var rows = All<Assemblies.Main.SearchMovie.Result>();
+			foreach (var row in rows) {
+				Tap(row);
+				Assert.Equal(rows.Select(x => x != row), rows.Select(x => x.eventReceivable));
+				AwaitDone(() => PurchaseDialogShown);
+				Play(GameLink("close"), "wait 2");
+			}
+			Assert.Single(All<Assemblies.Main.SearchMovie.WindowResult>());
 			Assert.Empty(Handheld.playedMovies);
 
 			Play("tap ButtonBack", "wait 2");
@@ -213,6 +219,7 @@ namespace Game.Tests.Jobs
 			Play("tap ButtonBack", "wait 3");
 			Assert.Empty(All<Assemblies.Main.SearchMovie.Container>());
 			Assert.Single(All<Assemblies.Main.Setting.Container>());
+			Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
 		}
 
 		[Fact]
