@@ -44,17 +44,13 @@ namespace Stubs.Art
 		/// Whether a prefab left a part taking the finger, where the code relies on it and the part's pointer handlers
 		/// don't tell: a cookie grid cell takes it only once Show(true) asks, and so do the result's End and Replay
 		/// buttons, the cream screen's Next (once a cream is chosen), the friend screen's (once a friend is) and the
-		/// title's Play (once it is shown and pumps); the carousel's list flicks itself and takes it as its container does (it follows the container's freeze and
-		/// melt, which start from the container's prefab setting).
+		/// title's Play (once it is shown and pumps); the carousel's list flicks itself and takes it as its container
+		/// does (it follows the container's freeze and melt, which start from the container's prefab setting).
 		/// </summary>
 		private static readonly Dictionary<Type, bool> PrefabReceivable = new Dictionary<Type, bool> {
 			{ typeof(Assemblies.Cookie.Decoration.Grid), false }, { typeof(Assemblies.Common.Result.ButtonEnd), false }, { typeof(Assemblies.Common.Result.ButtonReplay), false },
 			{ typeof(Assemblies.Cake.RubCream.ButtonNext), false }, { typeof(Assemblies.LunchPlate.Choice.ButtonNext), false }, { typeof(Assemblies.Main.Title.ButtonPlay), false },
 			{ typeof(Assemblies.Movie.Preview.Container), true }, { typeof(Assemblies.Movie.Preview.ItemList), true },
-		};
-		/// <summary>Parts a prefab left hidden until the code shows them: the cream screen's Next and the friend screen's.</summary>
-		private static readonly Dictionary<Type, float> PrefabAlphas = new Dictionary<Type, float> {
-			{ typeof(Assemblies.Cake.RubCream.ButtonNext), 0 }, { typeof(Assemblies.LunchPlate.Choice.ButtonNext), 0 },
 		};
 		/// <summary>Sizes a prefab gave that the code keeps: the thumbnails' scroll view is as tall as its list (812; the code sets its width), so a drag between the thumbnails scrolls it; the carousel's list spans a card's slot (1705 wide, Item.MOVE_AMOUNT) and the screen's height, so a flick lands on it.</summary>
 		private static readonly Dictionary<Type, Vector2> PrefabSizes = new Dictionary<Type, Vector2> {
@@ -122,8 +118,6 @@ namespace Stubs.Art
 			}
 			ZennoVik.Assemblies.Core.Rect.PenetrateEventType penetrates;
 			if (PrefabPenetrates.TryGetValue(part, out penetrates)) ((ZennoVik.Assemblies.Core.Rect)component).penetrateEventType = penetrates;
-			float alpha;
-			if (PrefabAlphas.TryGetValue(part, out alpha)) Serialize(component, typeof(ZennoVik.Assemblies.Core.Rect), "_alpha", alpha);
 			Vector2 size;
 			if (PrefabSizes.TryGetValue(part, out size)) Serialize(component, typeof(ZennoVik.Assemblies.Core.Rect), "_size", size);
 			float depth;
