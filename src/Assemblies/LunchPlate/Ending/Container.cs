@@ -178,6 +178,9 @@ namespace Assemblies.LunchPlate.Ending
                 // move has already begun.
                 if (isBackEnable)
                 {
+                    // SE停止
+                    ResourceLoader.instance.StopSE();
+
                     // BGM音量をオン
                     ResourceLoader.instance.GetAudioSource("BGM").volume = 1f;
 
