@@ -20,9 +20,9 @@ namespace Assemblies.Main.SearchMovie {
 				var categoryType = GetComponentInParent<WindowResult>().categoryType;
 
 				if (categoryType == Models.Movie.CategoryType.NewArrival) {
-					// New arrivals show the first four normal movies; GetRange throws if the list
-					// holds fewer than four.
-					_modelInformationList = Container.instance.modelListOfNormalMovie.informationList.GetRange(0, 4);
+					// New arrivals show the first four normal movies, or all of them if fewer
+					// are loaded.
+					_modelInformationList = Container.instance.modelListOfNormalMovie.informationList.GetRange(0, Mathf.Min(4, Container.instance.modelListOfNormalMovie.informationList.Count));
 				} else {
 					_modelInformationList = Container.instance.modelList.Filter(GetComponentInParent<WindowResult>().categoryType);
 				}
