@@ -97,7 +97,8 @@ namespace Assemblies.Movie.List {
             // Once everything is loaded, the trailing area is taken away and the append
             // subscription is stopped.
             if (_thumbnailList.Count >= Container.instance.modelList.informationList.Count) {
-                size = new Vector2(size.x - 310, size.y);
+                if (!isFirst)
+                    size = new Vector2(size.x - 310, size.y);
                 if (_appendLoadSubscriver != null)
                     _appendLoadSubscriver.Dispose();
             }
