@@ -121,7 +121,7 @@ namespace Assemblies.Movie.Preview {
         break;
 
       case Assemblies.MoveAxis.Right:
-        if (this._currentIndex > Container.instance.modelList.informationList.Count - 2) {
+        if (this._currentIndex > Container.instance.modelList.informationList.Count - 4) {
           return;
         }
 
