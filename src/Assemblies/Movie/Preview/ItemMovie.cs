@@ -19,12 +19,14 @@ namespace Assemblies.Movie.Preview {
       Root.instance.OnFullScreenMoviePlayStart()
           .Subscribe((_) => {
             this.Stop();
-          });
+          })
+          .AddTo(this);
 
       Root.instance.OnFullScreenMoviePlayFinish()
           .Subscribe((_) => {
             this.Play();
-          });
+          })
+          .AddTo(this);
 
       // When the preview ends, the carousel advances to the next card by itself.
       this.OnMovieFinishAsObservable()
