@@ -19,6 +19,7 @@ namespace Models.Movie
 		 * 応答カウンター
 		 */
 		private ReactiveProperty<int> 				_completeLoadCounter 				= null;
+		private int 								_loadGeneration 					= 0;
 
 		/**
 		 * 動画本数カウントマップ
@@ -55,7 +56,10 @@ namespace Models.Movie
 			}
 
 			// The counter is reset before the requests start, so the target (five parent
-			// categories) is counted afresh. Once the flag is true, though, it stays true.
+			// categories) is counted afresh. The flag is cleared until the target is reached again.
+			this._loadGeneration++;
+			var generation = this._loadGeneration;
+			this._onCompleteLoadMovieCountPublisher.OnNext(false);
 			this._completeLoadCounter.Value = 0;
 
 			// 各に対して非同期探索
@@ -66,6 +70,8 @@ namespace Models.Movie
 
 				this.LoadMovieCountAsObservable( parentCategoryType ).Subscribe( count =>
 				{
+					if( generation != this._loadGeneration ) return;
+
 					// 各動画本数を代入
 
 					this.countMap[parentCategoryType] = count;
