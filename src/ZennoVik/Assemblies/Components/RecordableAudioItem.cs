@@ -231,6 +231,12 @@ namespace ZennoVik.Assemblies.Components
 			// instead. The clip is not looped and lasts duration seconds.
 			this.audioClip = Microphone.Start(Microphone.devices[this.microphoneIndex], false, this.duration, maximumSupportedFrequency != 0 ? maximumSupportedFrequency : 44100);
 
+			if(null == this.audioClip)
+			{
+				this.isRecording = false;
+				return;
+			}
+
 			// Saving happens once the microphone stops, whether by reaching duration or by
 			// RecordStop.
 			StartCoroutine(ObserveRecordFinish());
@@ -261,10 +267,10 @@ namespace ZennoVik.Assemblies.Components
 
 		public void Load()
 		{
-			// This invokes onAfterSave, not onBeforeLoad.
-			if(null != this.onAfterSave)
+			// This invokes onBeforeLoad.
+			if(null != this.onBeforeLoad)
 			{
-				this.onAfterSave(this);
+				this.onBeforeLoad(this);
 			}
 
 			BackgroundWorker bg = new BackgroundWorker();
