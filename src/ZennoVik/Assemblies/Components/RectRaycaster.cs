@@ -203,6 +203,16 @@ namespace ZennoVik.Assemblies.Components
 
 		#region --------------------------------------- Private methods ---------------------------------------
 
+		protected override void OnEnable()
+		{
+			base.OnEnable();
+
+			// A sort coroutine pending when the object was deactivated has stopped with it, so the
+			// sort is requested again here.
+			this._willSortRaycastee = false;
+			this.SortRaycastee();
+		}
+
 		private IEnumerator SortRaycasteeCoroutine()
 		{
 			yield return new WaitForEndOfFrame();
