@@ -114,7 +114,7 @@ namespace ZennoVik.Assemblies.Components {
 		/// call with an instance adds another destroy subscription.
 		/// </summary>
 		public void AddPreventDelegate(MoveAxis moveAxis, string key, Predicate<Vector3> predicate, Base instance = null, bool overwrite = false) {
-			if (! overwrite && ExistsPreventDelegate(moveAxis, key)) {
+			if (ExistsPreventDelegate(moveAxis, key) && ! overwrite) {
 				return;
 			}
 
@@ -166,7 +166,7 @@ namespace ZennoVik.Assemblies.Components {
 		}
 
 		public void AddProjectionDelegate(MoveAxis moveAxis, string key, Predicate<Pair<Vector3>> predicate, Func<Pair<Vector3>, Vector3> projection, Base instance = null, bool overwrite = false) {
-			if (! overwrite && ExistsProjectionByMoveAxisDelegate(moveAxis, key)) {
+			if (ExistsProjectionByMoveAxisDelegate(moveAxis, key) && ! overwrite) {
 				return;
 			}
 
