@@ -305,6 +305,11 @@ namespace ZennoVik.Assemblies.Core
         {
 			this.Activate(animeName);
 
+            if (null == this.ssPartsRoot)
+            {
+                return;
+            }
+
             // A null count means the configured playCount is used.
             if (null == playCount)
             {
@@ -659,13 +664,18 @@ namespace ZennoVik.Assemblies.Core
             int frameEnd
         )
         {
-            if (0 == data.DataPlain.AnimationDataColorBlend.Length)
+            if (data.DataPlain.AnimationDataColorBlend.Length <= frameEnd)
             {
-                // An empty track is filled for frames frameStart..frameEnd; the array has frameEnd
-                // + 1 slots, so with range 10..20 slots 0..9 stay empty. An existing track is used
-                // as it is and must reach frameEnd.
-                data.DataPlain.AnimationDataColorBlend = new Library_SpriteStudio.KeyFrame.ValueColor[frameEnd + 1];
-                for (int frameIndex = frameStart; frameIndex <= frameEnd; frameIndex++)
+                // A track shorter than frameEnd + 1 slots is lengthened to that size, keeping its
+                // entries; empty slots in frameStart..frameEnd are filled below, so with range
+                // 10..20 on an empty track slots 0..9 stay empty.
+                Library_SpriteStudio.KeyFrame.ValueColor[] blend = new Library_SpriteStudio.KeyFrame.ValueColor[frameEnd + 1];
+                System.Array.Copy(data.DataPlain.AnimationDataColorBlend, blend, data.DataPlain.AnimationDataColorBlend.Length);
+                data.DataPlain.AnimationDataColorBlend = blend;
+            }
+            for (int frameIndex = frameStart; frameIndex <= frameEnd; frameIndex++)
+            {
+                if (null == data.DataPlain.AnimationDataColorBlend[frameIndex])
                 {
                     data.DataPlain.AnimationDataColorBlend[frameIndex] = new Library_SpriteStudio.KeyFrame.ValueColor();
                 }
@@ -873,10 +883,15 @@ namespace ZennoVik.Assemblies.Core
             int frameEnd
         )
         {
-            if (0 == data.DataPlain.AnimationDataColorBlend.Length)
+            if (data.DataPlain.AnimationDataColorBlend.Length <= frameEnd)
             {
-                data.DataPlain.AnimationDataColorBlend = new Library_SpriteStudio.KeyFrame.ValueColor[frameEnd + 1];
-                for (int frameIndex = frameStart; frameIndex <= frameEnd; frameIndex++)
+                Library_SpriteStudio.KeyFrame.ValueColor[] blend = new Library_SpriteStudio.KeyFrame.ValueColor[frameEnd + 1];
+                System.Array.Copy(data.DataPlain.AnimationDataColorBlend, blend, data.DataPlain.AnimationDataColorBlend.Length);
+                data.DataPlain.AnimationDataColorBlend = blend;
+            }
+            for (int frameIndex = frameStart; frameIndex <= frameEnd; frameIndex++)
+            {
+                if (null == data.DataPlain.AnimationDataColorBlend[frameIndex])
                 {
                     data.DataPlain.AnimationDataColorBlend[frameIndex] = new Library_SpriteStudio.KeyFrame.ValueColor();
                 }
