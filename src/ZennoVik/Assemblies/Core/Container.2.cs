@@ -30,8 +30,9 @@ namespace ZennoVik.Assemblies.Core
 		{
 			base.OnDestroy ();
 
-			// Any destroy clears the slot, even if another instance has already replaced it.
-			_instance = null;
+			// Only the instance currently held in the slot clears it.
+			if (ReferenceEquals (_instance, this))
+				_instance = null;
 		}
 	}
 }
