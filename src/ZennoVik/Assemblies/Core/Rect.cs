@@ -818,6 +818,24 @@ namespace ZennoVik.Assemblies.Core
 		{
 			if (null != rect)
 			{
+				var anchorMax = rect.anchorMax;
+				var anchorMin = rect.anchorMin;
+
+				if (0 < ((int)stretch & (int)Stretch.Horizontal))
+				{
+					anchorMax.x = 1;
+					anchorMin.x = 0;
+				}
+
+				if (0 < ((int)stretch & (int)Stretch.Vertical))
+				{
+					anchorMax.y = 1;
+					anchorMin.y = 0;
+				}
+
+				rect.anchorMax = anchorMax;
+				rect.anchorMin = anchorMin;
+
 				var max = rect.offsetMax;
 				var min = rect.offsetMin;
 
