@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace ZennoVik.Assemblies.Core {
 	/// <summary>
-	/// Typed singleton over Root. instance is the last one awakened and is cleared on destroy.
+	/// Typed singleton over Root. instance is the last one awakened and is cleared when that instance is destroyed.
 	/// </summary>
 	public class Root<T> : Root where T : Root<T> {
 		private static T _instance;
@@ -19,7 +19,9 @@ namespace ZennoVik.Assemblies.Core {
 
 		public override void OnDestroy() {
 			base.OnDestroy();
-			_instance = null;
+			if (ReferenceEquals(_instance, this)) {
+				_instance = null;
+			}
 		}
 	}
 }
