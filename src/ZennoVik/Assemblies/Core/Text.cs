@@ -316,7 +316,9 @@ namespace ZennoVik.Assemblies.Core
         public override void OnDestroy()
         {
             base.OnDestroy();
-            _instance = null;
+            if (object.ReferenceEquals(_instance, this)) {
+                _instance = null;
+            }
         }
     }
 }
