@@ -111,6 +111,7 @@ namespace ZennoVik.Behaviours
             component._movableAmount = new MovableAmount(float.MaxValue, float.MaxValue, float.MaxValue, float.MaxValue);
             
             component.targetComponent.AddEventHandler(EventTriggerType.PointerDown, component.OnPointerDown);
+            component.targetComponent.AddEventHandler(EventTriggerType.PointerUp, component.OnPointerUp);
             component.targetComponent.AddEventHandler(EventTriggerType.Drag, component.OnDrag);
             component.targetComponent.AddEventHandler(EventTriggerType.BeginDrag, component.OnBeginDrag);
             component.targetComponent.AddEventHandler(EventTriggerType.EndDrag, component.OnEndDrag);
@@ -127,7 +128,7 @@ namespace ZennoVik.Behaviours
             if (pointerIdList.Count == 0)
             {
                 // Only the first pointer to press is tracked; later fingers are ignored until this
-                // one ends the drag or EndDrag clears the list.
+                // one is released, ends the drag or EndDrag clears the list.
                 pointerIdList.Add(eventData.pointerId);
 
                 // Seeds lastDragPoint so that the first OnDrag has a point to measure a delta
@@ -135,6 +136,17 @@ namespace ZennoVik.Behaviours
                 lastDragPoint = Root.currentRoot.camera2D.ScreenToWorldPoint(eventData.position);
                 firstPosition = targetComponent.position;
                 isCancel = false;
+            }
+        }
+
+        /// <summary>
+        /// OnPointerUpイベントハンドラ（ドラッグせずに離した場合）
+        /// </summary>
+        private void OnPointerUp(PointerEventData eventData)
+        {
+            if (!eventData.dragging)
+            {
+                pointerIdList.Remove(eventData.pointerId);
             }
         }
         
@@ -357,8 +369,8 @@ namespace ZennoVik.Behaviours
         private void EndDrag()
         {
             // Without rewind, movedAmount and pointerIdList are not reset here; the list is
-            // emptied only by OnEndDrag's Remove, and movedAmount keeps adding up over later
-            // drags.
+            // emptied by OnPointerUp (a tap) or OnEndDrag's Remove, and movedAmount keeps adding
+            // up over later drags.
             if (isRewindAtEnd)
             {
                 //ドラッグ開始時の位置に戻す
