@@ -112,8 +112,8 @@ namespace ZennoVik.Behaviours
         {
             _lastSpecifiedTimeSpan = timeSpan;
             // Example: a 3 s span gives a tick every 50 ms, each adding 1/60. Calling this again
-            // without Pause replaces the stored handle but leaves the earlier subscription
-            // running.
+            // disposes the earlier subscription before starting a new one.
+            Pause();
             _progressSequence = Observable.Interval(TimeSpan.FromMilliseconds(timeSpan.TotalMilliseconds / INTERVAL_AMOUNT))
                 .TakeUntil(OnCompleteAsObservable())
                 .Subscribe(x => Progress(1f / (float)INTERVAL_AMOUNT));
@@ -132,12 +132,14 @@ namespace ZennoVik.Behaviours
                 return;
             }
             
-            // The remaining share of the time is spread over another 60 ticks. Example: with a 6 s
-            // span paused at 0.5, ticks come every 50 ms, but 60 steps of 1/60 still add a full 1,
-            // so the gauge runs to completion in half the remaining time.
-            _progressSequence = Observable.Interval(TimeSpan.FromMilliseconds(_lastSpecifiedTimeSpan.TotalMilliseconds * (1d - _rpProgress.Value) / INTERVAL_AMOUNT))
+            // The remaining share of the time is spread over another 60 ticks, each adding a 60th
+            // of the remaining progress. Example: with a 6 s span paused at 0.5, ticks come every
+            // 50 ms, each adding 0.5/60, and the gauge completes after another 3 s.
+            Pause();
+            var remaining = 1f - _rpProgress.Value;
+            _progressSequence = Observable.Interval(TimeSpan.FromMilliseconds(_lastSpecifiedTimeSpan.TotalMilliseconds * remaining / INTERVAL_AMOUNT))
                 .TakeUntil(OnCompleteAsObservable())
-                .Subscribe(x => Progress(1f / (float)INTERVAL_AMOUNT));
+                .Subscribe(x => Progress(remaining / (float)INTERVAL_AMOUNT));
         }
         
         /// <summary>
