@@ -106,9 +106,8 @@ namespace ZennoVik.Behaviours
                 {
                     if (sendedObject.gameObject != base.gameObject)
                     {
-                        // isDoing is set for any component not skipped, even one that lacks the
-                        // interface, so a "first hit" can be an object that never handled the
-                        // event.
+                        // isDoing is set only for a component that has the matching handler
+                        // interface, so a "first hit" is an object that handled the event.
                         if (isDoing && isFirstHitOnly)
                         {
                             break;
@@ -128,7 +127,14 @@ namespace ZennoVik.Behaviours
                             }
                             
                             //パススルー判定処理させる
-                            isDoing = true;
+                            isDoing |= (penetratedFlag == PenetrateFlags.PointerEnter && component is IPointerEnterHandler)
+                                || (penetratedFlag == PenetrateFlags.PointerExit && component is IPointerExitHandler)
+                                || (penetratedFlag == PenetrateFlags.PointerDown && component is IPointerDownHandler)
+                                || (penetratedFlag == PenetrateFlags.PointerUp && component is IPointerUpHandler)
+                                || (penetratedFlag == PenetrateFlags.PointerClick && component is IPointerClickHandler)
+                                || (penetratedFlag == PenetrateFlags.BeginDrag && component is IBeginDragHandler)
+                                || (penetratedFlag == PenetrateFlags.Drag && component is IDragHandler)
+                                || (penetratedFlag == PenetrateFlags.EndDrag && component is IEndDragHandler);
                             switch (penetratedFlag)
                             {
                                 case PenetrateFlags.PointerEnter:
