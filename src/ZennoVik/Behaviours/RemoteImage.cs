@@ -292,10 +292,21 @@ namespace ZennoVik.Behaviours {
 				return;
 			}
 			// Strips only a png, jpg or jpeg base64 prefix. Other media types keep their prefix,
-			// and FromBase64String then throws a FormatException. No success or failure delegate
-			// is invoked here.
-			byte[] imageBytes = System.Convert.FromBase64String( System.Text.RegularExpressions.Regex.Replace( dataURI, "^data:image/(png|jpe?g);base64,", string.Empty ) );
+			// and FromBase64String then throws a FormatException, which is reported through the
+			// failure delegate.
+			byte[] imageBytes;
+			try {
+				imageBytes = System.Convert.FromBase64String( System.Text.RegularExpressions.Regex.Replace( dataURI, "^data:image/(png|jpe?g);base64,", string.Empty ) );
+			} catch( FormatException e ) {
+				if( null != onLoadFailureDelegate ) {
+					onLoadFailureDelegate( HTTP.ErrorCode.None, e.Message );
+				}
+				return;
+			}
 			ResourceLoader.instance.LoadImage( image, imageBytes );
+			if( null != onLoadSucceedDelegate ) {
+				onLoadSucceedDelegate();
+			}
 		}
 		
 		private void LoadImageByLocalPath() {
@@ -363,8 +374,16 @@ namespace ZennoVik.Behaviours {
 					return;
 				}
 				// Uses the same prefix stripping as the Direct path, with the same limit to png,
-				// jpg and jpeg.
-				byte[] imageBytes = System.Convert.FromBase64String( System.Text.RegularExpressions.Regex.Replace( text, "^data:image/(png|jpe?g);base64,", string.Empty ) );
+				// jpg and jpeg, and reports bad data through the failure delegate as it does.
+				byte[] imageBytes;
+				try {
+					imageBytes = System.Convert.FromBase64String( System.Text.RegularExpressions.Regex.Replace( text, "^data:image/(png|jpe?g);base64,", string.Empty ) );
+				} catch( FormatException e ) {
+					if( null != onLoadFailureDelegate ) {
+						onLoadFailureDelegate( HTTP.ErrorCode.None, e.Message );
+					}
+					return;
+				}
 				ResourceLoader.instance.LoadImage( image, imageBytes );
 				
 				if( null != onLoadSucceedDelegate ) {
