@@ -81,7 +81,7 @@ namespace ZennoVik.Behaviours {
 				}
 
 				// Skips the first two-finger event, when there is no earlier distance to compare
-				// against. prevDelta is never reset, so a new pinch compares against the last one.
+				// against. prevDelta is reset when a pointer is lifted, so a new pinch starts fresh.
 				if (prevDelta != 0) {
 					// Scales proportionally to the change in distance. For example, scale 1 with
 					// the fingers going from 100 to 150 apart gives 1.5.
@@ -128,6 +128,7 @@ namespace ZennoVik.Behaviours {
 
 		public void OnEndDrag(PointerEventData eventData) {
 			pointerPositions.Remove(eventData.pointerId);
+			prevDelta = 0;
 		}
 		#endregion
 	}
