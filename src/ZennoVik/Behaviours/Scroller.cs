@@ -424,11 +424,11 @@ namespace ZennoVik.Behaviours {
 				case ScrollType.Both:
 					var isOverWindowRect = false;
 					if (!this._limitRect.canOverRun) {
-						if (this._limitRect.top > this.targetComponent.position.y + (this.currentDragPoint[eventData.pointerId].y - this.lastDragPoint[eventData.pointerId].y)
+						if (this._limitRect.top < this.targetComponent.position.y + (this.currentDragPoint[eventData.pointerId].y - this.lastDragPoint[eventData.pointerId].y)
 							|| this.targetComponent.rect.sizeDelta.y < this.targetComponent.size.y) {
 							isOverWindowRect = true;
 							this.targetComponent.position = new Vector3(this.targetComponent.position.x, this._limitRect.top, this.transform.position.z);
-						} else if (this._limitRect.bottom < this.targetComponent.position.y + (this.currentDragPoint[eventData.pointerId].y - this.lastDragPoint[eventData.pointerId].y)) {
+						} else if (this._limitRect.bottom > this.targetComponent.position.y + (this.currentDragPoint[eventData.pointerId].y - this.lastDragPoint[eventData.pointerId].y)) {
 							isOverWindowRect = true;
 							this.targetComponent.position = new Vector3(this.targetComponent.position.x, this._limitRect.bottom, this.transform.position.z);
 						}
@@ -673,14 +673,14 @@ namespace ZennoVik.Behaviours {
 						sc.MoveToYWithWait(this.targetComponent, Mathf.Min(this.firstPosition.y + Core.Root.currentRoot.screenDimension.y * this.pageScale, this._limitRect.top), 0.5f, this.easeType, LoopType.none);
 						this.firstPosition = new Vector3(this.targetComponent.position.x, Mathf.Min(this.firstPosition.y + Core.Root.currentRoot.screenDimension.y * this.pageScale, this._limitRect.top), this.targetComponent.position.z);
 						if (this.onScroll != null) {
-							this.onScroll(ScrollType.Vertical, this.firstPosition.y + Core.Root.currentRoot.screenDimension.y * this.pageScale / this._limitRect.height);
+							this.onScroll(ScrollType.Vertical, (this.firstPosition.y) / this._limitRect.height);
 						}
 					} else if (moveDirection == Vector2.up || this.movePageAdjust * (this.targetComponent.position.y - this.firstPosition.y) < -1 * Core.Root.currentRoot.screenDimension.y / 2f) {
 						this.onMovePage(-1);
 						sc.MoveToYWithWait(this.targetComponent, Mathf.Max(this.firstPosition.y - Core.Root.currentRoot.screenDimension.y * this.pageScale, this._limitRect.bottom), 0.5f, this.easeType, LoopType.none);
 						this.firstPosition = new Vector3(this.targetComponent.position.x, Mathf.Max(this.firstPosition.y - Core.Root.currentRoot.screenDimension.y * this.pageScale, this._limitRect.bottom), this.targetComponent.position.z);
 						if (this.onScroll != null) {
-							this.onScroll(ScrollType.Vertical, this.firstPosition.y - Core.Root.currentRoot.screenDimension.y * this.pageScale / this._limitRect.height);
+							this.onScroll(ScrollType.Vertical, (this.firstPosition.y) / this._limitRect.height);
 						}
 					} else {
 						this.onMovePage(0);
@@ -700,14 +700,14 @@ namespace ZennoVik.Behaviours {
 						sc.MoveToXWithWait(this.targetComponent, Mathf.Min(this.firstPosition.x + Core.Root.currentRoot.screenDimension.x * this.pageScale, this._limitRect.left), 0.5f, this.easeType, LoopType.none);
 						this.firstPosition = new Vector3(Mathf.Min(this.firstPosition.x + Core.Root.currentRoot.screenDimension.x * this.pageScale, this._limitRect.left), this.targetComponent.position.y, this.targetComponent.position.z);
 						if (this.onScroll != null) {
-							this.onScroll(ScrollType.Horizontal, this.firstPosition.y - Core.Root.currentRoot.screenDimension.x * this.pageScale / this._limitRect.width);
+							this.onScroll(ScrollType.Horizontal, (this.firstPosition.x) / this._limitRect.width);
 						}
 					} else if (moveDirection == Vector2.right || this.movePageAdjust * (this.targetComponent.position.x - this.firstPosition.x) < -1f * Core.Root.currentRoot.screenDimension.x * this.pageScale / 2f) {
 						this.onMovePage(1);
 						sc.MoveToXWithWait(this.targetComponent, Mathf.Max(this.firstPosition.x - Core.Root.currentRoot.screenDimension.x * this.pageScale, this._limitRect.right), 0.5f, this.easeType, LoopType.none);
 						this.firstPosition = new Vector3(Mathf.Max(this.firstPosition.x - Core.Root.currentRoot.screenDimension.x * this.pageScale, this._limitRect.right), this.targetComponent.position.y, this.targetComponent.position.z);
 						if (this.onScroll != null) {
-							this.onScroll(ScrollType.Horizontal, this.firstPosition.x + Core.Root.currentRoot.screenDimension.x * this.pageScale / this._limitRect.width);
+							this.onScroll(ScrollType.Horizontal, (this.firstPosition.x) / this._limitRect.width);
 						}
 					} else {
 						this.onMovePage(0);
@@ -786,7 +786,7 @@ namespace ZennoVik.Behaviours {
 			case ScrollType.Horizontal:
 				// pageAmount counts scaled screens. With a 1080-wide screen, pageScale 1 and
 				// pageAmount 2, the x target moves by 2160 before the bound is applied.
-				moveTo = this.targetComponent.position.x + Core.Root.currentRoot.screenDimension.x * pageScale * pageAmount;
+				moveTo = this.targetComponent.position.x - Core.Root.currentRoot.screenDimension.x * pageScale * pageAmount;
 				if (0 < pageAmount) {
 					sc.MoveToXWithWait(this.targetComponent, Mathf.Max(moveTo, this._limitRect.right), duration, easeType, LoopType.none);
 					// firstPosition is set to the target at once so a later drag pages from the
@@ -880,12 +880,12 @@ namespace ZennoVik.Behaviours {
 				break;
 			case ScrollType.Vertical:
 				// Vertical edges report ratio 0 at top and 1 at bottom.
-				if (this._limitRect.top > this.targetComponent.position.y + (this.currentDragPoint[eventData.pointerId].y - this.lastDragPoint[eventData.pointerId].y) * SMOOTH_SCROLL_ADJUST) {
+				if (this._limitRect.top < this.targetComponent.position.y + (this.currentDragPoint[eventData.pointerId].y - this.lastDragPoint[eventData.pointerId].y) * SMOOTH_SCROLL_ADJUST) {
 					sc.MoveToYWithWait(this.targetComponent, (float)this._limitRect.top, 0.5f, this.easeType, LoopType.none);
 					if (this.onScroll != null) {
 						this.onScroll(ScrollType.Vertical, 0);
 					}
-				} else if (this._limitRect.bottom < this.targetComponent.position.y + (this.currentDragPoint[eventData.pointerId].y - this.lastDragPoint[eventData.pointerId].y) * SMOOTH_SCROLL_ADJUST) {
+				} else if (this._limitRect.bottom > this.targetComponent.position.y + (this.currentDragPoint[eventData.pointerId].y - this.lastDragPoint[eventData.pointerId].y) * SMOOTH_SCROLL_ADJUST) {
 					sc.MoveToYWithWait(this.targetComponent, (float)this._limitRect.bottom, 0.5f, this.easeType, LoopType.none);
 					if (this.onScroll != null) {
 						this.onScroll(ScrollType.Vertical, 1);
