@@ -389,8 +389,12 @@ namespace ZennoVik.Libraries
                         List<Information> informationList = new List<Information>();
                         foreach(KeyValuePair<string, Information> entry in informationMapMap[condition.platformType]) {
                             if(condition.assetArchiveType != AssetArchiveType.All && entry.Value.assetArchiveType != condition.assetArchiveType) { continue; }
-                            // A version of -1 matches every version.
-                            if(condition.version != -1 && entry.Value.version != condition.version) { continue; }
+                            // Latest keeps only the highest listed version. Otherwise a version of
+                            // -1 matches every version.
+                            if(condition.versionOperator == VersionOperator.Latest) {
+                                Information latest = FindLatest(condition.platformType, entry.Value.assetArchiveType, entry.Value.resourceType, entry.Value.resourceName);
+                                if(latest == null || latest.version != entry.Value.version) { continue; }
+                            } else if(condition.version != -1 && !CompareVersion(entry.Value.version, condition.version, condition.versionOperator)) { continue; }
                             // An empty pattern matches all names. Otherwise the pattern is matched
                             // as a regex anywhere in the stored "@"-form name.
                             if(!String.IsNullOrEmpty(condition.pattern) && !Regex.IsMatch(entry.Value.resourceName, condition.pattern)) { continue; }
@@ -398,6 +402,16 @@ namespace ZennoVik.Libraries
                         }
 						return informationList;
                     }
+                }
+
+                private static bool CompareVersion(int version, int target, VersionOperator versionOperator) {
+                    switch (versionOperator) {
+                        case VersionOperator.GreaterThan:        return version > target;
+                        case VersionOperator.GreaterThanOrEqual: return version >= target;
+                        case VersionOperator.LessThanOrEqual:    return version <= target;
+                        case VersionOperator.LessThan:           return version < target;
+                    }
+                    return version == target;
                 }
 
                 /// <summary>
@@ -526,8 +540,8 @@ namespace ZennoVik.Libraries
 					if(!informationMapMap.ContainsKey(extension)) {
 						informationMapMap[extension] = new Dictionary<AssetArchive.Information.AssetArchiveType, AssetArchive.Information>();
 					}
-					if(AssetArchive.Information.Manager.instance.Exists(entryA.Key, ri.resourceType, ri.name, ri.version)) {
-						informationMapMap[extension][entryA.Key] = AssetArchive.Information.Manager.instance.Find(AssetArchive.Information.AssetArchiveType.Data, ri.resourceType, (StringExtension.Sprintf("{0}{1}{2}", ri.name, extension, entryA.Value)), ri.version);
+					if(AssetArchive.Information.Manager.instance.Exists(entryA.Key, ri.resourceType, StringExtension.Sprintf("{0}{1}", ri.name, extension), ri.version)) {
+						informationMapMap[extension][entryA.Key] = AssetArchive.Information.Manager.instance.Find(entryA.Key, ri.resourceType, StringExtension.Sprintf("{0}{1}", ri.name, extension), ri.version);
 					} else {
 						informationMapMap[extension][entryA.Key] = new AssetArchive.Information() { assetArchiveType = entryA.Key, platformType = DeterminatePlatformType(), resourceType = ri.resourceType, resourceName = StringExtension.Sprintf("{0}{1}", ri.name, extension), version = ri.version };
 					}
@@ -557,21 +571,22 @@ namespace ZennoVik.Libraries
             }
 
             if(false == ExistsDownloadFiles() || true == force) {
+                bool failed = false;
                 yield return Coroutiner.instance.StartCoroutine(Download(delegate(DownloadStatus downloadStatus, string errorMessage) {
                     switch(downloadStatus) {
 						case DownloadStatus.Success:
-                            if(null != onSuccess) { onSuccess(this); } break;
+                            if(true == downloadOnly && null != onSuccess) { onSuccess(this); } break;
                         case DownloadStatus.Failure:
-                            if(null != onFailure) { onFailure(this, errorMessage); } break;
+                            failed = true; if(null != onFailure) { onFailure(this, errorMessage); } break;
                         case DownloadStatus.Timeout:
-                            if(null != onFailure) { onFailure(this, "Operation timed out."); } break;
+                            failed = true; if(null != onFailure) { onFailure(this, "Operation timed out."); } break;
                         case DownloadStatus.Exists:
-                            if(null != onSuccess) { onSuccess(this); } break;
+                            if(true == downloadOnly && null != onSuccess) { onSuccess(this); } break;
                     }
                 }, force));                
                 // With downloadOnly set, the method stops after downloading, and any files already
                 // in the cache are kept.
-                if(true == downloadOnly) { yield break; }
+                if(true == downloadOnly || true == failed) { yield break; }
             } else {
                 if(true == downloadOnly) {
                     if(null != onSuccess) { onSuccess(this); } yield break;
@@ -700,8 +715,8 @@ namespace ZennoVik.Libraries
 						if(true == ExistsDownloadFile(entry1.Key) && false == force) { continue; }
 						while((_downloadingCount - _downloadedCount) > 3) { yield return null; }
 		                _downloadingCount++;
-                        // File.Copy without overwrite throws if the target already exists.
-                        File.Copy(entry2.Value.GetAssetArchiveFilePathInEditor(), entry2.Value.GetDownloadFilePath());
+                        // File.Copy overwrites the target if it already exists.
+                        File.Copy(entry2.Value.GetAssetArchiveFilePathInEditor(), entry2.Value.GetDownloadFilePath(), true);
 						_downloadedCount++;
                     }
                 }
@@ -717,14 +732,16 @@ namespace ZennoVik.Libraries
                         _downloadingCount++;
 
                         byte[] data = null;
+                        Exception error = null;
 
                         Action<byte[]> onSuccess = delegate(byte[] x) { data = x; };
-                        Action<Exception> onInternalError = delegate(Exception e) { onDownloadComplete(e is TimeoutException ? DownloadStatus.Timeout : DownloadStatus.Failure, e.Message); }; 
+                        Action<Exception> onInternalError = delegate(Exception e) { error = e; onDownloadComplete(e is TimeoutException ? DownloadStatus.Timeout : DownloadStatus.Failure, e.Message); }; 
 
                         // The 300-second timeout maps to Timeout status. Finally counts the
                         // transfer as done even on failure, which keeps the throttle from
                         // blocking.
                         yield return ObservableWWW.GetAndGetBytes(GetAssetArchiveFileURL(entry1.Key + AssetArchive.Information.EXTENSION_SUFFIX_MAP[entry2.Key])).Timeout(TimeSpan.FromSeconds(300)).Finally(() => _downloadedCount++).StartAsCoroutine(onSuccess, onInternalError);
+                        if(null != error) { yield break; }
 
                         // The write runs off the main thread. data is captured by reference, so it
                         // is read after the download has filled it.
