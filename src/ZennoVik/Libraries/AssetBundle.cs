@@ -267,7 +267,7 @@ namespace ZennoVik.Libraries
         ));
         // In download-only mode the callback already ran inside the download handler; on failure
         // the load must not continue either.
-        if (downloadOnly) yield break;
+        if (downloadOnly || !ExistsDownloadFile()) yield break;
       }
       else
       {
@@ -278,8 +278,7 @@ namespace ZennoVik.Libraries
         }
       }
 
-      // Runs after a successful download and also after a failed one, since the failure path does
-      // not stop here.
+      // Runs only when the download file is present.
       yield return SingletonMonoBehaviour<Coroutiner>.instance.StartCoroutine(LoadAssetBundleCoroutine(null, null));
 
       if (null != onSuccess) onSuccess(this);
@@ -350,8 +349,8 @@ namespace ZennoVik.Libraries
             },
             e =>
             {
-              // The downloaded count is not raised on failure, so each failure permanently takes
-              // one slot from the throttle until Reset.
+              // The downloaded count is raised on failure too, so the throttle slot is released.
+              _downloadedCount++;
               Debug.Log("Download AssetBundle Failure: {0}", filePath);
 
               onDownloadComplete((e is TimeoutException) ? DownloadStatus.Timeout : DownloadStatus.Failure, e.Message);
@@ -440,6 +439,9 @@ namespace ZennoVik.Libraries
         }
       }
 
+      if (null != www.assetBundle) www.assetBundle.Unload(false);
+      www.Dispose();
+
       // Animation bundles may reference linked prefabs that are loaded as separate bundles
       // afterwards.
       if (ri.resourceType == ResourceInformation.ResourceType.Animation)
@@ -520,16 +522,16 @@ namespace ZennoVik.Libraries
           var observable = Observable.FromCoroutine<Unit>((observer) =>
           {
             var ab = new AssetBundle(ResourceInformationList.instance.Find(ResourceInformation.ResourceType.Animation, name));
+            Coroutine download = null;
             if (!ab.ExistsDownloadFile())
             {
-              SingletonMonoBehaviour<Coroutiner>.instance.StartCoroutine(ab.Download((downloadStatus, errMessage) =>
+              download = SingletonMonoBehaviour<Coroutiner>.instance.StartCoroutine(ab.Download((downloadStatus, errMessage) =>
               {switch(downloadStatus){case DownloadStatus.Success:case DownloadStatus.Exists:break;case DownloadStatus.Failure:case DownloadStatus.Timeout:default:observer.OnError(new Exception("Failed LoadSubAsset_Anime : " + name + " : " + errMessage));break;}}
               ));
             }
 
-            // The load starts at once even if the download above has not finished, because the
-            // download is started and not waited on.
-            return ab.LoadAssetBundleCoroutine((extension, asset) =>
+            // The load waits for the download above to finish before reading the file.
+            return ab.WaitAndLoadAssetBundleCoroutine(download, (extension, asset) =>
               {
                 loadedLinkPrefabList[assetNameMap[componentLinkPrefab]] = asset as GameObject;
               }, observer);
@@ -545,6 +547,12 @@ namespace ZennoVik.Libraries
       {
         componentLinkPrefab.LinkPrefab = loadedLinkPrefabList[assetNameMap[componentLinkPrefab]];
       });
+    }
+
+    private IEnumerator WaitAndLoadAssetBundleCoroutine(Coroutine download, OnLoadAssetDelegate callback, IObserver<Unit> observer)
+    {
+      if (null != download) yield return download;
+      yield return SingletonMonoBehaviour<Coroutiner>.instance.StartCoroutine(LoadAssetBundleCoroutine(callback, observer));
     }
 
     /// <summary>
