@@ -226,7 +226,7 @@ namespace ZennoVik.Libraries
 		public virtual void Dispose()
 		{
 			if (objectMap != null) {
-				var keys = objectMap.Keys;
+				var keys = new List<string>(objectMap.Keys);
 				foreach (var key in keys) {
 					objectMap [key] = null;
 				}
@@ -234,7 +234,7 @@ namespace ZennoVik.Libraries
 			}
 
 			if (textureMap != null) {
-				var keys = textureMap.Keys;
+				var keys = new List<string>(textureMap.Keys);
 				foreach (var key in keys) {
 					textureMap [key] = null;
 				}
@@ -242,7 +242,7 @@ namespace ZennoVik.Libraries
 			}
 
 			if (materialMap != null) {
-				var keys = materialMap.Keys;
+				var keys = new List<string>(materialMap.Keys);
 				foreach (var key in keys) {
 					materialMap [key] = null;
 				}
@@ -250,7 +250,7 @@ namespace ZennoVik.Libraries
 			}
 
 			if (audioClipMap != null) {
-				var keys = audioClipMap.Keys;
+				var keys = new List<string>(audioClipMap.Keys);
 				foreach (var key in keys) {
 					audioClipMap [key] = null;
 				}
@@ -258,7 +258,7 @@ namespace ZennoVik.Libraries
 			}
 
 			if (goSSAnimeMap != null) {
-				var keys = goSSAnimeMap.Keys;
+				var keys = new List<string>(goSSAnimeMap.Keys);
 				foreach (var key in keys) {
 					goSSAnimeMap [key] = null;
 				}
@@ -266,7 +266,7 @@ namespace ZennoVik.Libraries
 			}
 
 			if (goSpriteSheetMetaDataMap != null) {
-				var keys = goSpriteSheetMetaDataMap.Keys;
+				var keys = new List<string>(goSpriteSheetMetaDataMap.Keys);
 				foreach (var key in keys) {
 					goSpriteSheetMetaDataMap [key] = null;
 				}
