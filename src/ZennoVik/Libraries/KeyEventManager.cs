@@ -66,7 +66,7 @@ namespace ZennoVik.Libraries {
         /// <summary>
         /// Rebuilds the whole map instead of removing in place. A handler is dropped only when
         /// component, callback and the type and key filters all match; None for type or key matches
-        /// any. Each kept list is reversed by AddFirst, so dispatch order flips after every
+        /// any. Each kept list is rebuilt in order by AddLast, so dispatch order is kept after
         /// removal.
         /// </summary>
         public void RemoveKeyEventHandler(Base component, KeyEventType keyEventType, KeyCode keyCode, OnKeyDelegate callback) {
@@ -79,7 +79,7 @@ namespace ZennoVik.Libraries {
                         if(false == keyEventHandlerListMapTemp.ContainsKey(pair.Key)) {
                             keyEventHandlerListMapTemp[pair.Key] = new LinkedList<KeyEventHandler>();
                         }
-                        keyEventHandlerListMapTemp[pair.Key].AddFirst(handler);
+                        keyEventHandlerListMapTemp[pair.Key].AddLast(handler);
                     }
                 }
             }
@@ -104,7 +104,7 @@ namespace ZennoVik.Libraries {
                         if(false == keyEventHandlerListMapTemp.ContainsKey(pair.Key)) {
                             keyEventHandlerListMapTemp[pair.Key] = new LinkedList<KeyEventHandler>();
                         }
-                        keyEventHandlerListMapTemp[pair.Key].AddFirst(handler);
+                        keyEventHandlerListMapTemp[pair.Key].AddLast(handler);
                     }
                 }
             }
@@ -143,7 +143,7 @@ namespace ZennoVik.Libraries {
         }
         public void DispatchKeyEvent(KeyEventType keyEventType, KeyCode keyCode) {
             if(ExistsKeyEventHandler(keyEventType, keyCode)) {
-                foreach(KeyEventHandler handler in keyEventHandlerListMap[CreateHashKey(keyEventType, keyCode)]) {
+                foreach(KeyEventHandler handler in new List<KeyEventHandler>(keyEventHandlerListMap[CreateHashKey(keyEventType, keyCode)])) {
                     // Null here covers a destroyed Unity object through its overloaded equality,
                     // so handlers of destroyed components are skipped.
                     if(null == handler.component) {
