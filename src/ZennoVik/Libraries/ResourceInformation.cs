@@ -324,7 +324,7 @@ namespace ZennoVik.Libraries
 			var hasMask = false;
 			
 			// determinate by direcoory name
-			matchesResource = Regex.Match(assetPath, @"^(SpriteSheet|RawImage|AudioItem|Font|Particle|Animation)e?s/(.+)\.[a-zA-Z0-9]+$");
+			matchesResource = Regex.Match(assetPath, @"^(SpriteSheet|RawImage|AudioItem|Font|Particle|Text|Animation)e?s/(.+)\.[a-zA-Z0-9]+$");
 			resourceTypeString = matchesResource.Groups[1].Value;
 			nameExceptExtension = matchesResource.Groups[2].Value;
 			
