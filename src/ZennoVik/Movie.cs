@@ -83,10 +83,10 @@ namespace ZennoVik
               {
                 _movieURL = string.Empty;
                 _movieNameInPersistentData = string.Empty;
-                if( Application.isPlaying )
+                if( Application.isPlaying && null != _emtMediaPlayerControl )
                 {
-                  // In play mode a changed source reloads at once; in the editor only the fields
-                  // change and loading waits for Prepare.
+                  // In play mode a changed source reloads at once when the player exists; otherwise
+                  // only the fields change and loading waits for Prepare.
                   Load();
                 }
               }
@@ -114,7 +114,7 @@ namespace ZennoVik
               {
                 _movieURL = string.Empty;
                 _movieNameInStreamingAssets = string.Empty;
-                if( Application.isPlaying )
+                if( Application.isPlaying && null != _emtMediaPlayerControl )
                 {
                   Load();
                 }
@@ -142,7 +142,7 @@ namespace ZennoVik
               {
                 _movieNameInStreamingAssets = string.Empty;
                 _movieNameInPersistentData = string.Empty;
-                if( Application.isPlaying )
+                if( Application.isPlaying && null != _emtMediaPlayerControl )
                 {
                   Load();
                 }
@@ -280,9 +280,19 @@ namespace ZennoVik
           onPrepareDelegateList.Add(
             () =>
             {
+              if( !skipWaitForLoadMovie &&
+                  string.IsNullOrEmpty( movieNameInStreamingAssets ) &&
+                  string.IsNullOrEmpty( movieNameInPersistentData ) &&
+                  string.IsNullOrEmpty( movieURL ) )
+              {
+                // With waiting enabled and no source set, this step keeps returning false until
+                // a source is given.
+                return false;
+              }
+
               if( autoPlayOnLoad )
               {
-                // Subscribes each time this step runs; the first-frame callback in Load also calls
+                // Subscribes once, when this step passes; the first-frame callback in Load also calls
                 // Play when auto play is set.
                 this.OnMovieReadyAsObservable().Subscribe( 
                   ( _ ) =>
@@ -294,15 +304,6 @@ namespace ZennoVik
 
               if( !skipWaitForLoadMovie )
               {
-                if( string.IsNullOrEmpty( movieNameInStreamingAssets ) &&
-                    string.IsNullOrEmpty( movieNameInPersistentData ) &&
-                    string.IsNullOrEmpty( movieURL ) )
-                {
-                  // With waiting enabled and no source set, this step keeps returning false until
-                  // a source is given.
-                  return false;
-                }
-
                 Load();
               }
 
