@@ -79,20 +79,19 @@ namespace ZennoVik
                 // Seeded with null so the subject has a value before the first change arrives. The
                 // Where below drops that seed, so subscribers only see real bodies.
                 _onBodyTrackingStateChangeSubjectMap[index] = new BehaviorSubject<Body>(null);
-            }
 
-            // Every call adds a new delegate to the manager, and none is ever removed. Repeated
-            // subscriptions for the same index therefore push each change into the shared subject
-            // once per registration.
-            SingletonMonoBehaviour<BodyManager>.instance.AddOnBodyTrackingStateChangeDelegate(delegate(Body x, bool isTracked)
-            {
-                // Index -1 is the "any body" key: every body's change goes into the single subject
-                // stored under -1.
-                if (index == -1 || x.index == index)
+                // The delegate is added once, together with the subject for this index, and is
+                // never removed.
+                SingletonMonoBehaviour<BodyManager>.instance.AddOnBodyTrackingStateChangeDelegate(delegate(Body x, bool isTracked)
                 {
-                    _onBodyTrackingStateChangeSubjectMap[index].OnNext(x);
-                }
-            });
+                    // Index -1 is the "any body" key: every body's change goes into the single subject
+                    // stored under -1.
+                    if (index == -1 || x.index == index)
+                    {
+                        _onBodyTrackingStateChangeSubjectMap[index].OnNext(x);
+                    }
+                });
+            }
 
             return _onBodyTrackingStateChangeSubjectMap[index].Where(x => null != x).AsObservable();
         }
@@ -131,6 +130,16 @@ namespace ZennoVik
         private static IObservable<Body> OnBodyTrackingFinishAsObservable(Body body, int index)
         {
             return OnBodyTrackingStateChangeAsObservable(body, index).Where(x => false == x.kinectBody.IsTracked);
+        }
+
+        private static IObservable<Body> OnBodyTrackingFinishAfterSubscribeAsObservable(int index)
+        {
+            // Makes sure the subject for this index exists, then skips the value it replays on
+            // subscription so only later tracking losses are reported.
+            OnBodyTrackingStateChangeAsObservable(null, index);
+            return _onBodyTrackingStateChangeSubjectMap[index]
+                .Skip(1)
+                .Where(x => null != x && false == x.kinectBody.IsTracked);
         }
 
         //=========================================================
@@ -195,14 +204,14 @@ namespace ZennoVik
             {
                 if (null != bodyJoint.body && null != bodyJoint.body.kinectBody && true == bodyJoint.body.kinectBody.IsTracked)
                 {
-                    // An explicit index wins; when no index matches, a body reference or a null
+                    // An explicit index wins; without an index, a body reference or a null
                     // body (meaning any tracked body) decides. A body passed with index -1 falls
                     // through to the reference check.
                     if (index != -1 && bodyJoint.body.index == index)
                     {
                         subject.OnNext(bodyJoint);
                     }
-                    else if (null == body || bodyJoint.body == body)
+                    else if (index == -1 && (null == body || bodyJoint.body == body))
                     {
                         subject.OnNext(bodyJoint);
                     }
@@ -214,7 +223,7 @@ namespace ZennoVik
             // filters match any body.
             return subject
                 .SkipUntil(OnBodyTrackingStartAsObservable(index).Where(x => x.kinectBody.IsTracked && (null == body || x == body)))
-                .TakeUntil(OnBodyTrackingFinishAsObservable(index).Where(x => null == body || x == body))
+                .TakeUntil(OnBodyTrackingFinishAfterSubscribeAsObservable(index).Where(x => null == body || x == body))
                 .AsObservable();
         }
 
@@ -341,10 +350,10 @@ namespace ZennoVik
             vr.Where(x => 0.0f > x)
               .Subscribe(_ => subject.OnNext(FlickAxis.BottomToTop));
 
-            // When body is null, the finish filter uses index -1, so any body losing tracking ends
-            // the flick stream.
+            // When body is null, the finish filter uses the requested index, so only that index
+            // losing tracking ends the flick stream.
             return subject
-                .TakeUntil(OnBodyTrackingFinishAsObservable(body))
+                .TakeUntil(OnBodyTrackingFinishAfterSubscribeAsObservable(null != body ? body.index : index))
                 .AsObservable();
         }
 
