@@ -40,8 +40,8 @@ namespace ZennoVik
 			this.duration= duration;
 			this.observeInterval = observeInterval;
 
-			// Initialize starts the interval polling at once, but the timer stays paused until
-			// Start or Resume is called.
+			// Initialize prepares the timer, which stays paused until Start or Resume is called;
+			// the interval polling starts there.
 			Initialize();
 		}
 
@@ -55,6 +55,7 @@ namespace ZennoVik
 			// Start, not since the last tick.
 			this._previousTime = Time.realtimeSinceStartup;
 			this.isPausing = false;
+			StartPolling();
 		}
 
 		/// <summary>
@@ -66,6 +67,7 @@ namespace ZennoVik
 			// beginning.
 			this._rpRemain.Value = this.duration.TotalMilliseconds;
 			this.isPausing = true;
+			StopPolling();
 		}
 
 		/// <summary>
@@ -74,6 +76,7 @@ namespace ZennoVik
 		public void Pause()
 		{
 			this.isPausing = true;
+			StopPolling();
 		}
 
 		/// <summary>
@@ -85,6 +88,7 @@ namespace ZennoVik
 			// whole paused interval.
 			this._previousTime = Time.realtimeSinceStartup;
 			this.isPausing = false;
+			StartPolling();
 		}
 
 		/// <summary>
@@ -138,14 +142,33 @@ namespace ZennoVik
 		private void Initialize()
 		{
 			this._rpRemain = new ReactiveProperty<double>(this.duration.TotalMilliseconds);
+		}
 
-			// The interval subscription is never disposed, so polling runs for as long as the
-			// process does.
-			Observable.Interval(TimeSpan.FromMilliseconds(this.observeInterval))
+		/// <summary>
+		/// Interval による更新を開始します。
+		/// </summary>
+		private void StartPolling()
+		{
+			StopPolling();
+
+			// The interval subscription is kept so that Pause and Stop can dispose it.
+			this._intervalSubscription = Observable.Interval(TimeSpan.FromMilliseconds(this.observeInterval))
 						.Where(_ => !this.isPausing)
 						.Subscribe(_ => {
 							DecreaseRemain();
 						});
+		}
+
+		/// <summary>
+		/// Interval による更新を停止します。
+		/// </summary>
+		private void StopPolling()
+		{
+			if (this._intervalSubscription != null)
+			{
+				this._intervalSubscription.Dispose();
+				this._intervalSubscription = null;
+			}
 		}
 
 		/// <summary>
@@ -190,6 +213,11 @@ namespace ZennoVik
 		/// 前回の Coroutine 更新が行われた時刻
 		/// </summary>
 		private float _previousTime;
+
+		/// <summary>
+		/// Interval の購読
+		/// </summary>
+		private IDisposable _intervalSubscription;
 
 		#endregion
 	}
