@@ -97,7 +97,8 @@ namespace ZennoVik {
 			// every 100 ms and compared in overlapping pairs.
 			var sequence = self.OnFingerDownAsObservable()
 			.Amb(self.OnFingerMoveAsObservable())
-			.SelectMany(x => Observable.Interval(TimeSpan.FromMilliseconds(100.00f)))
+			.Select(x => Observable.Interval(TimeSpan.FromMilliseconds(100.00f)))
+			.Switch()
 			.Select(_ => ((AccessibleStandaloneInputModule)EventSystem.current.currentInputModule).GetCurrentPointerEventData(-1))
 			.Select(x => x.delta)
 			.Buffer(2, 1)
@@ -110,10 +111,11 @@ namespace ZennoVik {
         }
         public static IObservable<PointerEventData> OnFingerMoveEndAsObservable(this Rect self, bool isRepeat=true, float repeatInterval=0.0f) {
 			const float kInsensitive = 5.0f;
-			// Each detected movement start opens another 100 ms sampler that never ends, so
-			// repeated starts stack samplers.
+			// Each detected movement start restarts the 100 ms sampler, replacing the previous
+			// one.
 			var sequence = self.OnFingerMoveBeginAsObservable()
-			.SelectMany(x => Observable.Interval(TimeSpan.FromMilliseconds(100.00f)))
+			.Select(x => Observable.Interval(TimeSpan.FromMilliseconds(100.00f)))
+			.Switch()
 			.Select(_ => ((AccessibleStandaloneInputModule)EventSystem.current.currentInputModule).GetCurrentPointerEventData(-1))
 			.Select(x => x.delta)
 			.Buffer(2, 1)
@@ -126,21 +128,22 @@ namespace ZennoVik {
         public static IObservable<PointerEventData> OnFingerHoverAsObservable(this Rect self, bool isRepeat=true, float repeatInterval=0.0f) {
             // Uses the caller's interval for enter throttling, then emits the current pointer data
             // on every Update until the finger exits or lifts.
+            var fingerLeave = self.OnFingerExitAsObservable().Amb(self.OnFingerUpAsObservable());
             var sequence = self.OnFingerEnterAsObservable(true, repeatInterval)
-            .SelectMany(x => self.UpdateAsObservable())
-            .Select(_ => ((AccessibleStandaloneInputModule)EventSystem.current.currentInputModule).GetCurrentPointerEventData(-1))
-            .TakeUntil(self.OnFingerExitAsObservable().Amb(self.OnFingerUpAsObservable()));
+            .SelectMany(x => self.UpdateAsObservable().TakeUntil(fingerLeave))
+            .Select(_ => ((AccessibleStandaloneInputModule)EventSystem.current.currentInputModule).GetCurrentPointerEventData(-1));
             return (isRepeat) ? sequence : sequence.Take(1);
         }
         public static IObservable<PointerEventData> OnFingerStationaryAsObservable(this Rect self, bool isRepeat=true, float repeatInterval=0.0f) {
             // After a down or a movement end, waits 250 ms, then emits each frame while the delta
             // stays exactly zero.
-            var sequence = self.OnFingerDownAsObservable(true, repeatInterval).Amb(self.OnFingerMoveEndAsObservable(true, repeatInterval))
+            var fingerLeave = self.OnFingerExitAsObservable().Amb(self.OnFingerUpAsObservable());
+            var sequence = self.OnFingerDownAsObservable(true, repeatInterval).Merge(self.OnFingerMoveEndAsObservable(true, repeatInterval))
             .Delay(TimeSpan.FromMilliseconds(250.0f))
-            .SelectMany(x => self.UpdateAsObservable())
-            .Select(_ => ((AccessibleStandaloneInputModule)EventSystem.current.currentInputModule).GetCurrentPointerEventData(-1))
-            .TakeWhile(x => x.delta == Vector2.zero)
-            .TakeUntil(self.OnFingerExitAsObservable().Amb(self.OnFingerUpAsObservable()));
+            .SelectMany(x => self.UpdateAsObservable()
+                .Select(_ => ((AccessibleStandaloneInputModule)EventSystem.current.currentInputModule).GetCurrentPointerEventData(-1))
+                .TakeWhile(e => e.delta == Vector2.zero)
+                .TakeUntil(fingerLeave));
             return (isRepeat) ? sequence : sequence.Take(1);
         }
         public static IObservable<FlickAxis> OnFingerFlickAsObservable(this Rect self, bool isRepeat=true, float repeatInterval=0.0f) {

@@ -42,12 +42,14 @@ namespace UniRx {
 		public static IObservable<T> Finally<T>(this IObservable<T> source, Action finallyAction) { return Rx.Finally(source, finallyAction); }
 		// The first value, then completes; an empty source ends in InvalidOperationException.
 		public static IObservable<T> First<T>(this IObservable<T> source) { return Rx.FirstAsync(source); }
+		public static IObservable<T> Merge<T>(this IObservable<T> first, params IObservable<T>[] seconds) { var all = new List<IObservable<T>> { first }; all.AddRange(seconds); return Rx.Merge(all); }
 		public static IObservable<T> ObserveOn<T>(this IObservable<T> source, IScheduler scheduler) { return Rx.ObserveOn(source, Scheduler.ToRx(scheduler)); }
 		public static IObservable<T> Retry<T>(this IObservable<T> source, int retryCount) { return Rx.Retry(source, retryCount); }
 		public static IObservable<TR> Select<T, TR>(this IObservable<T> source, Func<T, TR> selector) { return Rx.Select(source, selector); }
 		public static IObservable<TR> SelectMany<T, TR>(this IObservable<T> source, Func<T, IObservable<TR>> selector) { return Rx.SelectMany(source, selector); }
 		public static IObservable<T> Skip<T>(this IObservable<T> source, int count) { return Rx.Skip(source, count); }
 		public static IObservable<T> SkipUntil<T, TOther>(this IObservable<T> source, IObservable<TOther> other) { return Rx.SkipUntil(source, other); }
+		public static IObservable<T> Switch<T>(this IObservable<IObservable<T>> sources) { return Rx.Switch(sources); }
 		public static IObservable<T> Take<T>(this IObservable<T> source, int count) { return Rx.Take(source, count); }
 		public static IObservable<T> TakeUntil<T, TOther>(this IObservable<T> source, IObservable<TOther> other) { return Rx.TakeUntil(source, other); }
 		public static IObservable<T> TakeWhile<T>(this IObservable<T> source, Func<T, bool> predicate) { return Rx.TakeWhile(source, predicate); }
