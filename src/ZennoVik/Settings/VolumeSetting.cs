@@ -57,11 +57,15 @@ namespace ZennoVik.Settings {
 
 		/// <summary>
 		/// Removes the same index from both lists to keep them paired; throws when index is outside
-		/// either list and does not call Apply.
+		/// either list, otherwise calls Apply after removing.
 		/// </summary>
 		public void RemoveVolumeCustom(int index) {
+			if (index < 0 || index >= this.volumeCustomNameList.Count || index >= this.volumeCustomValueList.Count) {
+				throw new System.ArgumentOutOfRangeException ("index");
+			}
 			this.volumeCustomNameList.RemoveAt (index);
 			this.volumeCustomValueList.RemoveAt (index);
+			Apply ();
 		}
 	}
 }
