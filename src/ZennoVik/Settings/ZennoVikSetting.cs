@@ -49,8 +49,7 @@ namespace ZennoVik.Settings
         }
 
         /// <summary>
-        /// Unlike the other two properties here, this setter only assigns the field and does not
-        /// call Apply.
+        /// Like the other two properties here, this setter assigns the field and calls Apply.
         /// </summary>
         public int digipaApplicationId
         {
@@ -59,6 +58,7 @@ namespace ZennoVik.Settings
                 if (_digipaApplicationId != value)
                 {
                     _digipaApplicationId = value;
+                    Apply();
                 }
             }
             get
