@@ -286,6 +286,9 @@ namespace ZennoVik.UI.Menu
 							Debug.Log("Complete retrieve from StreamingAssets.");
 						}
 					});
+				}, e =>
+				{
+					observer.OnError(e);
 				});
 			});
 		}
@@ -398,20 +401,20 @@ namespace ZennoVik.UI.Menu
 				while (countProcessing >= 5)
 					yield return null;
 
-				countProcessing++;
+				System.Threading.Interlocked.Increment(ref countProcessing);
 				observable.Subscribe(i => 
 				{
-					countSucceed++;
+					System.Threading.Interlocked.Increment(ref countSucceed);
 				}, e => 
 				{
 					Debug.LogException(e);
-					countComplete++;
-					countProcessing--;
+					System.Threading.Interlocked.Increment(ref countComplete);
+					System.Threading.Interlocked.Decrement(ref countProcessing);
 				}, () => 
 				{
-					countComplete++;
+					System.Threading.Interlocked.Increment(ref countComplete);
 					{
-						countProcessing--;
+						System.Threading.Interlocked.Decrement(ref countProcessing);
 					}
 				});
 			}
@@ -475,8 +478,7 @@ namespace ZennoVik.UI.Menu
 		private static void SaveJSONFile(int applicationMenuId, string jsonText)
 		{
 			var jsonFilePath = Utilities.IO.Path.CombineAll(UnityEngine.Application.persistentDataPath, BASE_DIRECTORY_PATH, JSON_FILE_PATH.Sprintf(applicationMenuId));
-			// An existing data.json for the same id is left as is, not rewritten.
-			if (File.Exists(jsonFilePath) == false)
+			// An existing data.json for the same id is overwritten with the latest content.
 			{
 				var jsonDirectoryPath = Path.GetDirectoryName(jsonFilePath);
 				if (Directory.Exists(jsonDirectoryPath) == false)
