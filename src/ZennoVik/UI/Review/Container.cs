@@ -304,7 +304,8 @@ namespace ZennoVik.UI.Review {
       bool isDeny = false;
       switch(this.displayCycleMode) {
         case DisplayCycleMode.Once:
-          isDeny = PreviewLabs.PlayerPrefs.GetBool("Review_AlreadyDisplay_{0}".Sprintf(ZennoVik.Settings.BuildSetting.instance.appBuildRevision), false);
+          isDeny = !PreviewLabs.PlayerPrefs.GetBool("Review_AlreadyDisplay_{0}".Sprintf(ZennoVik.Settings.BuildSetting.instance.appBuildRevision), false);
+          PreviewLabs.PlayerPrefs.SetBool("Review_AlreadyDisplay_{0}".Sprintf(ZennoVik.Settings.BuildSetting.instance.appBuildRevision), true);
           break;
         // Every call decrements the stored counter and writes it back. With the default of 3, the
         // first call stores 2.
@@ -318,13 +319,16 @@ namespace ZennoVik.UI.Review {
           isDeny = (displayCount <= 0);
           PreviewLabs.PlayerPrefs.SetInt("Review_DisplayCycleCount_{0}".Sprintf(ZennoVik.Settings.BuildSetting.instance.appBuildRevision), displayCount);
           break;
-        // Time.time counts seconds since app start. With no stored timestamp the default is the
-        // current time, which gives a difference of 0.
+        // The current time is counted in UTC seconds since 1970, so it persists across launches.
+        // With no stored timestamp the default is 0, so the first call displays.
         case DisplayCycleMode.Time:
-          float currentTime = Time.time;
-          float lastDisplayTime = PreviewLabs.PlayerPrefs.GetFloat("Review_LastDisplayTimestamp_{0}".Sprintf(ZennoVik.Settings.BuildSetting.instance.appBuildRevision), currentTime);
+          float currentTime = (float)ZennoVik.Utilities.DateTime.currentTimestamp;
+          float lastDisplayTime = PreviewLabs.PlayerPrefs.GetFloat("Review_LastDisplayTimestamp_{0}".Sprintf(ZennoVik.Settings.BuildSetting.instance.appBuildRevision), 0f);
 
           isDeny = ((currentTime - lastDisplayTime) >= this.displayCycleTime);
+          if(isDeny) {
+            PreviewLabs.PlayerPrefs.SetFloat("Review_LastDisplayTimestamp_{0}".Sprintf(ZennoVik.Settings.BuildSetting.instance.appBuildRevision), currentTime);
+          }
           break;
         case DisplayCycleMode.Force:
           isDeny = true;
