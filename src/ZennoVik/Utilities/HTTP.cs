@@ -333,6 +333,8 @@ namespace ZennoVik.Utilities
 							} else if (pair.Value is AttachmentFile) {
 								AttachmentFile file = (AttachmentFile)pair.Value;
 								postParameters.AddBinaryData(file.fieldName, file.data, file.fileName, file.mimeType);
+							} else {
+								postParameters.AddField(pair.Key, Convert.ToString(pair.Value), Encoding.UTF8);
 							}
 						}
 					}
@@ -612,7 +614,7 @@ namespace ZennoVik.Utilities
 				requestStream.Close();
 				
 				// 送信終了
-				WebResponse response = request.GetResponse();
+				using (WebResponse response = request.GetResponse()) {
 				if (response != null) {
 					if (onSuccessDelegate != null) {
 						// 受信リストリーム開始
@@ -632,6 +634,7 @@ namespace ZennoVik.Utilities
 					}
 				} else {
 					if (onFailureDelegate != null) onFailureDelegate(ErrorCode.ServerError, "Failed to upload play photo");
+				}
 				}
 			}
 			catch (System.Exception e) {
