@@ -187,13 +187,14 @@ namespace ZennoVik.Utilities {
 
 			//베이스 텍스처를 잘라서 결과물 텍스처에 복사
 			int pixelYOffset = 0, pixelXOffset = 0;
+			for (int i = 0; i < newPixel32.Length; i++) { newPixel32[i] = blankColor; }
 			for (int y = y1; y < y2; y++)
 			{
 				for (int x = x1; x < x2; x++)
 				{
-					// The comparisons are strict, so the first row and column of the result
-					// (offset 0) always take blankColor.
-					if (pixelYOffset > newY1 && pixelXOffset > newX1 && pixelYOffset < newY2 && pixelXOffset < newX2)
+					// The lower bounds are inclusive, so the first row and column of the result
+					// (offset 0) take source pixels.
+					if (pixelYOffset >= newY1 && pixelXOffset >= newX1 && pixelYOffset < newY2 && pixelXOffset < newX2)
 					{
 						// Source and result are both read as rows of width pixels, with index x +
 						// y * width.
