@@ -88,7 +88,8 @@ namespace ZennoVik.Utilities{
 			psi.RedirectStandardError = true;
 			psi.UseShellExecute = false;
 			psi.CreateNoWindow = true;
-			using (var process = System.Diagnostics.Process.Start (psi)) {
+			var process = System.Diagnostics.Process.Start (psi);
+			{
 				process.OutputDataReceived += (sender,e)=>{
 					// A null Data marks the end of a stream and is not appended.
 					if(e.Data!=null){
@@ -104,11 +105,13 @@ namespace ZennoVik.Utilities{
 				process.BeginErrorReadLine();
 				if(runAsync){
 					process.Exited += (sender,e)=>{
+						process.WaitForExit ();
 						process.CancelOutputRead();
 						process.CancelErrorRead ();
 						process.Close ();
 						onExited.OnNext (Unit.Default);
 					};
+					process.EnableRaisingEvents = true;
 				}else{
 					// The synchronous path blocks the caller until the process ends, then emits
 					// one exit signal.
