@@ -350,9 +350,9 @@ namespace ZennoVik.Utilities
             int sortingOrder
         )
         {
-            // Unlike AppLink, depth is accepted but never assigned here, and the created link is
-            // not returned.
+            // Unlike AppLink, the created link is not returned.
             ZennoVik.UI.CommonLinks.AppLink appLink = rect.Instantiate<ZennoVik.UI.CommonLinks.AppLink>(null, null);
+            appLink.depth = depth;
             appLink.anchor = anchor;
             appLink.mode = mode;
             appLink.position = position;
