@@ -125,7 +125,7 @@ namespace ZennoVik.Utilities
             // Groups: 1 scheme, 2 host, 3 optional ":port", 4 path (required, at least one
             // character), 5 query without "?", 6 fragment without "#". A URL with no path after
             // the host does not match, and every group then reads as empty.
-            var pattern = @"^(https?)://([^:/]+)(:\d+)?([^?]+)\??([^#]*)#?(.*)$";
+            var pattern = @"^(https?)://([^:/]+)(:\d+)?(/[^?#]*)\??([^#]*)#?(.*)$";
             var match = Regex.Match(url, pattern);
             var u = new URL()
             {
@@ -175,7 +175,7 @@ namespace ZennoVik.Utilities
                 var isDictionaryKey = isListOrDictionaryKey && !string.IsNullOrEmpty(match.Groups[3].Value);
                 var key = match.Groups[1].Value;
                 var dictionaryKey = match.Groups[3].Value;
-                var value = match.Groups[4].Value;
+                var value = UnityEngine.WWW.UnEscapeURL(match.Groups[4].Value);
                 if (isDictionaryKey)
                 {
                     if (!map.ContainsKey(key))
