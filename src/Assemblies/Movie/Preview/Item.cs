@@ -93,7 +93,8 @@ namespace Assemblies.Movie.Preview {
       UniRx.Observable.Select(this.gameObject.GetComponentInParent<Assemblies.Movie.Preview.ItemList>().OnMoveBeginAsObservable(), (x) => System.Math.Sign((int)x) * -1)
                       .Subscribe((x) => {
                         this.relativePosition += x;
-                      });
+                      })
+                      .AddTo(this);
 
       // Pairwise emits only from the second value on, so the initial slot never triggers a scale
       // transition; Share keeps both filters on one subscription.
