@@ -69,8 +69,11 @@ namespace ZennoVik
         {
           base.OnDestroy();
 
-          // Cleared on any instance's destruction, even if a later instance had replaced this one.
-          _instance = null;
+          // Cleared only by the instance that the slot still holds.
+          if( ReferenceEquals( _instance, this ) )
+          {
+            _instance = null;
+          }
         }
       }
     }

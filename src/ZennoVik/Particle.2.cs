@@ -69,7 +69,10 @@ namespace ZennoVik
         {
           base.OnDestroy();
 
-          _instance = null;
+          if( ReferenceEquals( _instance, this ) )
+          {
+            _instance = null;
+          }
         }
       }
     }

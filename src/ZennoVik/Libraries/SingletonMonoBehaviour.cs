@@ -127,7 +127,10 @@ namespace ZennoVik.Libraries
 
         public virtual void OnDestroy()
         {
-            _instance = null;
+            if (ReferenceEquals(_instance, this))
+            {
+                _instance = null;
+            }
         }
 
         /// <summary>

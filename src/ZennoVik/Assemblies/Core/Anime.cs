@@ -1014,7 +1014,10 @@ namespace ZennoVik.Assemblies.Core
         {
             base.OnDestroy();
 
-            Anime<T>._instance = null;
+            if (ReferenceEquals(Anime<T>._instance, this))
+            {
+                Anime<T>._instance = null;
+            }
         }
     }
 }

@@ -29,7 +29,8 @@ namespace ZennoVik.Assemblies.Core
 		{
 			base.OnDestroy ();
 
-			_instance = null;
+			if (ReferenceEquals (_instance, this))
+				_instance = null;
 		}
 	}
 }

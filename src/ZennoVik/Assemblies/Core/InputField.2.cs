@@ -35,8 +35,9 @@ namespace ZennoVik.Assemblies.Core
 		{
 			base.OnDestroy ();
 
-			// Cleared on any destroy, even if that instance is no longer the one held in the slot.
-			_instance = null;
+			// Only the instance currently held in the slot clears it.
+			if (ReferenceEquals (_instance, this))
+				_instance = null;
 		}
 	}
 }

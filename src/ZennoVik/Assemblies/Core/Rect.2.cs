@@ -34,7 +34,9 @@ namespace ZennoVik.Assemblies.Core {
 			// Cleared on destroy, so instance is null, not a destroyed object, once the scene
 			// unloads.
 			base.OnDestroy();
-			_instance = null;
+			if (ReferenceEquals(_instance, this)) {
+				_instance = null;
+			}
 		}
 	}
 
