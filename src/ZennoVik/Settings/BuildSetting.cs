@@ -617,8 +617,7 @@ namespace ZennoVik.Settings
         }
 
         /// <summary>
-        /// Unlike the other properties in this class, this setter only assigns the field and does
-        /// not call Apply.
+        /// Like the other properties in this class, this setter assigns the field and calls Apply.
         /// </summary>
         public string slackUserName
         {
@@ -627,6 +626,7 @@ namespace ZennoVik.Settings
                 if (_slackUserName != value)
                 {
                     _slackUserName = value;
+                    Apply();
                 }
             }
             get

@@ -21,9 +21,7 @@ namespace ZennoVik.Settings {
 		[UnityEngine.SerializeField]private string _defaultEventNamePurchase = string.Empty;
 		public string defaultEventNamePurchase {
 			get { return _defaultEventNamePurchase; }
-			// This setter does not call Apply, so the change is not saved the way the other fields
-			// are.
-			set { if (_defaultEventNamePurchase != value) { _defaultEventNamePurchase = value; } }
+			set { if (_defaultEventNamePurchase != value) { _defaultEventNamePurchase = value; Apply(); } }
 		}
 	}
 }
