@@ -222,8 +222,8 @@ namespace Game.Tests.Jobs
 			Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
 		}
 
-		[Fact]
-		public void AnEmptyMovieListShowsTheCharactersAndNoThumbnails()
+		/// <summary>A servers' stand-in on a copy of the data with its movies replaced; the game is pointed at it.</summary>
+		Server.StandInServer ServeMovies(string moviesJson)
 		{
 			var data = dataPath + "-server";
 			foreach (var file in Directory.GetFiles(server.dataDir, "*", SearchOption.AllDirectories)) {
@@ -231,10 +231,17 @@ namespace Game.Tests.Jobs
 				Directory.CreateDirectory(Path.GetDirectoryName(to));
 				File.Copy(file, to);
 			}
-			File.WriteAllText(Path.Combine(data, "movies.json"), "{ \"movies\": [] }");
-			var empty = Server.StandInServer.StartOnFreePort(data);
+			File.WriteAllText(Path.Combine(data, "movies.json"), moviesJson);
+			var other = Server.StandInServer.StartOnFreePort(data);
+			System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", other.prefix.TrimEnd('/'));
+			return other;
+		}
+
+		[Fact]
+		public void AnEmptyMovieListShowsTheCharactersAndNoThumbnails()
+		{
+			var empty = ServeMovies("{ \"movies\": [] }");
 			try {
-				System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", empty.prefix.TrimEnd('/'));
 				ToMovieList();
 				Assert.Equal(10, All<Assemblies.Movie.List.Character>().Count);
 				Assert.Empty(All<Thumbnail>());
@@ -248,6 +255,39 @@ namespace Game.Tests.Jobs
 				Assert.False(Assemblies.Main.Root.instance.rectRaycaster.eventReceivable);
 			} finally {
 				empty.Stop();
+			}
+		}
+
+		[Fact]
+		public void ThreeMoviesFillTheirStripTheCarouselAndTheNewArrivals()
+		{
+			var movies = File.ReadLines(Path.Combine(server.dataDir, "movies.json")).Where(x => x.TrimStart().StartsWith("{ \"id\"")).Take(3).Select(x => x.TrimEnd(','));
+			var three = ServeMovies("{ \"movies\": [" + string.Join(",", movies) + "] }");
+			try {
+				ToMovieList();
+				Assert.Equal(3, ThumbnailIds.Length);
+				// two rows of 620-wide columns, the last one whole
+				Assert.Equal(2 * 620, All<Assemblies.Movie.List.ThumbnailList>().Single().size.x);
+
+				MediaPlayerCtrl.duration = 60;
+				Play("tap ButtonPreview");
+				AwaitDone(() => All<Assemblies.Movie.Preview.Item>().Any(x => x.isCentered));
+				// to the last card and one back: the centred card keeps both neighbours
+				Play("drag ItemList -400 0", "wait 2", "drag ItemList -400 0", "wait 2", "drag ItemList 400 0", "wait 2");
+				Assert.Equal(new[] { -1, 0, 1 }, All<Assemblies.Movie.Preview.Item>().Select(x => x.relativePosition).OrderBy(x => x).ToArray());
+
+				// the search's new arrivals list every normal movie when there are fewer than four
+				Play("tap ButtonHome", "wait 10");
+				TapOnTower("ButtonSetting");
+				Play("wait 10", "tap ButtonSearchMovie");
+				AwaitDone(() => Assemblies.Main.SearchMovie.Container.instance?.modelListOfNormalMovie.isLoadCompleted == true && Assemblies.Main.SearchMovie.Container.instance.modelList.isLoadCompleted);
+				Play("wait 2");
+				Tap(All<Assemblies.Main.SearchMovie.MainCategoryNewArrival>().Single());
+				Play("wait 2");
+				Assert.Equal(3, All<Assemblies.Main.SearchMovie.Result>().Count);
+				Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+			} finally {
+				three.Stop();
 			}
 		}
 	}
