@@ -35,7 +35,7 @@ namespace Assemblies
 					});
 
 					// Returns whatever child lock container is registered after the show call.
-					return Root.currentRoot.GetContainer<ChildLock.Container>();;
+					return Root.currentRoot.GetContainer<ChildLock.Container>();
 				}
 
 				/// <summary>

@@ -51,7 +51,7 @@ namespace Models.Movie
 
 				// 親カテゴリー数の応答カウントが達したら終了フラグを建てる
 				this._completeLoadCounter
-					.Where( x => x == (Base.CATEGORY_TYPE_LIST_MAP as Dictionary<ParentCategoryType, List<CategoryType>>).Keys.Count )
+					.Where( x => x == Base.CATEGORY_TYPE_LIST_MAP.Keys.Count )
 					.Subscribe( _ => this._onCompleteLoadMovieCountPublisher.OnNext(true) );
 			}
 

@@ -580,7 +580,7 @@ namespace ZennoVik.Behaviours {
 					this.targetComponent.sequence.InitOrLoad("Moving").Add(delegate() {
 						this._isMoving = true;
 						this.firstPosition = new Vector3(this.targetComponent.position.x, this._limitRect.bottom, this.targetComponent.position.z);
-					}).MoveToYWithWait(this.targetComponent, (float)this._limitRect.bottom, 0.5f, this.easeType, LoopType.none).Add(delegate() {
+					}).MoveToYWithWait(this.targetComponent, this._limitRect.bottom, 0.5f, this.easeType, LoopType.none).Add(delegate() {
 						this._isMoving = false;
 					}).Run();
 					if (this.onScroll != null) {
@@ -605,7 +605,7 @@ namespace ZennoVik.Behaviours {
 				if (this._limitRect.left < this.targetComponent.position.x || this.targetComponent.rect.sizeDelta.x > this.targetComponent.size.x) {
 					this.targetComponent.sequence.InitOrLoad("Moving").Add(delegate() {
 						this._isMoving = true;
-						this.firstPosition = new Vector3((float)this._limitRect.left, this.targetComponent.position.y, this.targetComponent.position.z);
+						this.firstPosition = new Vector3(this._limitRect.left, this.targetComponent.position.y, this.targetComponent.position.z);
 					}).MoveToXWithWait(this.targetComponent, this._limitRect.left, 0.5f, this.easeType, LoopType.none).Add(delegate() {
 						this._isMoving = false;
 					}).Run();
@@ -633,7 +633,7 @@ namespace ZennoVik.Behaviours {
 				{
 					this.targetComponent.sequence.InitOrLoad("Moving").Add(delegate() {
 						this._isMoving = true;
-						this.firstPosition = new Vector3((float)this._limitRect.right, this.targetComponent.position.y, this.targetComponent.position.z);
+						this.firstPosition = new Vector3(this._limitRect.right, this.targetComponent.position.y, this.targetComponent.position.z);
 					}).MoveToXWithWait(this.targetComponent, this._limitRect.right, 0.5f, this.easeType, LoopType.none).Add(delegate() {
 						this._isMoving = false;
 					}).Run();
@@ -859,12 +859,12 @@ namespace ZennoVik.Behaviours {
 				if (this._limitRect.left < this.targetComponent.position.x + (this.currentDragPoint[eventData.pointerId].x - this.lastDragPoint[eventData.pointerId].x) * SMOOTH_SCROLL_ADJUST) {
 					// Past an edge, the glide is replaced by a 0.5 s move to that edge with the
 					// configured easing, reported as ratio 0 at left or 1 at right.
-					sc.MoveToXWithWait(this.targetComponent, (float)this._limitRect.left, 0.5f, this.easeType, LoopType.none);
+					sc.MoveToXWithWait(this.targetComponent, this._limitRect.left, 0.5f, this.easeType, LoopType.none);
 					if (this.onScroll != null) {
 						this.onScroll(ScrollType.Horizontal, 0);
 					}
 				} else if (this._limitRect.right > this.targetComponent.position.x + (this.currentDragPoint[eventData.pointerId].x - this.lastDragPoint[eventData.pointerId].x) * SMOOTH_SCROLL_ADJUST) {
-					sc.MoveToXWithWait(this.targetComponent, (float)this._limitRect.right, 0.5f, this.easeType, LoopType.none);
+					sc.MoveToXWithWait(this.targetComponent, this._limitRect.right, 0.5f, this.easeType, LoopType.none);
 					if (this.onScroll != null) {
 						this.onScroll(ScrollType.Horizontal, 1);
 					}
@@ -881,17 +881,17 @@ namespace ZennoVik.Behaviours {
 			case ScrollType.Vertical:
 				// Vertical edges report ratio 0 at top and 1 at bottom.
 				if (this._limitRect.top < this.targetComponent.position.y + (this.currentDragPoint[eventData.pointerId].y - this.lastDragPoint[eventData.pointerId].y) * SMOOTH_SCROLL_ADJUST) {
-					sc.MoveToYWithWait(this.targetComponent, (float)this._limitRect.top, 0.5f, this.easeType, LoopType.none);
+					sc.MoveToYWithWait(this.targetComponent, this._limitRect.top, 0.5f, this.easeType, LoopType.none);
 					if (this.onScroll != null) {
 						this.onScroll(ScrollType.Vertical, 0);
 					}
 				} else if (this._limitRect.bottom > this.targetComponent.position.y + (this.currentDragPoint[eventData.pointerId].y - this.lastDragPoint[eventData.pointerId].y) * SMOOTH_SCROLL_ADJUST) {
-					sc.MoveToYWithWait(this.targetComponent, (float)this._limitRect.bottom, 0.5f, this.easeType, LoopType.none);
+					sc.MoveToYWithWait(this.targetComponent, this._limitRect.bottom, 0.5f, this.easeType, LoopType.none);
 					if (this.onScroll != null) {
 						this.onScroll(ScrollType.Vertical, 1);
 					}
 				} else {
-					sc.MoveToYWithWait(this.targetComponent, (float)this.targetComponent.position.y + (this.currentDragPoint[eventData.pointerId].y - this.lastDragPoint[eventData.pointerId].y) * SMOOTH_SCROLL_ADJUST,
+					sc.MoveToYWithWait(this.targetComponent, this.targetComponent.position.y + (this.currentDragPoint[eventData.pointerId].y - this.lastDragPoint[eventData.pointerId].y) * SMOOTH_SCROLL_ADJUST,
 					                   this.dragDeltaTime, EaseType.easeOutSine, LoopType.none);
 					if (this.onScroll != null) {
 						this.onScroll(ScrollType.Vertical, (this.targetComponent.position.y - this.defaultPosition.y + (this.currentDragPoint[eventData.pointerId].y - this.lastDragPoint[eventData.pointerId].y) * SMOOTH_SCROLL_ADJUST) / this._limitRect.height);

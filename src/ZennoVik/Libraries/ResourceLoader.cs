@@ -448,7 +448,7 @@ namespace ZennoVik.Libraries {
 			}
 			
 			image.ksSpriteSheet = spriteSheet;
-			image.uiSprite.type = (UnityEngine.UI.Image.Type)image.spriteType;
+			image.uiSprite.type = image.spriteType;
 			image.uiSprite.sprite = spriteSheet.CreateSprite(imageName, image.spriteBorder / scaleRatio, 100.0f / scaleRatio);
 			image.uiSprite.material = spriteSheet.material;
 			

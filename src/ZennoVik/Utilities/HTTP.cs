@@ -287,7 +287,7 @@ namespace ZennoVik.Utilities
 					query.Append(WWW.EscapeURL(pair.Key, Encoding.UTF8));
 					query.Append("=");
 					if (pair.Value is string) {
-						query.Append(WWW.EscapeURL((string)Convert.ToString(pair.Value), System.Text.Encoding.UTF8));
+						query.Append(WWW.EscapeURL(Convert.ToString(pair.Value), System.Text.Encoding.UTF8));
 					} else {
 						query.Append(pair.Value.ToString());
 					}

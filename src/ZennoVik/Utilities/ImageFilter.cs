@@ -563,9 +563,9 @@ namespace ZennoVik.Utilities
 			byte[] lookupTable = GanmaLookupTable (level);
 			
 			for (int i = 0; i < pixels.Length; i++) {
-				pixels [i].r = lookupTable[(int)pixels [i].r];
-				pixels [i].g = lookupTable[(int)pixels [i].g];
-				pixels [i].b = lookupTable[(int)pixels [i].b];
+				pixels [i].r = lookupTable[pixels [i].r];
+				pixels [i].g = lookupTable[pixels [i].g];
+				pixels [i].b = lookupTable[pixels [i].b];
 			}
 			
 			temp.SetPixels32 (pixels);

@@ -1628,7 +1628,7 @@ namespace ZennoVik.Utilities {
 				WaitForFinishTween(delegate() {
 						// This searches the whole scene on every poll until an object of type T is
 						// found.
-						return (Base)GameObject.FindObjectOfType<T>();
+						return GameObject.FindObjectOfType<T>();
 					});
 				return this;
 			}

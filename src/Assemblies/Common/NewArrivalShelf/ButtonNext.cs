@@ -41,7 +41,7 @@ namespace Assemblies.Common.NewArrivalShelf
             base.sequence.InitOrLoad("PointerDownNextButton", false, -1).PlaySE("Common/SE_Select_01", null, false).Add(delegate {
                 // Snaps down to 0.7 so the elastic ease to 0.9 over 0.5 seconds reads as a bounce.
                 base.scale = new Vector3(0.7f, 0.7f, 1f);
-            }).ScaleToWithWait((Base) this, new Vector3(0.9f, 0.9f, 1f), 0.5f, EaseType.easeOutElastic, LoopType.none).Add(delegate{
+            }).ScaleToWithWait(this, new Vector3(0.9f, 0.9f, 1f), 0.5f, EaseType.easeOutElastic, LoopType.none).Add(delegate{
                 // Runs only after the scale tween's wait ends.
                 Container.instance.PhaseToNext();
             }).Run();

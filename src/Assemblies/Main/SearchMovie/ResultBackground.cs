@@ -37,7 +37,7 @@ namespace Assemblies.Main.SearchMovie {
 
 				// Reads the movie ID from the parent Result row, so this object must be created
 				// under a Result that has a model.
-				if (DAO.Prefs.GameDataMovie.WatchedMovie(((Result) GetComponentInParent<Result>()).model.ID)) {
+				if (DAO.Prefs.GameDataMovie.WatchedMovie(GetComponentInParent<Result>().model.ID)) {
 					ChangeWatchedColor();
 				} else {
 					ChangeNotWatchedColor();

@@ -17,7 +17,7 @@ namespace Assemblies.Main.SearchMovie {
 			onPrepareDelegateList.Add(() => {
 				// Relies on the parent Result row having its model set before this object
 				// prepares.
-				if (DAO.Prefs.GameDataMovie.WatchedMovie(((Result) GetComponentInParent<Result>()).model.ID)) {
+				if (DAO.Prefs.GameDataMovie.WatchedMovie(GetComponentInParent<Result>().model.ID)) {
 					ChangeWatchedButton();
 				}
 

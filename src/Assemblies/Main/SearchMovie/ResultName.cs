@@ -12,7 +12,7 @@ namespace Assemblies.Main.SearchMovie {
 			base.Prepare();
 
 			onPrepareDelegateList.Add(() => {
-				text = ((Result) GetComponentInParent<Result>()).model.title;
+				text = GetComponentInParent<Result>().model.title;
 
 				// NOTE: 長いとタイトル名出力で枠越えするため省略記号を付加する
 				text = text.Replace(System.Environment.NewLine, " ");

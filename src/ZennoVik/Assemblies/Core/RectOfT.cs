@@ -13,9 +13,7 @@ namespace ZennoVik.Assemblies.Core {
 
 		public override void Awake() {
 			base.Awake();
-			// Double cast through object because C# does not allow a direct cast from Rect<T> to
-			// the type parameter T.
-			_instance = (T)(object)this;
+			_instance = (T)this;
 		}
 
 		public override void OnDestroy() {

@@ -14,7 +14,7 @@ namespace ZennoVik.Assemblies.Core {
 
 		public override void Awake() {
 			base.Awake();
-			_instance = (T)(object)this;;
+			_instance = (T)this;
 		}
 
 		public override void OnDestroy() {
