@@ -166,7 +166,7 @@ namespace ZennoVik
             .Where(_ => Input.touchCount > 0)
             .Select(_ => Input.GetTouch(0))
             .Where(t => t.phase == TouchPhase.Began)
-            .Select(t => { var p = t.position; return new Vector3(p.x, t.position.y, 0); });
+            .Select(t => new Vector3(t.position.x, t.position.y, 0));
       else
         observable = self.UpdateAsObservable()
             .Where(_ => Input.GetMouseButtonDown(0))
@@ -193,7 +193,7 @@ namespace ZennoVik
             .Where(_ => Input.touchCount > 0)
             .Select(_ => Input.GetTouch(0))
             .Where(t => t.phase == TouchPhase.Ended)
-            .Select(t => { var p = t.position; return new Vector3(p.x, t.position.y, 0); });
+            .Select(t => new Vector3(t.position.x, t.position.y, 0));
       else
         observable = self.UpdateAsObservable()
             .Where(_ => Input.GetMouseButtonUp(0))

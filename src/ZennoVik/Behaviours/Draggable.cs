@@ -108,7 +108,7 @@ namespace ZennoVik.Behaviours
             component.afterOnDrag = afterOnDrag;
 
             //移動量を無限にする
-            component._movableAmount = new MovableAmount(float.MaxValue, float.MaxValue, float.MaxValue, float.MaxValue);
+            component._movableAmount = new MovableAmount(MovableAmount.UNLIMITED, MovableAmount.UNLIMITED, MovableAmount.UNLIMITED, MovableAmount.UNLIMITED);
             
             component.targetComponent.AddEventHandler(EventTriggerType.PointerDown, component.OnPointerDown);
             component.targetComponent.AddEventHandler(EventTriggerType.PointerUp, component.OnPointerUp);

@@ -318,7 +318,7 @@ namespace ZennoVik.Behaviours {
 			// never reach a destroyed image. Any error, including the 10-second timeout, is
 			// reported as ServerError.
 			ObservableWWW.GetWWW(localPath)
-				.Timeout(TimeSpan.FromSeconds(10))
+				.Timeout(TimeSpan.FromSeconds(REQUEST_TIMEOUT_SECONDS))
 				.Subscribe(
 					x => {
 						ResourceLoader.instance.LoadImage( image, x.texture );
@@ -343,7 +343,7 @@ namespace ZennoVik.Behaviours {
 			// The query string from requestParameterDict is appended directly to remoteURL. A null
 			// dictionary is passed through to HTTP.CreateQueryString as it is.
 			ObservableWWW.GetWWW(remoteURL + HTTP.CreateQueryString( _requestParameterDict, true ) )
-				.Timeout(TimeSpan.FromSeconds(10))
+				.Timeout(TimeSpan.FromSeconds(REQUEST_TIMEOUT_SECONDS))
 				.Subscribe(
 					x => {
 						ResourceLoader.instance.LoadImage( image, x.texture );

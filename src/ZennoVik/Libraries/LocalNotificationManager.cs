@@ -47,7 +47,7 @@ namespace ZennoVik.Libraries
 				// Delay is given in seconds and passed on as milliseconds, e.g. 60 becomes 60000.
 				// A fully transparent color is sent as -1; otherwise RGB packs into one int, e.g.
 				// (255,128,0) gives 16744448.
-				libraryClass.CallStatic("SetNotification", id, string .Format("{0}.UnityPlayerNativeActivity", SettingAbstract<ProjectSetting>.instance.googlePlayPackageName), delay * 1000, title, message, message, sound ? 1 : 0, vibrate ? 1 : 0, lights ? 1 : 0, bigIcon, "notify_icon_small", bgColor.a == 0 ? -1 : bgColor.r * 65536 + bgColor.g * 256 + bgColor.b, ConvertPayloadToJson(payload));
+				libraryClass.CallStatic("SetNotification", id, string .Format(ACTIVITY_NAME_UNITY_PLAYER, SettingAbstract<ProjectSetting>.instance.googlePlayPackageName), delay * 1000, title, message, message, sound ? 1 : 0, vibrate ? 1 : 0, lights ? 1 : 0, bigIcon, "notify_icon_small", bgColor.a == 0 ? -1 : bgColor.r * 65536 + bgColor.g * 256 + bgColor.b, ConvertPayloadToJson(payload));
 			}
 		}
 

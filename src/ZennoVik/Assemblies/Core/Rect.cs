@@ -691,11 +691,9 @@ namespace ZennoVik.Assemblies.Core
 
 		protected virtual bool IsContainsScreenPointInCircle(Vector3 localPoint, Camera eventCamera)
 		{
-			var centerPoint = colliderCenter;
-			
 			// The radius is colliderSize.x. The centre is shifted by the pivot offset, scaled like
 			// the ellipse case.
-			if (Vector2.Distance(new Vector2(centerPoint.x - colliderSize.x * (rect.pivot.x - 0.5f) * transform.lossyScale.x / Root.currentRoot.rootPanel.transform.localScale.x,
+			if (Vector2.Distance(new Vector2(colliderCenter.x - colliderSize.x * (rect.pivot.x - 0.5f) * transform.lossyScale.x / Root.currentRoot.rootPanel.transform.localScale.x,
 			                                 colliderCenter.y - colliderSize.x * (rect.pivot.y - 0.5f) * transform.lossyScale.y / Root.currentRoot.rootPanel.transform.localScale.y), localPoint) <= colliderSize.x)
 			{
 				return true;

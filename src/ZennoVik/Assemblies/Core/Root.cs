@@ -129,15 +129,13 @@ namespace ZennoVik.Assemblies.Core {
 
 		public float aspectRatio {
 			get {
-				Vector2 dimension = screenDimension;
 				// Zero size, as before the canvas exists, returns 0 instead of dividing by zero.
-				if (0 == Mathf.Min(dimension.x, screenDimension.y)) {
+				if (0 == Mathf.Min(screenDimension.x, screenDimension.y)) {
 					return 0;
 				}
-				Vector2 tmpDimension = screenDimension;
 				// Long side over short side, so orientation does not matter: 1920x1080 and
 				// 1080x1920 both give about 1.78.
-				return Mathf.Max(tmpDimension.x, screenDimension.y) / Mathf.Min(screenDimension.x, screenDimension.y);
+				return Mathf.Max(screenDimension.x, screenDimension.y) / Mathf.Min(screenDimension.x, screenDimension.y);
 			}
 		}
 
