@@ -61,9 +61,9 @@ namespace Models.Movie
 			{
 				var count = 0;
 
-				foreach( var tagIDKun in tagIDs )
+				foreach( var tagID in tagIDs )
 				{
-					parameter["tag_id_list[{0}]".Sprintf( count )] 	= tagIDKun;
+					parameter["tag_id_list[{0}]".Sprintf( count )] 	= tagID;
 
 					count++;
 				}

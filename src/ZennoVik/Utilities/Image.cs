@@ -58,59 +58,59 @@ namespace ZennoVik.Utilities {
 			//결과물 텍스처
 			UnityEngine.Color32[] newPixel32 = new UnityEngine.Color32[newTexture.width * newTexture.height];
 			//앵커
-			float anchorX = 0.5f;
 			float anchorY = 0.5f;
+			float anchorX = 0.5f;
 			//피벗
-			float pivotX = 0.5f;
 			float pivotY = 0.5f;
+			float pivotX = 0.5f;
 
 			//텍스처 기준점 계산
 			switch (anchor)
 			{
 				//왼쪽상단
 				case Assemblies.Core.Rect.Anchor.TopLeft:
-					anchorX = 1;
-					anchorY = 0;
+					anchorY = 1;
+					anchorX = 0;
 					break;
 				//가운데상단
 				case Assemblies.Core.Rect.Anchor.TopCenter:
-					anchorX = 1;
-					anchorY = 0.5f;
+					anchorY = 1;
+					anchorX = 0.5f;
 					break;
 				//오른쪽상단
 				case Assemblies.Core.Rect.Anchor.TopRight:
-					anchorX = 1;
 					anchorY = 1;
+					anchorX = 1;
 					break;
 				//왼쪽중단
 				case Assemblies.Core.Rect.Anchor.MiddleLeft:
-					anchorX = 0.5f;
-					anchorY = 0;
+					anchorY = 0.5f;
+					anchorX = 0;
 					break;
 				//가운데중단
 				case Assemblies.Core.Rect.Anchor.MiddleCenter:
-					anchorX = 0.5f;
 					anchorY = 0.5f;
+					anchorX = 0.5f;
 					break;
 				//오른쪽중단
 				case Assemblies.Core.Rect.Anchor.MiddleRight:
-					anchorX = 0.5f;
-					anchorY = 1;
+					anchorY = 0.5f;
+					anchorX = 1;
 					break;
 				//왼쪽하단
 				case Assemblies.Core.Rect.Anchor.BottomLeft:
-					anchorX = 0;
 					anchorY = 0;
+					anchorX = 0;
 					break;
 				//가운데하단
 				case Assemblies.Core.Rect.Anchor.BottomCenter:
-					anchorX = 0;
-					anchorY = 0.5f;
+					anchorY = 0;
+					anchorX = 0.5f;
 					break;
 				//오른쪽하단
 				case Assemblies.Core.Rect.Anchor.BottomRight:
-					anchorX = 0;
-					anchorY = 1;
+					anchorY = 0;
+					anchorX = 1;
 					break;
 			}
 			//텍스처 잘라낼 기준 계산
@@ -118,53 +118,53 @@ namespace ZennoVik.Utilities {
 			{
 				//왼쪽상단
 				case Assemblies.Core.Rect.Pivot.TopLeft:
-					pivotX = 1;
-					pivotY = 0;
+					pivotY = 1;
+					pivotX = 0;
 					break;
 				//가운데상단
 				case Assemblies.Core.Rect.Pivot.TopCenter:
-					pivotX = 1;
-					pivotY = 0.5f;
+					pivotY = 1;
+					pivotX = 0.5f;
 					break;
 				//오른쪽상단
 				case Assemblies.Core.Rect.Pivot.TopRight:
-					pivotX = 1;
 					pivotY = 1;
+					pivotX = 1;
 					break;
 				//왼쪽중단
 				case Assemblies.Core.Rect.Pivot.MiddleLeft:
-					pivotX = 0.5f;
-					pivotY = 0;
+					pivotY = 0.5f;
+					pivotX = 0;
 					break;
 				//가운데중단
 				case Assemblies.Core.Rect.Pivot.MiddleCenter:
-					pivotX = 0.5f;
 					pivotY = 0.5f;
+					pivotX = 0.5f;
 					break;
 				//오른쪽중단
 				case Assemblies.Core.Rect.Pivot.MiddleRight:
-					pivotX = 0.5f;
-					pivotY = 1;
+					pivotY = 0.5f;
+					pivotX = 1;
 					break;
 				//왼쪽하단
 				case Assemblies.Core.Rect.Pivot.BottomLeft:
-					pivotX = 0;
 					pivotY = 0;
+					pivotX = 0;
 					break;
 				//가운데하단
 				case Assemblies.Core.Rect.Pivot.BottomCenter:
-					pivotX = 0;
-					pivotY = 0.5f;
+					pivotY = 0;
+					pivotX = 0.5f;
 					break;
 				//오른쪽하단
 				case Assemblies.Core.Rect.Pivot.BottomRight:
-					pivotX = 0;
-					pivotY = 1;
+					pivotY = 0;
+					pivotX = 1;
 					break;
 			}
 			//베이스 텍스처에서 사용할 범위 계산
-			int y1 = (int)(baseTexture.height * anchorX - newTexture.height * pivotX);
-			int x1 = (int)(baseTexture.width * anchorY - newTexture.width * pivotY);
+			int y1 = (int)(baseTexture.height * anchorY - newTexture.height * pivotY);
+			int x1 = (int)(baseTexture.width * anchorX - newTexture.width * pivotX);
 			int y2 = y1 + newTexture.height;
 			int x2 = x1 + newTexture.width;
 			//range check
@@ -174,8 +174,8 @@ namespace ZennoVik.Utilities {
 			if (x2 > baseTexture.width) { x2 = baseTexture.width; }
 
 			//결과 텍스처에서 사용할 범위 계산
-			int newY1 = (int)(baseTexture.height * anchorX - newTexture.height * pivotX);
-			int newX1 = (int)(baseTexture.width * anchorY - newTexture.width * pivotY);
+			int newY1 = (int)(baseTexture.height * anchorY - newTexture.height * pivotY);
+			int newX1 = (int)(baseTexture.width * anchorX - newTexture.width * pivotX);
 			//결과물이 베이스 텍스처 보다 가로나 세로길이가 길어질 경우 베이스 텍스처가 위치할 범위 계산
 			if (newY1 > 0) { newY1 = 0; }
 			if (newX1 > 0) { newX1 = 0; }

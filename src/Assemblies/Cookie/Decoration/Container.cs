@@ -334,15 +334,15 @@ namespace Assemblies.Cookie.Decoration
 		{ 
 			for (int i = 0; i < 64; i++)
 			{
-				Grid girdLeft = Instantiate<Grid>();
-				girdLeft.side = Grid.Side.Left;
-				girdLeft.scale *= 0.5f;
-				girdLeft.index = i;
+				Grid gridLeft = Instantiate<Grid>();
+				gridLeft.side = Grid.Side.Left;
+				gridLeft.scale *= 0.5f;
+				gridLeft.index = i;
 				// Each column steps 65 right and 37.5 down, so the left wall slopes downward. For
 				// example, i = 9 (column 1, row 1) lands at (-282.5, 237.5).
-				girdLeft.position = new Vector2(-347.5f + 65 * (i % 8), 350 - 75 * (i/8) - 37.5f * (i % 8));
-				girdLeft.Hide();
-				gridList[Grid.Side.Left].Add(girdLeft);
+				gridLeft.position = new Vector2(-347.5f + 65 * (i % 8), 350 - 75 * (i/8) - 37.5f * (i % 8));
+				gridLeft.Hide();
+				gridList[Grid.Side.Left].Add(gridLeft);
 
 				yield return 0;
 			}

@@ -275,8 +275,8 @@ namespace Assemblies.LunchPlate.Arrange
 
 				// The hit radius is half the target's diagonal. For a 200x200 target that is about
 				// 141.
-				float dgts = Mathf.Sqrt (target.size.x * target.size.x + target.size.y * target.size.y) / 2;
-				if (dd < dgts && dd < minDist) {
+				float hitRadius = Mathf.Sqrt (target.size.x * target.size.x + target.size.y * target.size.y) / 2;
+				if (dd < hitRadius && dd < minDist) {
 					// Medium and small targets overlap in SUB, so the opposite kind is skipped.
 					// Otherwise a small dish could snap to a medium slot and be rejected as
 					// incorrect.

@@ -301,10 +301,10 @@ namespace ZennoVik.UI.Review {
         }
       }
 
-      bool isDeny = false;
+      bool canDisplay = false;
       switch(this.displayCycleMode) {
         case DisplayCycleMode.Once:
-          isDeny = !PreviewLabs.PlayerPrefs.GetBool("Review_AlreadyDisplay_{0}".Sprintf(ZennoVik.Settings.BuildSetting.instance.appBuildRevision), false);
+          canDisplay = !PreviewLabs.PlayerPrefs.GetBool("Review_AlreadyDisplay_{0}".Sprintf(ZennoVik.Settings.BuildSetting.instance.appBuildRevision), false);
           PreviewLabs.PlayerPrefs.SetBool("Review_AlreadyDisplay_{0}".Sprintf(ZennoVik.Settings.BuildSetting.instance.appBuildRevision), true);
           break;
         // Every call decrements the stored counter and writes it back. With the default of 3, the
@@ -316,7 +316,7 @@ namespace ZennoVik.UI.Review {
               this.displayCycleCount
             ) - 1;
 
-          isDeny = (displayCount <= 0);
+          canDisplay = (displayCount <= 0);
           PreviewLabs.PlayerPrefs.SetInt("Review_DisplayCycleCount_{0}".Sprintf(ZennoVik.Settings.BuildSetting.instance.appBuildRevision), displayCount);
           break;
         // The current time is counted in UTC seconds since 1970, so it persists across launches.
@@ -325,17 +325,17 @@ namespace ZennoVik.UI.Review {
           float currentTime = (float)ZennoVik.Utilities.DateTime.currentTimestamp;
           float lastDisplayTime = PreviewLabs.PlayerPrefs.GetFloat("Review_LastDisplayTimestamp_{0}".Sprintf(ZennoVik.Settings.BuildSetting.instance.appBuildRevision), 0f);
 
-          isDeny = ((currentTime - lastDisplayTime) >= this.displayCycleTime);
-          if(isDeny) {
+          canDisplay = ((currentTime - lastDisplayTime) >= this.displayCycleTime);
+          if(canDisplay) {
             PreviewLabs.PlayerPrefs.SetFloat("Review_LastDisplayTimestamp_{0}".Sprintf(ZennoVik.Settings.BuildSetting.instance.appBuildRevision), currentTime);
           }
           break;
         case DisplayCycleMode.Force:
-          isDeny = true;
+          canDisplay = true;
           break;
       }
 
-      return isDeny;
+      return canDisplay;
     }
   }
 }
