@@ -1,5 +1,5 @@
-// The servers' stand-in (the app's own hosts are not reachable): one HttpListener answering every endpoint of
-// reference/jobs.md 4.1 from the data files in its data folder. The market (licence) endpoints always refuse.
+// The servers' stand-in (the app's own hosts are not reachable): one HttpListener answering every endpoint the
+// game calls from the data files in its data folder. The market (licence) endpoints always refuse.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (engine not available): simulated frames, lifecycle messages, coroutine scheduling, Time.
-// PlayerLoop is a stand-in-only API used by the host and tests (see RULES.md "Shared contracts").
+// PlayerLoop is a stand-in-only API used by the host and tests.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -9,7 +9,7 @@ using Deco = Assemblies.Cake.Decoration;
 
 namespace Game.Tests.Jobs
 {
-	/// <summary>Job 2 (make a cake) and the common game end, jobs 10 (new arrivals) and 11 (stamps, shelves).</summary>
+	/// <summary>Make a cake, and the common game end: new arrivals, stamps and shelves.</summary>
 	public class CakeTests : HostSession
 	{
 		static T One<T>() where T : Component => Player.Find(typeof(T).Name)?.GetComponent<T>();

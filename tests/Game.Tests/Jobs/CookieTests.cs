@@ -10,7 +10,7 @@ using Side = Assemblies.Cookie.Decoration.Grid.Side;
 
 namespace Game.Tests.Jobs
 {
-	/// <summary>Job 4, decorate a cookie house, through the host's loop.</summary>
+	/// <summary>Decorate a cookie house, through the host's loop.</summary>
 	public class CookieTests : HostSession
 	{
 		static Models.Cookie.Decoration model => Models.Cookie.Decoration.instance;

@@ -78,7 +78,7 @@ namespace Game.Tests.Jobs
 			return "link " + AndroidWebView.customScheme + ":///" + path;
 		}
 
-		/// <summary>From the program's start to the Tower, as job 1 goes.</summary>
+		/// <summary>From the program's start to the Tower.</summary>
 		protected void StartToTower()
 		{
 			Player.Boot();

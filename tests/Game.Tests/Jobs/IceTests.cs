@@ -10,7 +10,7 @@ using Kind = Models.Ice.Ice.DecorationKind;
 
 namespace Game.Tests.Jobs
 {
-	/// <summary>Job 3, make an ice cream: the locked button from the start, and the round behind the purchase check.</summary>
+	/// <summary>Make an ice cream: the locked button from the start, and the round behind the purchase check.</summary>
 	public class IceTests : HostSession
 	{
 		[Fact]
@@ -85,7 +85,7 @@ namespace Game.Tests.Jobs
 
 		/// <summary>
 		/// Behind the purchase check, as the Tower's paid route goes (Download, then the Ice scene), on a
-		/// device that has had its new-arrival round (job 10): the subject, then the requested cup.
+		/// device that has had its new-arrival round: the subject, then the requested cup.
 		/// Returns the requested flavour, cup and topping.
 		/// </summary>
 		private List<string> ToDecoration()

@@ -9,7 +9,7 @@ using LunchPlate = Models.LunchPlate.LunchPlate;
 
 namespace Game.Tests.Jobs
 {
-	/// <summary>Job 5: a lunch plate arranged for a friend, played through the host's loop.</summary>
+	/// <summary>A lunch plate arranged for a friend, played through the host's loop.</summary>
 	public class LunchPlateTests : HostSession
 	{
 		static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();

@@ -11,7 +11,7 @@ using Thumbnail = Assemblies.Movie.Common.Thumbnail;
 
 namespace Game.Tests.Jobs
 {
-	/// <summary>Jobs 6 (movies by character, the preview carousel), 7 (the free sample) and 8 (search).</summary>
+	/// <summary>Movies by character, the preview carousel, the free sample and the search.</summary>
 	public class MovieTests : HostSession
 	{
 		public MovieTests() { Handheld.playedMovies.Clear(); }

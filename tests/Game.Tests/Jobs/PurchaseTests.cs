@@ -17,7 +17,7 @@ using Status = Models.Common.Purchasing.Status;
 namespace Game.Tests.Jobs
 {
 	/// <summary>
-	/// Jobs 14 (purchase), 15 (restore), 16 (trial tickets) and 22 (review request). The store stand-in
+	/// The purchase, the restore, the trial tickets and the review request. The store stand-in
 	/// declines unless a test's own call says otherwise; the licence stand-in refuses every receipt.
 	/// </summary>
 	public class PurchaseTests : HostSession
@@ -67,7 +67,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job14_PurchaseLinkAsksTheStore_ItDeclines_ThePlayerStaysUnpaid()
+		public void PurchaseLinkAsksTheStore_ItDeclines_ThePlayerStaysUnpaid()
 		{
 			TowerToPurchasePage();
 			var events = Events.events.Count;
@@ -87,7 +87,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job14_AReceiptFromTheStore_TheLicenceServerRefusesIt_ThePlayerStaysUnpaid()
+		public void AReceiptFromTheStore_TheLicenceServerRefusesIt_ThePlayerStaysUnpaid()
 		{
 			TowerToPurchasePage();
 			FakeStore.NextPurchaseSucceeds("receipt-14");
@@ -103,7 +103,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job14_AgreementAndPrivacyOpenTheirPages_CloseHidesTheDialog()
+		public void AgreementAndPrivacyOpenTheirPages_CloseHidesTheDialog()
 		{
 			TowerToPurchasePage();
 
@@ -121,7 +121,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job14_APageThatFailsToLoad_ShowsTheNetworkErrorDialog()
+		public void APageThatFailsToLoad_ShowsTheNetworkErrorDialog()
 		{
 			StartToTower();
 			server.Stop();
@@ -136,7 +136,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job15_TheRestoreFindsNoReceipt_NoSubscription_AStoreReceiptIsRefused()
+		public void TheRestoreFindsNoReceipt_NoSubscription_AStoreReceiptIsRefused()
 		{
 			// the startup restore: the store holds no receipt, so nothing is sent
 			StartToTower();
@@ -172,7 +172,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job16_TrialDialog_PlaySpendsATicket_TheRefusalStillOpensTheGame()
+		public void TrialDialog_PlaySpendsATicket_TheRefusalStillOpensTheGame()
 		{
 			ShowCakeTrialDialog();
 			// the tickets the device holds (none a stand-in granted)
@@ -189,7 +189,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job16_TrialDialog_PurchaseShowsThePurchaseDialog_CloseLeavesTheTower()
+		public void TrialDialog_PurchaseShowsThePurchaseDialog_CloseLeavesTheTower()
 		{
 			ShowCakeTrialDialog();
 
@@ -227,7 +227,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job22_ReviewYes_PassesTheStarGate_OpensTheStorePage_NeverShowsAgain()
+		public void ReviewYes_PassesTheStarGate_OpensTheStorePage_NeverShowsAgain()
 		{
 			ShowReviewByItsCycle();
 
@@ -246,7 +246,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job22_ReviewNo_OffersTheSupportMailBehindTheStarGate()
+		public void ReviewNo_OffersTheSupportMailBehindTheStarGate()
 		{
 			ShowReviewByItsCycle();
 

@@ -7,7 +7,7 @@ using StarGate = ZennoVik.UI.ChildLock.Container;
 
 namespace Game.Tests.Jobs
 {
-	/// <summary>The parents' side from the Tower's settings button: jobs 9, 12, 13, 17, 18, 19, 20.</summary>
+	/// <summary>The parents' side from the Tower's settings button.</summary>
 	public class SettingsTests : HostSession
 	{
 		const string APP_URL = "tv.zennovik.app.PretendLand:";
@@ -46,7 +46,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job9_SettingsShowsItsButtonsCustomerNumberAndPurchase_EscapeAndHomeReturnToTower()
+		public void SettingsShowsItsButtonsCustomerNumberAndPurchase_EscapeAndHomeReturnToTower()
 		{
 			StartToSettings();
 			foreach (var button in new[] { "ButtonChildTimer", "ButtonSearchMovie", "ButtonManual", "ButtonTerms", "ButtonAsct", "ButtonContact", "ButtonAppIconLarge", "ButtonHome", "ButtonPurchase" })
@@ -67,7 +67,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job17_InformationShowsTheAnnouncement_ItsTapOpensTheLinkBehindTheStarGate()
+		public void InformationShowsTheAnnouncement_ItsTapOpensTheLinkBehindTheStarGate()
 		{
 			StartToSettings();
 			Play("tap ButtonInformation");
@@ -83,7 +83,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job12_StarGate_WrongTapRestartsTheCount_CloseAndEscapeLeaveLocked()
+		public void StarGate_WrongTapRestartsTheCount_CloseAndEscapeLeaveLocked()
 		{
 			StartToSettings();
 			Play("tap ButtonInformation");
@@ -105,7 +105,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job17_NoAnnouncementShowsNothing_AFailedRequestShowsTheError()
+		public void NoAnnouncementShowsNothing_AFailedRequestShowsTheError()
 		{
 			StartToSettings();
 			var data = Directory.CreateDirectory(Path.Combine(dataPath, "server-data")).FullName;
@@ -126,7 +126,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job13_KidsTimerSaves15Minutes_TimeUpSwallowsBackAndQuits()
+		public void KidsTimerSaves15Minutes_TimeUpSwallowsBackAndQuits()
 		{
 			StartToSettings();
 			Play("tap ButtonChildTimer", "wait 2", "tap TimerBar", "tap MinuteArea#0", "tap ButtonClose");
@@ -150,7 +150,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job13_KidsTimerOffSavesZero()
+		public void KidsTimerOffSavesZero()
 		{
 			StartToSettings();
 			Play("tap ButtonChildTimer", "wait 2", "tap TimerBar", "tap MinuteArea#2", "key escape", "wait 1");
@@ -160,7 +160,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job18_HowToUseShowsTheManual_AgreementOpens_HomeReturnsToSettings()
+		public void HowToUseShowsTheManual_AgreementOpens_HomeReturnsToSettings()
 		{
 			StartToSettings();
 			Play("tap ButtonManual");
@@ -177,7 +177,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job19_ContactMailsTheCustomerNumber_TermsAndGuidelineOpen()
+		public void ContactMailsTheCustomerNumber_TermsAndGuidelineOpen()
 		{
 			StartToSettings();
 			Play("tap ButtonContact", "wait 2", "tap メールを書く", "wait 1");
@@ -190,7 +190,7 @@ namespace Game.Tests.Jobs
 		}
 
 		[Fact]
-		public void Job20_MoreAppsOpensTheSchemeThenTheStore()
+		public void MoreAppsOpensTheSchemeThenTheStore()
 		{
 			StartToSettings();
 			Play("tap ButtonAppIconLarge", "wait 1");
