@@ -74,9 +74,9 @@ namespace Assemblies.Main.Tower
 						.Add(
 							() => {
 
-										// Tapping from Nothing stores Normal right away. Other
-										// taps only update the label, so the stored status never
-										// leaves Normal through this button.
+										// SetNextFloorStatus stores the next status as well as
+										// updating the label, so each tap steps Nothing, Normal,
+										// NewArrival, Sleep and back.
 										switch(Models.Main.Tower.instance.debugFloorStatus) {
 												case Models.Main.Tower.FloorStatus.Nothing:
 														Models.Main.Tower.instance.debugFloorStatus = Models.Main.Tower.FloorStatus.Normal;
