@@ -94,7 +94,8 @@ namespace Assemblies.Movie.List {
                 }));
             }
 
-            // Once everything is loaded, the trailing area is taken away and the append
+            // Once everything is loaded, the trailing area that Perform added for later appends is
+            // taken away (a first load that holds everything never had it) and the append
             // subscription is stopped.
             if (_thumbnailList.Count >= Container.instance.modelList.informationList.Count) {
                 if (!isFirst)
