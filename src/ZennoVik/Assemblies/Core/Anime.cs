@@ -656,22 +656,20 @@ namespace ZennoVik.Assemblies.Core
             }
         }
 
-        private void SetColorAllFrame(
+        /// <summary>
+        /// A track shorter than frameEnd + 1 slots is lengthened to that size, keeping its entries,
+        /// and empty slots in frameStart..frameEnd are filled, so with range 10..20 on an empty
+        /// track slots 0..9 stay empty.
+        /// </summary>
+        private static void PrepareColorBlendTrack(
             Library_SpriteStudio.AnimationData data,
-            Color color,
-            ColorBlendMode colorBlendMode,
             int frameStart,
             int frameEnd
         )
         {
             if (data.DataPlain.AnimationDataColorBlend.Length <= frameEnd)
             {
-                // A track shorter than frameEnd + 1 slots is lengthened to that size, keeping its
-                // entries; empty slots in frameStart..frameEnd are filled below, so with range
-                // 10..20 on an empty track slots 0..9 stay empty.
-                Library_SpriteStudio.KeyFrame.ValueColor[] blend = new Library_SpriteStudio.KeyFrame.ValueColor[frameEnd + 1];
-                System.Array.Copy(data.DataPlain.AnimationDataColorBlend, blend, data.DataPlain.AnimationDataColorBlend.Length);
-                data.DataPlain.AnimationDataColorBlend = blend;
+                System.Array.Resize(ref data.DataPlain.AnimationDataColorBlend, frameEnd + 1);
             }
             for (int frameIndex = frameStart; frameIndex <= frameEnd; frameIndex++)
             {
@@ -680,6 +678,17 @@ namespace ZennoVik.Assemblies.Core
                     data.DataPlain.AnimationDataColorBlend[frameIndex] = new Library_SpriteStudio.KeyFrame.ValueColor();
                 }
             }
+        }
+
+        private void SetColorAllFrame(
+            Library_SpriteStudio.AnimationData data,
+            Color color,
+            ColorBlendMode colorBlendMode,
+            int frameStart,
+            int frameEnd
+        )
+        {
+            PrepareColorBlendTrack(data, frameStart, frameEnd);
 
             for (int frameIndex = frameStart; frameIndex <= frameEnd; frameIndex++)
             {
@@ -883,19 +892,7 @@ namespace ZennoVik.Assemblies.Core
             int frameEnd
         )
         {
-            if (data.DataPlain.AnimationDataColorBlend.Length <= frameEnd)
-            {
-                Library_SpriteStudio.KeyFrame.ValueColor[] blend = new Library_SpriteStudio.KeyFrame.ValueColor[frameEnd + 1];
-                System.Array.Copy(data.DataPlain.AnimationDataColorBlend, blend, data.DataPlain.AnimationDataColorBlend.Length);
-                data.DataPlain.AnimationDataColorBlend = blend;
-            }
-            for (int frameIndex = frameStart; frameIndex <= frameEnd; frameIndex++)
-            {
-                if (null == data.DataPlain.AnimationDataColorBlend[frameIndex])
-                {
-                    data.DataPlain.AnimationDataColorBlend[frameIndex] = new Library_SpriteStudio.KeyFrame.ValueColor();
-                }
-            }
+            PrepareColorBlendTrack(data, frameStart, frameEnd);
 
             for (int frameIndex = frameStart; frameIndex <= frameEnd; frameIndex++)
             {
