@@ -291,12 +291,16 @@ namespace ZennoVik.Behaviours {
 			if( string.IsNullOrEmpty( dataURI ) ) {
 				return;
 			}
+			LoadImageByDataURI( dataURI );
+		}
+
+		private void LoadImageByDataURI( string uri ) {
 			// Strips only a png, jpg or jpeg base64 prefix. Other media types keep their prefix,
 			// and FromBase64String then throws a FormatException, which is reported through the
 			// failure delegate.
 			byte[] imageBytes;
 			try {
-				imageBytes = System.Convert.FromBase64String( System.Text.RegularExpressions.Regex.Replace( dataURI, "^data:image/(png|jpe?g);base64,", string.Empty ) );
+				imageBytes = System.Convert.FromBase64String( System.Text.RegularExpressions.Regex.Replace( uri, "^data:image/(png|jpe?g);base64,", string.Empty ) );
 			} catch( FormatException e ) {
 				if( null != onLoadFailureDelegate ) {
 					onLoadFailureDelegate( HTTP.ErrorCode.None, e.Message );
@@ -373,22 +377,8 @@ namespace ZennoVik.Behaviours {
 					}
 					return;
 				}
-				// Uses the same prefix stripping as the Direct path, with the same limit to png,
-				// jpg and jpeg, and reports bad data through the failure delegate as it does.
-				byte[] imageBytes;
-				try {
-					imageBytes = System.Convert.FromBase64String( System.Text.RegularExpressions.Regex.Replace( text, "^data:image/(png|jpe?g);base64,", string.Empty ) );
-				} catch( FormatException e ) {
-					if( null != onLoadFailureDelegate ) {
-						onLoadFailureDelegate( HTTP.ErrorCode.None, e.Message );
-					}
-					return;
-				}
-				ResourceLoader.instance.LoadImage( image, imageBytes );
-				
-				if( null != onLoadSucceedDelegate ) {
-					onLoadSucceedDelegate();
-				}
+				// The same decoding as the Direct path.
+				LoadImageByDataURI( text );
 			};
 			
 			HTTP.OnFailureDelegate onFailure = (HTTP.ErrorCode errorCode, string errorMessage) => {
