@@ -35,8 +35,8 @@ namespace ZennoVik.Utilities {
 
 		public bool IsRunning(string sequenceName) {
 			// This is false both for unknown names and for known containers that are not running.
-			// It never throws.
-			return Exists(sequenceName) && Load(sequenceName).running;
+			// It never throws, and it leaves the container's loop and count as they are.
+			return Exists(sequenceName) && sequenceMap [sequenceName].running;
 		}
 
 		/// <summary>
@@ -131,13 +131,14 @@ namespace ZennoVik.Utilities {
 		private bool StopSequenceContainerIfNeeded(SequenceContainer sequenceContainer) {
 			// Only the two stopping states are acted on. On those, the container is marked Stopped
 			// and not running. Unless keep was requested, its tweens and steps are cleared and its
-			// name is freed, so Init can reuse that name.
+			// name is freed, so Init can reuse that name; a container already made anew under the
+			// name stays.
 			if (sequenceContainer.status == SequenceContainer.Status.Stopping || sequenceContainer.status == SequenceContainer.Status.StoppingImmediately) {
 				sequenceContainer.status	= SequenceContainer.Status.Stopped;
 				sequenceContainer.running	= false;
 				if (!sequenceContainer.keep) {
 					sequenceContainer.Clear();
-					sequenceMap.Remove(sequenceContainer.name);
+					if (sequenceMap.TryGetValue(sequenceContainer.name, out var current) && current == sequenceContainer) sequenceMap.Remove(sequenceContainer.name);
 				}
 				return true;
 			}
@@ -189,6 +190,7 @@ namespace ZennoVik.Utilities {
 			private string					_name = string.Empty;				// 名前
 			private Sequence				_sequence;							// 独自のインスタンス
 			private List<SequenceDelegate>	_cachedSequenceDelegate = new List<SequenceDelegate>();	// sequenceDelegateのキャッシュ
+			private Dictionary<SequenceCallbackDelegate, SequenceDelegate>	_addedCallbackMap = new Dictionary<SequenceCallbackDelegate, SequenceDelegate>();	// the step Add made for each callback, for Remove
 
 			/// <summary>
 			/// シーケンスファイルのコンテナのコンストラクタ
@@ -389,6 +391,7 @@ namespace ZennoVik.Utilities {
 				// order and indexing, and the list lets Clear unsubscribe each entry.
 				sequenceDelegate += callback1;
 				cachedSequenceDelegate.Add(callback1);
+				_addedCallbackMap[callback] = callback1;
 				return this;
 			}
 			/// <summary>
@@ -1756,7 +1759,7 @@ namespace ZennoVik.Utilities {
 			/// <param name="buffer">終了までの待機時間</param>
 			public SequenceContainer PlayCustom(string audioSourceName, string audioClipName,
 				float? buffer = null, bool loop = false) {
-				return Play(audioSourceName, audioClipName, buffer, loop);
+				return Play(audioClipName, audioSourceName, buffer, loop);
 			}
 
 			/// <summary>
@@ -1818,6 +1821,7 @@ namespace ZennoVik.Utilities {
 				}
 				// The coroutine belongs to the owning Sequence component. Disabling or destroying
 				// that component's object ends the run without reaching Clear.
+				running		= true;
 				sequence.StartCoroutine(sequence.RunSequenceContainer(this));
 				return this;
 			}
@@ -1874,11 +1878,12 @@ namespace ZennoVik.Utilities {
 				if (skipForRun) {
 					return this;
 				}
-				SequenceDelegate sequenceCallback = delegate() {
-					callback();
-					return 0;
-				};
-				sequenceDelegate -= sequenceCallback;
+				SequenceDelegate sequenceCallback;
+				if (_addedCallbackMap.TryGetValue(callback, out sequenceCallback)) {
+					sequenceDelegate -= sequenceCallback;
+					cachedSequenceDelegate.Remove(sequenceCallback);
+					_addedCallbackMap.Remove(callback);
+				}
 				return this;
 			}
 
@@ -1938,7 +1943,8 @@ namespace ZennoVik.Utilities {
 
 				// ループ検証
 				if (i >= sequenceContainer.delegateCount) {
-					if (sequenceContainer.loop) {
+					// A loop with no steps ends, as it has nothing to repeat.
+					if (sequenceContainer.loop && 0 < sequenceContainer.delegateCount) {
 						i = -1;
 						// A count of -1 means repeat with no limit. Otherwise a run ends once
 						// loopCount goes past count. With count 2, loopCount reaches 1, 2 and then
@@ -2004,6 +2010,10 @@ namespace ZennoVik.Utilities {
 						break;
 					}
 				}
+				// A stop seen during the step ends the run, looping or kept alike.
+				if (SequenceContainer.Status.Stopped == sequenceContainer.status) {
+					break;
+				}
 
 				// 最初に戻る
 				if (i >= sequenceContainer.delegateCount - 1) {
@@ -2019,11 +2029,11 @@ namespace ZennoVik.Utilities {
 					}
 				}
 			}
-			// Tweens are stopped and destroyed, and all steps are unregistered, whenever the loop
-			// ends, whether it finished or was stopped. A kept container has to be rebuilt before
-			// it can run again. An unkept container's name is freed, as on a stop, so Init and
-			// InitOrLoad build it anew.
-			sequenceContainer.Clear();
+			// When the loop ends, whether it finished or was stopped, an unkept container's tweens
+			// and steps are cleared and its name is freed, as on a stop, so Init and InitOrLoad
+			// build it anew. A kept container keeps its steps, so InitOrLoad and Run replay them.
+			sequenceContainer.running = false;
+			if (!sequenceContainer.keep) sequenceContainer.Clear();
 			if (!sequenceContainer.keep && sequenceMap.TryGetValue(sequenceContainer.name, out var current) && current == sequenceContainer) sequenceMap.Remove(sequenceContainer.name);
 
 			// 終了判定
