@@ -736,11 +736,12 @@ namespace ZennoVik.Libraries {
 					readyStatusMapForSpriteSheet.Remove(ri.key);
 				}
 				
-				// Completing the subjects ends current subscribers. The subjects stay in the map,
-				// and a completed Subject delivers no further OnNext. Later prepares of the same
-				// resource therefore raise no start or finish events.
+				// Completing the subjects ends current subscribers. They leave the map, so a later
+				// prepare of the same resource raises its events on new subjects.
 				GetOnPrepareStart(ri).OnCompleted();
 				GetOnPrepareFinish(ri).OnCompleted();
+				_onPrepareStartMap.Remove(ri);
+				_onPrepareFinishMap.Remove(ri);
 			}
 		}
 		
@@ -1344,6 +1345,8 @@ namespace ZennoVik.Libraries {
 				
 				GetOnPrepareStart(ri).OnCompleted();
 				GetOnPrepareFinish(ri).OnCompleted();
+				_onPrepareStartMap.Remove(ri);
+				_onPrepareFinishMap.Remove(ri);
 			}
 		}
 		
@@ -1989,6 +1992,8 @@ namespace ZennoVik.Libraries {
 			
 			GetOnPrepareStart(ri).OnCompleted();
 			GetOnPrepareFinish(ri).OnCompleted();
+			_onPrepareStartMap.Remove(ri);
+			_onPrepareFinishMap.Remove(ri);
 		}
 		
 		/// <summary>
@@ -2203,9 +2208,9 @@ namespace ZennoVik.Libraries {
 			}
 			
 			// hasPreparePlay covers the gap before the clip starts, so a play still waiting for
-			// its download already counts as playing. The indexer throws for a source name that
-			// has never gone through PlayCoroutine or PlayRemote.
-			return hasPreparePlay[audioSourceName] || audioSourceMap[audioSourceName].isPlaying;
+			// its download already counts as playing. A source made by GetAudioSource or an
+			// item's play has no entry until its clip starts.
+			return (hasPreparePlay.ContainsKey(audioSourceName) && hasPreparePlay[audioSourceName]) || audioSourceMap[audioSourceName].isPlaying;
 		}
 		
 		/// <summary>
@@ -2474,6 +2479,8 @@ namespace ZennoVik.Libraries {
 				
 				GetOnPrepareStart(ri).OnCompleted();
 				GetOnPrepareFinish(ri).OnCompleted();
+				_onPrepareStartMap.Remove(ri);
+				_onPrepareFinishMap.Remove(ri);
 			}
 		}
 		

@@ -297,6 +297,13 @@ namespace ZennoVik.Assemblies.Components
 
 			bg.RunWorkerCompleted	+= delegate (System.Object sender, RunWorkerCompletedEventArgs e)
 			{
+				// A missing or unreadable file leaves no result: the item stays unloaded.
+				if(null != e.Error)
+				{
+					Debug.LogError(e.Error.Message);
+					return;
+				}
+
 				BackgroundWorkerResult_Load result		= (BackgroundWorkerResult_Load)e.Result;
 
 				// The clip is rebuilt from the saved info, so the sample count must match the data
