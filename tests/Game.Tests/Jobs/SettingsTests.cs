@@ -132,6 +132,8 @@ namespace Game.Tests.Jobs
 			Play("tap ButtonChildTimer", "wait 2", "tap TimerBar", "tap MinuteArea#0", "tap ButtonClose");
 			Assert.Equal(15, DAO.Prefs.GameDataMain.GetKidsTimerValue());
 			Assert.Null(Player.Find("TimerWindow"));
+			// The app comes back to the front while the countdown runs, as Android also says at the start.
+			PlayerLoop.SendToAll("OnApplicationPause", false);
 
 			Play("key escape", "wait 5", "tap ButtonMovie");
 			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Movie", 20));

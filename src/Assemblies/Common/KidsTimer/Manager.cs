@@ -102,7 +102,10 @@ namespace Assemblies.Common.KidsTimer {
         }
 
 		private void RestartKidsTimer() {
-			// Resumes counting from the kept countVal instead of starting again from zero.
+			// Resumes counting from the kept countVal instead of starting again from zero. A
+			// countdown still running, as at the resume sent when the app starts, is stopped
+			// first, so only one counts.
+			StopKidsTimer();
 			timer = StartCoroutine(Timeup());
 		}
 
