@@ -135,9 +135,11 @@ namespace ZennoVik.Assemblies.Core
 		}
 		private void ApplyInputFieldProperties ()
 		{
-			uiInputField.contentType = this.contentType;
+			// Content type goes last: setting input or line type switches a preset such as
+			// Password to Custom, while a preset sets the input and line types it needs.
 			uiInputField.inputType = this.inputType;
 			uiInputField.lineType = this.lineType;
+			uiInputField.contentType = this.contentType;
 			uiInputField.textComponent = _textAssembly.uiText;
 		}
 	}
