@@ -251,6 +251,19 @@ namespace ZennoVik.Libraries {
 		}
 
 		/// <summary>
+		/// Completes the OnPrepareStart and OnPrepareFinish subjects of the specified ri, which ends
+		/// current subscribers, and drops them from their maps, so a later prepare of the same
+		/// resource raises its events on new subjects.
+		/// </summary>
+		/// <param name="ri">Ri.</param>
+		private void CompleteOnPrepareObservables(ResourceInformation ri) {
+			GetOnPrepareStart(ri).OnCompleted();
+			GetOnPrepareFinish(ri).OnCompleted();
+			_onPrepareStartMap.Remove(ri);
+			_onPrepareFinishMap.Remove(ri);
+		}
+
+		/// <summary>
 		/// Determines if has resource prepared the specified ri.
 		/// </summary>
 		/// <returns><c>true</c> if this instance has resource prepared the specified ri; otherwise, <c>false</c>.</returns>
@@ -736,12 +749,7 @@ namespace ZennoVik.Libraries {
 					readyStatusMapForSpriteSheet.Remove(ri.key);
 				}
 				
-				// Completing the subjects ends current subscribers. They leave the map, so a later
-				// prepare of the same resource raises its events on new subjects.
-				GetOnPrepareStart(ri).OnCompleted();
-				GetOnPrepareFinish(ri).OnCompleted();
-				_onPrepareStartMap.Remove(ri);
-				_onPrepareFinishMap.Remove(ri);
+				CompleteOnPrepareObservables(ri);
 			}
 		}
 		
@@ -1343,10 +1351,7 @@ namespace ZennoVik.Libraries {
 					readyStatusMapForRawImage.Remove(ri.key);
 				}
 				
-				GetOnPrepareStart(ri).OnCompleted();
-				GetOnPrepareFinish(ri).OnCompleted();
-				_onPrepareStartMap.Remove(ri);
-				_onPrepareFinishMap.Remove(ri);
+				CompleteOnPrepareObservables(ri);
 			}
 		}
 		
@@ -1990,10 +1995,7 @@ namespace ZennoVik.Libraries {
 				readyStatusMapForAnime.Remove(ri.key);
 			}
 			
-			GetOnPrepareStart(ri).OnCompleted();
-			GetOnPrepareFinish(ri).OnCompleted();
-			_onPrepareStartMap.Remove(ri);
-			_onPrepareFinishMap.Remove(ri);
+			CompleteOnPrepareObservables(ri);
 		}
 		
 		/// <summary>
@@ -2477,10 +2479,7 @@ namespace ZennoVik.Libraries {
 				audioItemMap[ri.key] = null;
 				audioItemMap.Remove(ri.key);
 				
-				GetOnPrepareStart(ri).OnCompleted();
-				GetOnPrepareFinish(ri).OnCompleted();
-				_onPrepareStartMap.Remove(ri);
-				_onPrepareFinishMap.Remove(ri);
+				CompleteOnPrepareObservables(ri);
 			}
 		}
 		

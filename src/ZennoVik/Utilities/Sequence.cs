@@ -130,19 +130,28 @@ namespace ZennoVik.Utilities {
 		/// <param name="sequenceContainer">停止するシーケンスファイルのコンテナ</param>
 		private bool StopSequenceContainerIfNeeded(SequenceContainer sequenceContainer) {
 			// Only the two stopping states are acted on. On those, the container is marked Stopped
-			// and not running. Unless keep was requested, its tweens and steps are cleared and its
-			// name is freed, so Init can reuse that name; a container already made anew under the
-			// name stays.
+			// and not running, and released unless keep was requested.
 			if (sequenceContainer.status == SequenceContainer.Status.Stopping || sequenceContainer.status == SequenceContainer.Status.StoppingImmediately) {
 				sequenceContainer.status	= SequenceContainer.Status.Stopped;
 				sequenceContainer.running	= false;
-				if (!sequenceContainer.keep) {
-					sequenceContainer.Clear();
-					if (sequenceMap.TryGetValue(sequenceContainer.name, out var current) && current == sequenceContainer) sequenceMap.Remove(sequenceContainer.name);
-				}
+				ReleaseSequenceContainerIfNotKept(sequenceContainer);
 				return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// Unless keep was requested, clears the container's tweens and steps and frees its name, so
+		/// Init can reuse that name; a container already made anew under the name stays.
+		/// </summary>
+		private void ReleaseSequenceContainerIfNotKept(SequenceContainer sequenceContainer) {
+			if (sequenceContainer.keep) {
+				return;
+			}
+			sequenceContainer.Clear();
+			if (sequenceMap.TryGetValue(sequenceContainer.name, out var current) && current == sequenceContainer) {
+				sequenceMap.Remove(sequenceContainer.name);
+			}
 		}
 
 		/// <summary>
@@ -2029,12 +2038,11 @@ namespace ZennoVik.Utilities {
 					}
 				}
 			}
-			// When the loop ends, whether it finished or was stopped, an unkept container's tweens
-			// and steps are cleared and its name is freed, as on a stop, so Init and InitOrLoad
-			// build it anew. A kept container keeps its steps, so InitOrLoad and Run replay them.
+			// When the loop ends, whether it finished or was stopped, an unkept container is
+			// released as on a stop, so Init and InitOrLoad build it anew. A kept container keeps
+			// its steps, so InitOrLoad and Run replay them.
 			sequenceContainer.running = false;
-			if (!sequenceContainer.keep) sequenceContainer.Clear();
-			if (!sequenceContainer.keep && sequenceMap.TryGetValue(sequenceContainer.name, out var current) && current == sequenceContainer) sequenceMap.Remove(sequenceContainer.name);
+			ReleaseSequenceContainerIfNotKept(sequenceContainer);
 
 			// 終了判定
 			if (sequenceContainer.skipForRun) {

@@ -28,7 +28,8 @@ namespace Game.Tests.Framework
 			Assert.Equal(new[] { "first", "second", "third" }, log);
 			Assert.InRange(secondAt - startedAt, 1f, 1.2f);
 		}
-			/// <summary>IsRunning tells a live loop and leaves it looping; a stop made through it ends that run and leaves the one made anew under its name.</summary>
+
+		/// <summary>IsRunning tells a live loop and leaves it looping; a stop made through it ends that run and leaves the one made anew under its name.</summary>
 		[Fact]
 		public void IsRunningSeesALiveLoop_AStopThroughItEndsOnlyThatRun()
 		{
